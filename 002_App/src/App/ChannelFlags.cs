@@ -1,0 +1,17 @@
+using System;
+
+namespace App
+{
+    /// <summary>
+    /// Read, Write, Execute and All are the single bits 1, 2, 4 and 8.
+    /// </summary>
+    [Flags]
+    public enum ChannelFlags : int
+    {
+        Read = 1,
+        Write = 1 << 1,
+        Execute = 1 << 2,
+        ReadWrite = 6,
+        All = 1 << 3,
+    }
+}

@@ -1,0 +1,11 @@
+using GARDEZO.Core.Platform.Data.DataTable;
+using GARDEZO.Core.Common.Log;
+
+namespace App {
+    /// <summary>
+    /// Row type used by TextTable; adds nothing to the base row.
+    /// </summary>
+    public class TextRow : DataRowBase {
+        public TextRow(IDataTable table) : base(table) { }
+    }
+}

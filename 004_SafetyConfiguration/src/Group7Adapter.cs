@@ -1,0 +1,46 @@
+namespace Safety.Configuration
+{
+    using System;
+
+    /// <summary>
+    /// Exposes the Group7 output flags of the safety configuration as a flag set; every read and
+    /// write goes straight to the container, so no copy is held here.
+    /// </summary>
+    internal class Group7Adapter : EnumFlagCollection
+    {
+        private readonly GARDEZO.Core.Safety.IConfigurationDataContainer dataContainer;
+
+        public Group7Adapter(GARDEZO.Core.Safety.IConfigurationDataContainer dataContainer)
+        {
+            this.dataContainer = dataContainer;
+        }
+
+        protected override ushort Flags
+        {
+            get
+            {
+                // The flags are held as a ushort, so at most sixteen flags fit in this group.
+                return this.dataContainer.Sfunc.OutputConfig.Group7;
+            }
+            set
+            {
+                this.dataContainer.Sfunc.OutputConfig.Group7 = value;
+            }
+        }
+
+        public override void Clear()
+        {
+            this.dataContainer.Sfunc.OutputConfig.Group7 = 0;
+        }
+
+        public override int Count
+        {
+            get
+            {
+                // Counting is not offered here, so any list view that forwards Count over this
+                // adapter throws.
+                throw new NotSupportedException();
+            }
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace WebHost
+{
+    internal class AssemblyInfoAttribute : Attribute
+    {
+        public AssemblyInfoAttribute(string s)
+        {
+        }
+    }
+}

@@ -1,0 +1,108 @@
+namespace App.Settings { using System;
+using System.Collections.Generic;
+
+
+
+/// <summary>
+/// Common shape of every parameter: identity, language ids, control type and disable conditions are
+/// fixed at construction, and each subclass supplies limits and read/write against an activity
+/// context.
+/// </summary>
+public abstract class ParameterBase : ConfigItem, IParameterSource
+{
+    private ParameterId2 parameterId;
+    private string languageId;
+    private ControlType datatype;
+    private string groupLangId;
+    private IEnumerable<ICondition> disableConditions;
+
+    protected ParameterBase(ParameterId2 parameterId, string languageId, ControlType datatype, string groupLangId, IEnumerable<ICondition> disableConditions)
+    {
+        ParameterId = parameterId;
+        // With no explicit language id, the parameter id's ToString() serves as the lookup key.
+        LanguageId = languageId ?? parameterId.ToString();
+        Datatype = datatype;
+        GroupLangId = groupLangId;
+        // Stored as given, so it may be null when no conditions apply.
+        DisableConditions = disableConditions;
+    }
+
+    public ParameterId2 ParameterId
+    {
+        get { return parameterId; }
+        private set { parameterId = value; }
+    }
+
+    public string LanguageId
+    {
+        get { return languageId; }
+        private set { languageId = value; }
+    }
+
+    public ControlType Datatype
+    {
+        get { return datatype; }
+        private set { datatype = value; }
+    }
+
+    public string GroupLangId
+    {
+        get { return groupLangId; }
+        private set { groupLangId = value; }
+    }
+
+    public IEnumerable<ICondition> DisableConditions
+    {
+        get { return disableConditions; }
+        private set { disableConditions = value; }
+    }
+
+    public abstract double? Minimum
+    {
+        get;
+    }
+
+    public abstract double? Maximum
+    {
+        get;
+    }
+
+    public abstract ushort? Decimals
+    {
+        get;
+    }
+
+    public abstract double? DefaultValue
+    {
+        get;
+    }
+
+    public abstract string Unit
+    {
+        get;
+    }
+
+    /// <summary>
+    /// Each subclass returns its own boxed type, such as a bool or a double.
+    /// </summary>
+    public abstract object ReadValue(ActivityContext container);
+
+    public abstract void WriteValue(ActivityContext container, object value);
+
+    public abstract ISettingFormatter Limits
+    {
+        get;
+    }
+
+    public abstract IList<ChoiceOptionBase> Rules
+    {
+        get;
+    }
+}internal class AssemblyInfoAttribute : Attribute
+{
+            public AssemblyInfoAttribute(string str)
+            {
+                    
+            }
+}
+}

@@ -1,0 +1,89 @@
+namespace App.Settings
+{
+    using System.Collections.Generic;
+
+    /// <summary>
+    /// Base for each safety function definition; subclasses supply images, variants, dependencies,
+    /// conditions and settings, and the four flags below are fixed at construction.
+    /// </summary>
+    public abstract class SafetyFunctionDefinition : CatalogEntry, Encoder
+    {
+        private ParameterKind functionId;
+        private string iconName;
+        private bool required;
+        private bool hiddenInAddFunctions;
+        public abstract IEnumerable<IPage> FunctionImages { get; }
+        public abstract IEnumerable<ConfigItem> FunctionVariants { get; }
+        public abstract IEnumerable<IBinding> FunctionDependencies { get; }
+        public abstract IEnumerable<Encoder> FunctionConditions { get; }
+        public abstract IEnumerable<ICheck> FunctionSettings { get; }
+
+        /// <summary>
+        /// hiddenInAddFunctions defaults to false, so a function shows in the add list unless a
+        /// subclass says otherwise.
+        /// </summary>
+        protected SafetyFunctionDefinition(string iconName, bool required, ParameterKind functionId, bool hiddenInAddFunctions = false)
+        {
+            this.IconName = iconName;
+            this.Required = required;
+            this.FunctionId = functionId;
+            this.HiddenInAddFunctions = hiddenInAddFunctions;
+        }
+
+        /// <summary>
+        /// Conditions that name a function copy this id, so it identifies the function across the
+        /// model.
+        /// </summary>
+        public ParameterKind FunctionId
+        {
+            get
+            {
+                return this.functionId;
+            }
+
+            private set
+            {
+                this.functionId = value;
+            }
+        }
+
+        public string IconName
+        {
+            get
+            {
+                return this.iconName;
+            }
+
+            private set
+            {
+                this.iconName = value;
+            }
+        }
+
+        public bool Required
+        {
+            get
+            {
+                return this.required;
+            }
+
+            private set
+            {
+                this.required = value;
+            }
+        }
+
+        public bool HiddenInAddFunctions
+        {
+            get
+            {
+                return this.hiddenInAddFunctions;
+            }
+
+            private set
+            {
+                this.hiddenInAddFunctions = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace ServiceHandlers
+{
+    /// <summary>
+    /// Declares no members.
+    /// </summary>
+    public class SessionStub {}
+}

@@ -1,0 +1,13 @@
+namespace App.SafetyConfig
+{
+    /// <summary>
+    /// None comes first, so a default ChannelSelect value is None.
+    /// </summary>
+    public enum ChannelSelect
+    {
+        None,
+        ChannelA,
+        ChannelB,
+        ChannelBoth,
+    }
+}

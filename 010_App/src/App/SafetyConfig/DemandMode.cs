@@ -1,0 +1,15 @@
+namespace App.SafetyConfig
+{
+    /// <summary>
+    /// Off comes first, so an unset DemandMode reads as Off.
+    /// </summary>
+    public enum DemandMode
+    {
+        Off,
+        Low,
+        Medium,
+        High,
+        Critical,
+        Emergency,
+    }
+}

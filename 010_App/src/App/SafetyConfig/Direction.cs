@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public enum Direction
+	{
+		Input = 0,
+		Output = 1
+	}
+}

@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public interface IArchive
+	{
+		void WriteEntry(string name, byte[] data);
+		void Extract(string[] names);
+	}
+}

@@ -1,0 +1,7 @@
+namespace App.SafetyConfig
+{
+	public interface ICharSource
+	{
+		char[] ReadChars();
+	}
+}

@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public interface IDocument
+	{
+		int Revision { get; }
+		IDocumentBody Body { get; }
+	}
+}

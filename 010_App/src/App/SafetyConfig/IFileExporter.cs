@@ -1,0 +1,7 @@
+namespace App.SafetyConfig
+{
+	public interface IFileExporter
+	{
+		bool TryExport(TextContainer container);
+	}
+}

@@ -1,0 +1,9 @@
+using Safe.Core;
+
+namespace App.SafetyConfig
+{
+	public interface IFunctionReference
+	{
+		SafetyFunctionId FunctionId { get; }
+	}
+}

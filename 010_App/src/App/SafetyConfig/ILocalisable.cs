@@ -1,0 +1,7 @@
+namespace App.SafetyConfig
+{
+	public interface ILocalisable
+	{
+		string LocalisationId { get; }
+	}
+}

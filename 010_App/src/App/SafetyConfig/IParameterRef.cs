@@ -1,0 +1,9 @@
+using Safe.Core;
+
+namespace App.SafetyConfig
+{
+	public interface IParameterRef
+	{
+		SafetyParameterId ParameterId { get; }
+	}
+}

@@ -1,0 +1,9 @@
+using System.IO;
+
+namespace App.SafetyConfig
+{
+	public interface IResourceOpener
+	{
+		Stream OpenResource(string name);
+	}
+}

@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public interface ITerminable
+	{
+		bool IsTerminating { get; }
+		void Terminate(int timeout);
+	}
+}

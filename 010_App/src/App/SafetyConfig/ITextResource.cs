@@ -1,0 +1,7 @@
+namespace App.SafetyConfig
+{
+	public interface ITextResource
+	{
+		string Text { get; }
+	}
+}

@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public interface IValidator
+	{
+		bool IsValid();
+		string Translate(string key);
+	}
+}

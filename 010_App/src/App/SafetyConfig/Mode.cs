@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public enum Mode
+	{
+		Normal = 0,
+		Test = 1
+	}
+}

@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public enum SbcTiming
+	{
+		SbCbeforeSto = 0,
+		SbCafterSto = 1
+	}
+}

@@ -1,0 +1,11 @@
+namespace App.SafetyConfig
+{
+	public enum Stage
+	{
+		Created = 0,
+		Loaded = 1,
+		Validated = 2,
+		Applied = 3,
+		Closed = 4
+	}
+}

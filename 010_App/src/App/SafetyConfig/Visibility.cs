@@ -1,0 +1,8 @@
+namespace App.SafetyConfig
+{
+	public enum Visibility
+	{
+		Hidden = 0,
+		Visible = 1
+	}
+}

@@ -1,0 +1,16 @@
+namespace Safe.Core.Container
+{
+    /// <summary>
+    /// Plc is zero; each later member's value depends on its position.
+    /// </summary>
+    public enum Ss1AndSs2RampSelectEnum
+    {
+        Plc,
+        Din1,
+        Din2,
+        Din3,
+        Din4,
+        Ramp1,
+        Ramp2
+    }
+}

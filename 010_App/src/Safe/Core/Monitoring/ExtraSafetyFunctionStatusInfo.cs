@@ -1,0 +1,17 @@
+namespace Safe.Core.Monitoring
+{
+    /// <summary>
+    /// Values are explicit, so members can be reordered without changing their numbers.
+    /// </summary>
+    public enum ExtraSafetyFunctionStatusInfo
+    {
+        NotDefined = 0,
+        Sls1 = 1,
+        Sls2 = 2,
+        Sls3 = 3,
+        SdiPlus = 4,
+        SdiMinus = 5,
+        RequestAck = 6,
+        RequestReset = 7,
+    }
+}
