@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 
 namespace App.Background
 {
-    public class JsonSerializerService : ITextFormatter
+    public class JsonSerializerService : ITextFormatter, NativeBridge.ISerializer
     {
         // Methods
         public object Deserialize(String value, System.Type type)
@@ -15,6 +15,10 @@ namespace App.Background
             // Null properties are left out of the JSON, so they come back as type defaults when
             // deserialized.
             return JsonConvert.SerializeObject(value, new JsonSerializerSettings {NullValueHandling = NullValueHandling.Ignore});
+        }
+        public object Load(String value)
+        {
+            return Deserialize(value);
         }
         public object Deserialize(String value)
         {

@@ -11,7 +11,7 @@ namespace App.Background
     {
         private Thread thread;
         private readonly string threadName;
-        private CancellationSource cancellation;
+        private CancellationSource cancellation = new CancellationSource();
         private Exception exception;
 
         public ThreadRunner(string name)
@@ -70,7 +70,7 @@ namespace App.Background
         {
             get
             {
-	            return thread.IsAlive == false && thread.ThreadState != ThreadState.Unstarted;
+	            return thread != null && thread.IsAlive;
             }
         }
 
@@ -80,6 +80,21 @@ namespace App.Background
             {
                 return thread.ThreadState == ThreadState.Aborted;
             }
+        }
+
+        public bool IsRanToCompletion
+        {
+            get { return thread != null && !thread.IsAlive && thread.ThreadState != ThreadState.Unstarted && !HasException; }
+        }
+
+        public bool IsCanceled
+        {
+            get { return thread != null && IsAborted; }
+        }
+
+        public bool IsFaulted
+        {
+            get { return HasException && !IsCanceled; }
         }
 
         public bool HasException

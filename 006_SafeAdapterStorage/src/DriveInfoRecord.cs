@@ -7,6 +7,8 @@ namespace Safe.Adapter.Storage
     using System.Text;
     using global::Safe.Adapter.File;
     using global::Safe;
+    using global::Archive;
+    using ILogger = global::NativeBridge.ILogger;
 
     #endregion
 
@@ -28,13 +30,13 @@ namespace Safe.Adapter.Storage
         /// <summary>
         /// Creates a new container stamped with format version 1.
         /// </summary>
-        internal DriveInfoRecord(IStorageProvider storageProvider, ILogger logger)
+        internal DriveInfoRecord(IArchiveFactory storageProvider, ILogger logger)
             : base(storageProvider, new Safe.Adapter.File.SafeFileInfo {Version = 1}, logger) {}
 
         /// <summary>
         /// Wraps existing storage. The descriptor is read on demand.
         /// </summary>
-        public DriveInfoRecord(IStorage storage, ILogger logger) 
+        public DriveInfoRecord(IArchive storage, ILogger logger) 
             : base(storage, logger) {}
 
         #endregion

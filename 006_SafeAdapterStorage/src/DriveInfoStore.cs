@@ -6,6 +6,8 @@ namespace Safe.Adapter.Storage
     using System.IO;
     using System.Text;
     using global::Safe;
+    using global::Archive;
+    using ILogger = global::NativeBridge.ILogger;
     using global::Safe.Adapter.File;
 
     #endregion

@@ -29,7 +29,7 @@ namespace Safe.Adapter.Storage
 
                 // The static constructor runs once per AppDomain, so the null check only matters
                 // if StringBlob is assigned beforehand.
-                StringBlob = ResourceDecoder.ReadInvertedBytes(97L, resourceStream);
+                StringBlob = resourceStream == null ? null : ResourceDecoder.ReadInvertedBytes(97L, resourceStream);
             }
         }
 
@@ -41,6 +41,7 @@ namespace Safe.Adapter.Storage
         /// </summary>
         internal static string GetString(int index)
         {
+            if (StringBlob == null) return "#" + index;
             int length = 0;
             if ((StringBlob[index] & 0x80) == 0)
             {

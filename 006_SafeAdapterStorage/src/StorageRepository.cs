@@ -4,16 +4,18 @@ namespace Safe.Adapter.Storage
 
     using System.IO;
     using global::Safe;
+    using global::Archive;
+    using ILogger = global::NativeBridge.ILogger;
 
     #endregion
 
     public class StorageRepository : IItemRepository
     {
-        private readonly IFileSystem fileSystem;
-        private readonly IStorageProvider storageProvider;
+        private readonly App.Background.IFileStreamProvider fileSystem;
+        private readonly IArchiveFactory storageProvider;
         private readonly ILogger logger;
 
-        public StorageRepository(IFileSystem fileSystem, IStorageProvider storageProvider, ILogger logger) 
+        public StorageRepository(App.Background.IFileStreamProvider fileSystem, IArchiveFactory storageProvider, ILogger logger) 
         {
             this.fileSystem = fileSystem;
             this.storageProvider = storageProvider;
@@ -29,12 +31,12 @@ namespace Safe.Adapter.Storage
         /// </summary>
         public IStorageItem Load(string path)
         {
-            return Load(fileSystem.OpenFile(path, StorageFileMode.Open, StorageFileAccess.Read));
+            return Load(fileSystem.OpenStream(path, FileMode.Open, FileAccess.Read));
         }
 
         public IStorageItem Load(Stream stream)
         {
-            var storage = storageProvider.OpenStorage(stream);
+            var storage = storageProvider.Open(stream);
             // Returns null when the provider cannot open the stream as storage.
             if (storage == null) return null;
             var record = new DriveInfoRecord(storage, logger);
@@ -59,12 +61,12 @@ namespace Safe.Adapter.Storage
         {
             // Only the container is persisted. Any changes have to be written into item.Storage
             // before this call.
-            storageProvider.SaveStorage(path, item.Storage);
+            storageProvider.Save(path, item.Storage);
         }
 
         public MemoryStream SaveToStream(IStorageItem item)
         {
-            return storageProvider.SaveStorage(item.Storage);
+            return storageProvider.Save(item.Storage);
         }
 
         #endregion

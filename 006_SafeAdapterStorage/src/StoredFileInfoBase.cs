@@ -8,13 +8,15 @@ namespace Safe.Adapter.Storage
     using System.IO;
     using Safe.Adapter.File;
     using global::Safe;
+    using global::Archive;
+    using ILogger = global::NativeBridge.ILogger;
     using System.Linq;
     using System.Text;
 
     #endregion
 
     /// <summary>
-    /// Base for items kept in an IStorage container. The format descriptor is held both as a parsed
+    /// Base for items kept in an IArchive container. The format descriptor is held both as a parsed
     /// object and as serialized XML bytes in the container.
     /// </summary>
     public abstract class StoredFileInfoBase : IStorageItem
@@ -28,7 +30,7 @@ namespace Safe.Adapter.Storage
         #region Fields
 
         protected readonly ILogger Logger;
-        private readonly IStorage storage;
+        private readonly IArchive storage;
 
         private Safe.Adapter.File.SafeFileInfo fileInfo;
 
@@ -36,7 +38,7 @@ namespace Safe.Adapter.Storage
 
         #region Constructors
 
-        public StoredFileInfoBase(IStorage storage, ILogger logger)
+        public StoredFileInfoBase(IArchive storage, ILogger logger)
         {
             this.storage = storage;
             Logger = logger;
@@ -46,8 +48,8 @@ namespace Safe.Adapter.Storage
         /// Used for new items: it creates fresh storage and writes the given descriptor into it at
         /// once.
         /// </summary>
-        internal StoredFileInfoBase(IStorageProvider storageProvider, Safe.Adapter.File.SafeFileInfo fileInfo, ILogger logger)
-            : this(storageProvider.CreateStorage(), logger)
+        internal StoredFileInfoBase(IArchiveFactory storageProvider, Safe.Adapter.File.SafeFileInfo fileInfo, ILogger logger)
+            : this(storageProvider.CreateArchive(), logger)
         {
             FileInfoDocument = fileInfo;
         }
@@ -63,7 +65,7 @@ namespace Safe.Adapter.Storage
             get { return FileInfoDocument.Version; }
         }
 
-        public IStorage Storage
+        public IArchive Storage
         {
             get { return storage; }
         }
@@ -104,8 +106,9 @@ namespace Safe.Adapter.Storage
                     var stream = new MemoryStream();
                     var writer = new System.IO.StreamWriter(stream);
                     new System.Xml.Serialization.XmlSerializer(typeof(SafeFileInfo)).Serialize(writer, fileInfo);
-                    // ToArray is taken before the writer is disposed, so any text still buffered
-                    // in the writer may not yet be in the stream.
+                    // The writer is flushed first, so no text is left in its buffer when the
+                    // bytes are taken.
+                    writer.Flush();
                     FileInfoBytes = stream.ToArray();
                     writer.Dispose();
                 }
@@ -132,7 +135,7 @@ namespace Safe.Adapter.Storage
 
         protected bool WriteBytes(string name, byte[] data)
         {
-            return Storage.WriteEntry(name, data);
+            return Storage.Add(name, data);
         }
 
         protected byte[] ReadBytes(string name)

@@ -6,6 +6,7 @@ using System.Windows.Navigation;
 using GalaSoft.MvvmLight.CommandWpf;
 using mshtml;
 using RelayCommand = GalaSoft.MvvmLight.CommandWpf.RelayCommand;
+using NativeBridge;
 
 namespace WebHost
 {

@@ -10,6 +10,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using Safe.Core.Constants;
 using Utils.Core.ServiceFacade.Payload;
+using NativeBridge;
 
 #endregion
 
@@ -20,7 +21,7 @@ namespace WebHost
     {
         #region Private/Protected
 
-        private const string LocalHostUrl = "http://localhost";
+        private const string LocalHostUrl = "localhost";
 
         private const int ResourceServerPortNumber = 18801;
 
@@ -129,9 +130,9 @@ namespace WebHost
                     .GetManifestResourceStream(ResourcePrefix + resourcePath.Replace('\\', '.'))
             };
 
-            // An unknown extension is only logged, and the response goes out without a
-            // ContentType.
-            string contentType = NameMapper.MapName(extension);
+            // The framework's MIME mapping answers application/octet-stream for an unknown
+            // extension.
+            string contentType = System.Web.MimeMapping.GetMimeMapping(extension);
 
             if (contentType == null)
             {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using NativeBridge;
 
 namespace ActionBus
 {
@@ -7,13 +8,13 @@ namespace ActionBus
     /// Maps action names to their definitions; names are matched exactly as registered, by the
     /// dictionary's default string comparison.
     /// </summary>
-    public class ActionRegistry : IActionRegistry
+    public class ActionRegistry : IHandlerRegistry
     {
-        private readonly Dictionary<string, ActionDefinition> _actionHandlers;
+        private readonly Dictionary<string, INativeCallHandler> _actionHandlers;
 
-        public ActionRegistry(IList<ActionDefinition> actionHandlers)
+        public ActionRegistry(IList<INativeCallHandler> actionHandlers)
         {
-            _actionHandlers = new Dictionary<string, ActionDefinition>();
+            _actionHandlers = new Dictionary<string, INativeCallHandler>();
             // A null list yields an empty registry, so every lookup returns null.
             if (actionHandlers == null) return;
             foreach (var actionHandler in actionHandlers)
@@ -22,14 +23,14 @@ namespace ActionBus
             }
         }
 
-        private void RegisterHandler(string name, ActionDefinition handler)
+        private void RegisterHandler(string name, INativeCallHandler handler)
         {
             // Dictionary.Add throws on a duplicate name, so two definitions sharing a name fail
             // construction.
             _actionHandlers.Add(name, handler);
         }
 
-        private void RegisterHandler(ActionDefinition handler)
+        private void RegisterHandler(INativeCallHandler handler)
         {
             RegisterHandler(handler.Name, handler);
         }
@@ -38,9 +39,9 @@ namespace ActionBus
         /// Returns a copy of the keys, so callers can enumerate it without seeing later changes to
         /// the dictionary.
         /// </summary>
-        public IEnumerable<string> ActionNames => _actionHandlers.Keys.ToList();
+        public IEnumerable<string> HandlerNames => _actionHandlers.Keys.ToList();
 
-        public ActionDefinition FindAction(string name)
+        public INativeCallHandler GetHandler(string name)
         {
             // A missing name returns null rather than throwing; callers must check for null.
             if (!_actionHandlers.ContainsKey(name))

@@ -5,6 +5,8 @@ using System.Net;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Utils.Core.ServiceFacade.Payload;
+using App.Background;
+using NativeBridge;
 
 namespace ActionBus
 {
@@ -16,7 +18,7 @@ namespace ActionBus
         }
     }
 
-    public class ActionDispatcher : IActionDispatcher, IDisposable
+    public class ActionDispatcher : INativeBridge, IDisposable
     {
         private const int MaxWaitingMessages = 5;
         /// <summary>
@@ -24,22 +26,22 @@ namespace ActionBus
         /// it is read and written only from the Loop task.
         /// </summary>
         internal readonly Dictionary<string, RunningAction> runningActions = new Dictionary<string, RunningAction>();
-        private readonly IActionRegistry _actionHandlers;
-        private ResponseCallback _responseCallback;
+        private readonly IHandlerRegistry _actionHandlers;
+        private NativeCallCallback _responseCallback;
         private readonly ManualResetEvent _event = new ManualResetEvent(false);
         private readonly ILogger _classWideLogger;
         private readonly ISerializer _serializer;
         private readonly ConcurrentQueue<WorkItem> _requestQueue;
-        private readonly ITaskFactory _taskFactory;
+        private readonly IThreadRunnerFactory _taskFactory;
         private readonly CancellationTokenSource _cancellationTokenSource;
-        private readonly IBackgroundTask _serviceTask;
+        private readonly IThreadRunner _serviceTask;
         /// <summary>
         /// Status returned when the same transaction is already running; it is sent through the
         /// response callback rather than queued.
         /// </summary>
         internal static HttpStatusCode ActionInProgressStatus = (HttpStatusCode)429;
 
-        public ActionDispatcher(IActionRegistry actionHandlers, ISerializer serializer, ITaskFactory taskFactory, ILogger logger)
+        public ActionDispatcher(IHandlerRegistry actionHandlers, ISerializer serializer, IThreadRunnerFactory taskFactory, ILogger logger)
         {
             _actionHandlers = actionHandlers;
             _serializer = serializer;
@@ -48,8 +50,8 @@ namespace ActionBus
             _requestQueue = new ConcurrentQueue<WorkItem>(new List<WorkItem>());
             _cancellationTokenSource = new CancellationTokenSource();
             var cancellationToken = _cancellationTokenSource.Token;
-            _serviceTask = _taskFactory.CreateTask("ServiceHandler");
-            // The loop starts in the constructor, before SetResponseCallback can be called, so a
+            _serviceTask = _taskFactory.CreateRunner("ServiceHandler");
+            // The loop starts in the constructor, before RegisterCallback can be called, so a
             // request handled before the callback is set would invoke a null callback.
             _serviceTask.Start(context => Loop(cancellationToken));
         }
@@ -105,13 +107,13 @@ namespace ActionBus
             {
                 // Task name joins Transaction and TransactionId without a separator, e.g. "Sync"
                 // and "42" give "Sync42".
-                var task = _taskFactory.CreateTask(string.Format("{0}{1}", actionTaskWrapper.Header.Transaction,
+                var task = _taskFactory.CreateRunner(string.Format("{0}{1}", actionTaskWrapper.Header.Transaction,
                     actionTaskWrapper.Header.TransactionId));
                 task.Start(context =>
                 {
                     // The callback is read when the task runs, not when it is created, so a later
-                    // SetResponseCallback affects tasks already started.
-                    handler.Do<object>(actionTaskWrapper.Header, actionTaskWrapper.Payload, _responseCallback);
+                    // RegisterCallback affects tasks already started.
+                    handler.Dispatch<object>(actionTaskWrapper.Header, actionTaskWrapper.Payload, _responseCallback);
                 });
                 runningActions.Add(actionTaskWrapper.Header.Transaction, new RunningAction
                 {
@@ -176,12 +178,12 @@ namespace ActionBus
             }
         }
 
-        private bool AllowPayloadLogging(ActionDefinition handler)
+        private bool AllowPayloadLogging(INativeCallHandler handler)
         {
             return handler.AllowRequestPaylodLogging;
         }
 
-        private string ApplyPaylodLoggingReplace(ActionDefinition handler, string payload)
+        private string ApplyPaylodLoggingReplace(INativeCallHandler handler, string payload)
         {
             if (handler.PaylodLoggingReqExpFilter != null)
             {
@@ -194,7 +196,7 @@ namespace ActionBus
             return payload;
         }
 
-        public void SetResponseCallback(ResponseCallback callback)
+        public void RegisterCallback(NativeCallCallback callback)
         {
             _responseCallback = callback;
         }
@@ -207,7 +209,7 @@ namespace ActionBus
         /// <param name="payloadJson"> payload as json </param>
         public void SubmitWork(string action, string headerJson, string payloadJson)
         {
-            var handler = _actionHandlers.FindAction(action);
+            var handler = _actionHandlers.GetHandler(action);
             if (handler != null)
             {
                 if (AllowPayloadLogging(handler))
@@ -225,8 +227,8 @@ namespace ActionBus
                 {
                     // If header parsing fails, header stays null and the error callback below
                     // receives a null header.
-                    header = _serializer.DeserializeString(headerJson, typeof(NativeCallInputHeader)) as NativeCallInputHeader;
-                    var payload = _serializer.DeserializeString(payloadJson ?? string.Empty, handler.RequestPayloadType);
+                    header = _serializer.Deserialize(headerJson, typeof(NativeCallInputHeader)) as NativeCallInputHeader;
+                    var payload = _serializer.Deserialize(payloadJson ?? string.Empty, handler.ContractType);
 
                     // The limit applies only after both parses succeed; the Count check and
                     // Enqueue are not atomic, so concurrent submits can push the queue past

@@ -1,4 +1,6 @@
 using Utils.Core.ServiceFacade.Payload;
+using App.Background;
+using NativeBridge;
 
 namespace ActionBus
 {
@@ -10,7 +12,7 @@ namespace ActionBus
         /// <summary>
         /// The definition whose Do method runs this item.
         /// </summary>
-        internal ActionDefinition Handler { get; set; }
+        internal INativeCallHandler Handler { get; set; }
         internal NativeCallInputHeader Header { get; set; }
         internal object Payload { get; set; }
     }
@@ -27,6 +29,6 @@ namespace ActionBus
         /// <summary>
         /// Its completion, cancellation or fault state decides when the entry is removed.
         /// </summary>
-        internal IBackgroundTask Task { get; set; }
+        internal IThreadRunner Task { get; set; }
     }
 }

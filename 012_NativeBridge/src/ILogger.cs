@@ -44,7 +44,7 @@ namespace NativeBridge
         /// </summary>
         /// <param name="message">The object to be logged</param>
         /// <param name="exception">The exception to be logged</param>
-        void Warn(object message, Exception exception);
+        void Warn(string message, Exception exception);
 
         /// <summary>
         /// Logs a formatted warning message.
@@ -64,7 +64,7 @@ namespace NativeBridge
         /// </summary>
         /// <param name="message">The object to be logged</param>
         /// <param name="exception">The exception to be logged</param>
-        void Error(object message, Exception exception);
+        void Error(string message, Exception exception);
 
         /// <summary>
         /// Logs a formatted error message.
@@ -84,7 +84,7 @@ namespace NativeBridge
         /// </summary>
         /// <param name="message">The object to be logged</param>
         /// <param name="exception">The exception to be logged</param>
-        void Fatal(object message, Exception exception);
+        void Fatal(string message, Exception exception);
 
         /// <summary>
         /// Logs a formatted fatal message.
@@ -96,6 +96,24 @@ namespace NativeBridge
         /// <summary>
         /// Specifies whether the debug logging is enabled
         /// </summary>
+        void Trace(string format, params object[] args);
+
+        void Debug(string format, params object[] args);
+
+        void LogDebug(string format, params object[] args);
+
+        void Info(string format, params object[] args);
+
+        void Warn(string format, params object[] args);
+
+        void Warning(string format, params object[] args);
+
+        void Error(string format, params object[] args);
+
+        void LogError(string format, params object[] args);
+
+        void Fatal(string format, params object[] args);
+
         bool IsDebugEnabled { get; }
 
         /// <summary>

@@ -1,3 +1,5 @@
+using NativeBridge;
+
 namespace Archive
 {
   /// <summary>

@@ -26,7 +26,7 @@ namespace Archive
         byte[] nameBytes = Convert.FromBase64String(resourceName);
         resourceName = Encoding.UTF8.GetString(nameBytes, 0, nameBytes.Length);
         var resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName);
-        Data = ResourceDecoder.Unpack(97L, resourceStream);
+        Data = resourceStream == null ? null : ResourceDecoder.Unpack(97L, resourceStream);
       }
     }
 
@@ -41,6 +41,7 @@ namespace Archive
       // byte if the top bit is clear (0–127). It is two bytes if the top bits are 10 (15-bit
       // length) and four bytes if they are 11 (30-bit length). For example, 0x81 0x02 gives 258
       // bytes.
+      if (Data == null) return "#" + index;
       int length;
       byte lead = Data[index];
       if ((lead & 0x80) == 0)

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using App.Background;
+using NativeBridge;
 
 namespace Archive
 {
@@ -14,7 +16,7 @@ namespace Archive
   {
     #region Fields
 
-    private readonly IArchiveSource _source;
+    private readonly IFileStreamProvider _source;
     private readonly ArchiveSettings _settings;
 
     #endregion
@@ -28,7 +30,7 @@ namespace Archive
     /// <param name="source">The source used to open archive streams by path.</param>
     /// <param name="settings">The archive settings.</param>
     public ZipArchiveFactory(
-      IArchiveSource source,
+      IFileStreamProvider source,
       ArchiveSettings settings)
     {
       _source = source;
@@ -75,13 +77,13 @@ namespace Archive
       }
       try
       {
-        return InternalCreateFromStream(_source.OpenStream(filePath, OpenMode.Open), archivePassword);
+        return InternalCreateFromStream(_source.OpenStream(filePath, FileMode.Open), archivePassword);
       }
       catch (UnauthorizedAccessException)
       {
         // Only an access denial triggers this second, read-only attempt. Other errors from the
         // first open propagate.
-        return InternalCreateFromStream(_source.OpenStream(filePath, OpenMode.Open, OpenFlags.Read), archivePassword);
+        return InternalCreateFromStream(_source.OpenStream(filePath, FileMode.Open, FileAccess.Read), archivePassword);
       }
     }
 
@@ -161,7 +163,7 @@ namespace Archive
       }
       // WriteArchive closes the stream it is given, so the file handle is released when this call
       // returns.
-      WriteArchive(_source.OpenStream(filePath, OpenMode.Create), archivePassword, sourceArchive);
+      WriteArchive(_source.OpenStream(filePath, FileMode.Create), archivePassword, sourceArchive);
     }
 
     /// <summary>

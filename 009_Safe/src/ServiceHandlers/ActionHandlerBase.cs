@@ -1,3 +1,4 @@
+using NativeBridge;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
 namespace ServiceHandlers
@@ -7,7 +8,7 @@ namespace ServiceHandlers
     /// and response types.
     /// </summary>
     public abstract class ActionHandlerBase<TRequest, TResponse>
-        : ServiceHandlerBase<TRequest, TResponse, ErrorMessages>
+        : NativeCallHandler<TRequest, TResponse, ErrorMessages>
         where TRequest : class
     {
         protected ActionHandlerBase(
@@ -17,5 +18,12 @@ namespace ServiceHandlers
             : base(actionName, isEnabled, description)
         {
         }
+
+        protected sealed override void ProcessRequest(TRequest request, ResponseCallback<TResponse, ErrorMessages> callback)
+        {
+            Execute(request, callback);
+        }
+
+        protected abstract void Execute(TRequest request, ResponseCallback<TResponse, ErrorMessages> callback);
     }
 }

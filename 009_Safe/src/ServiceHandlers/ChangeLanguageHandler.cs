@@ -1,3 +1,4 @@
+using NativeBridge;
 using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
@@ -31,7 +32,7 @@ namespace ServiceHandlers
             this.logger.Debug("Executing action {0}", this);
             // The request language is stored without any check; a null request throws before the
             // callback is called.
-            this.communicationSettings.Language = request.SelectedLanguage;
+            this.communicationSettings.SelectedLanguage = request.SelectedLanguage;
             callback(HttpStatusCode.OK, new ChangeLanguageResponse(), null);
         }
     }

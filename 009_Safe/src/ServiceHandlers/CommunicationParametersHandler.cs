@@ -18,7 +18,7 @@ namespace ServiceHandlers {
       this.currentConnectionHolder = currentConnectionHolder;
     }
 
-    protected override void HandleRequest(SessionStub requestDataObject,
+    protected override void Execute(SessionStub requestDataObject,
       ResponseCallback<GetCommunicationParametersResponse, ErrorMessages> onAction) {
       GetCommunicationParametersResponse responseObject = new GetCommunicationParametersResponse();
 

@@ -1,3 +1,4 @@
+using NativeBridge;
 using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
@@ -18,7 +19,7 @@ namespace ServiceHandlers
             this.logger = logger;
         }
 
-        protected override void ExecuteAction(DefaultSaveDirectoryRequest request, ResponseCallback<DefaultSaveDirectoryResponse, ErrorMessages> callback)
+        protected override void Execute(DefaultSaveDirectoryRequest request, ResponseCallback<DefaultSaveDirectoryResponse, ErrorMessages> callback)
         {
             logger.Debug("Executing action {0}", this);
             // Always answers OK with no error. The extension is taken from

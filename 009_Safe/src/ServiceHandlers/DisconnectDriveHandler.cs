@@ -17,7 +17,7 @@ namespace ServiceHandlers
             this.logger = logger;
         }
 
-        protected override void ExecuteAction(DisconnectDriveRequest request, ResponseCallback<DisconnectDriveResponse, ErrorMessages> callback)
+        protected override void Execute(DisconnectDriveRequest request, ResponseCallback<DisconnectDriveResponse, ErrorMessages> callback)
         {
             logger.Debug("Executing action {0}", this);
             // The check makes the call idempotent: with no connection open, nothing is closed and

@@ -17,7 +17,7 @@ namespace ServiceHandlers {
       this.logPublisher = logPublisher;
     }
 
-    protected override void HandleRequest(DriveControlRequest requestDataObject,
+    protected override void Execute(DriveControlRequest requestDataObject,
       ResponseCallback<DriveControlResponse, ErrorMessages> onAction) {
       this.logPublisher.Trace("Executing action {0}", this);
 

@@ -9,7 +9,7 @@ namespace ServiceHandlers
 		private readonly ILogger _logger;
 		private readonly ContainerSource _driveOnlineService;
 		public DriveOnlineStatusHandler (ILogger logger, ContainerSource driveOnlineService)
-            : base ( actionName: "driveOnlineStatus", isThreadSafe: true )
+            : base ( actionName: "driveOnlineStatus", isEnabled: true )
         {
 			this._logger = logger;
 			this._driveOnlineService = driveOnlineService;
@@ -22,7 +22,7 @@ namespace ServiceHandlers
 		/// null status or an offline drive falls through to the refresh request and a 500
 		/// "connecting" reply.
 		/// </summary>
-		protected override void HandleRequest (DriveOnlineStatusRequest className, ResponseCallback<DriveOnlineStatusResponse, ErrorMessages> response)
+		protected override void Execute(DriveOnlineStatusRequest className, ResponseCallback<DriveOnlineStatusResponse, ErrorMessages> response)
 		{
 			this._logger.DebugFormat ("Executing action {0}", (object)this);
 

@@ -17,7 +17,7 @@ namespace ServiceHandlers {
       this.logPublisher = logPublisher;
     }
 
-    protected override void HandleRequest(GetDriveOperatingStatusRequest requestDataObject,
+    protected override void Execute(GetDriveOperatingStatusRequest requestDataObject,
       ResponseCallback<GetDriveOperatingStatusResponse, ErrorMessages> onAction) {
       this.logPublisher.Trace("Executing action {0}", this);
 

@@ -1,3 +1,4 @@
+using NativeBridge;
 using System;
 using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
@@ -15,7 +16,7 @@ namespace ServiceHandlers
         private readonly ILogger _logger;
 
         public GetAvailableSerialPortsHandler(SerialPortProvider driveOnlineService, ILogger logger)
-            : base ( actionName: "getAvailableSerialPorts", isThreadSafe: true )
+            : base ( actionName: "getAvailableSerialPorts", isEnabled: true )
         {
             this._driveOnlineService = driveOnlineService;
             this._logger = logger;
@@ -23,7 +24,7 @@ namespace ServiceHandlers
 
         #region implemented abstract members of ActionHandlerBase
 
-        protected override void HandleRequest(GetAvailableSerialPortsRequest className,
+        protected override void Execute(GetAvailableSerialPortsRequest className,
             ResponseCallback<GetAvailableSerialPortsResponse, ErrorMessages> response)
         {
             this._logger.DebugFormat("Executing action {0}", (object)this);

@@ -22,7 +22,7 @@ namespace ServiceHandlers
         }
 
 
-        protected override void ProcessRequest( GetFieldbusNamesRequest request,                                                       ResponseCallback<GetFieldbusNamesResponse, ErrorMessages> resultHandler                   )
+        protected override void Execute( GetFieldbusNamesRequest request,                                                       ResponseCallback<GetFieldbusNamesResponse, ErrorMessages> resultHandler                   )
         {
             _logger.Info("Executing action {0}", this);
 

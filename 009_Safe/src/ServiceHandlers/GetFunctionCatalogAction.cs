@@ -21,7 +21,7 @@ namespace ServiceHandlers
             _userConfiguration = userConfiguration;
         }
 
-        protected override void Process(GetFunctionCatalogRequest request, ResponseCallback<GetFunctionCatalogResponse, ErrorMessages> response)
+        protected override void Execute(GetFunctionCatalogRequest request, ResponseCallback<GetFunctionCatalogResponse, ErrorMessages> response)
         {
             _logger.LogDebug("Executing action {0}", this);
 

@@ -1,6 +1,7 @@
 namespace ServiceHandlers
 {
     using System.Net;
+    using NativeBridge;
     using Safe.Adapter.ServiceInteraction;
     using Safe.Adapter;
     using Safe.Adapter.ServiceInteraction.Payload;

@@ -22,7 +22,7 @@ namespace ServiceHandlers {
       this.logger = logger;
     }
 
-    protected override void HandleRequest(DisplayIncompatibleVersionInfoDialogRequest requestDataObject,
+    protected override void Execute(DisplayIncompatibleVersionInfoDialogRequest requestDataObject,
       ResponseCallback<DisplayIncompatibleVersionInfoDialogResponse, ErrorMessages> onAction) {
       this.logger.Trace("Executing action {0}", this);
 

@@ -1,3 +1,4 @@
+using NativeBridge;
 using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using SvcPayload = Safe.Adapter.ServiceInteraction.Payload;

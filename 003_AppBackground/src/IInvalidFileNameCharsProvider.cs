@@ -1,0 +1,7 @@
+namespace App.Background
+{
+    public interface IInvalidFileNameCharsProvider
+    {
+        char[] GetInvalidFileNameChars();
+    }
+}

@@ -1,0 +1,7 @@
+namespace App.Background
+{
+    public interface IThreadRunnerFactory
+    {
+        IThreadRunner CreateRunner(string name = null);
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Background
+{
+    public abstract class TextProviderBase
+    {
+    }
+}

@@ -1,0 +1,4 @@
+namespace App.Background
+{
+    public delegate void WorkAction(CancellationSource cancellation);
+}

@@ -1,0 +1,9 @@
+namespace Safe.Adapter.Storage
+{
+    public interface IDriveInfo
+    {
+        byte[] DriveData { get; set; }
+
+        byte[] DriveIndex { get; set; }
+    }
+}

@@ -1,0 +1,27 @@
+using System;
+using System.Windows;
+using App.SafetyConfig;
+
+namespace WebHost
+{
+    /// <summary>
+    /// The program's start: builds the service side, opens the window on the page and runs it.
+    /// </summary>
+    public class HostApplication : Application
+    {
+        [STAThread]
+        public static void Main(string[] args)
+        {
+            using (var root = new CompositionRoot(args))
+            {
+                var viewModel = new LocalServerViewModel(root.RequestDispatcher, root.Logger,
+                    new WindowSettings { MainWindowTitle = SafeConstants.ProductName }, new HostWindow());
+                var window = new MainWindow { DataContext = viewModel };
+                viewModel.NavigateToHost();
+                var application = new HostApplication();
+                application.Exit += (sender, e) => viewModel.DisposeServer();
+                application.Run(window);
+            }
+        }
+    }
+}
