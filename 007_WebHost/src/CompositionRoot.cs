@@ -14,7 +14,10 @@ namespace WebHost
     /// </summary>
     public class CompositionRoot : IDisposable
     {
-        public CompositionRoot(string[] commandLineArgs)
+        /// <param name="saveFileDialog">The window's save dialog; null where there is no window.</param>
+        /// <param name="openFileDialog">The window's open dialog; null where there is no window.</param>
+        public CompositionRoot(string[] commandLineArgs, ISaveFileDialogService saveFileDialog = null,
+            IFileDialogService openFileDialog = null)
         {
             Logger = new FileLogger(Path.Combine(
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Safe", "Safe.log"));
@@ -28,6 +31,8 @@ namespace WebHost
                     new SaveDirectoryStore(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments)), Logger),
                 new StartupFromFileAction(new FileStartupService(commandLineArgs), Logger),
                 new GetAvailableSerialPortsHandler(new SerialPortProvider(), Logger),
+                new OpenFileDialogAction(Logger, openFileDialog),
+                new PrintCommissioningReportAction(new HtmlReportPrinter(), Logger),
             };
             Dispatcher = new ActionDispatcher(new ActionRegistry(handlers), serializer, new ThreadRunnerFactory(), Logger);
             // Answers that come before the page registers its own handler are only logged.

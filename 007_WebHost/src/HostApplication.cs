@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using App.Background;
 using App.SafetyConfig;
 
 namespace WebHost
@@ -12,7 +13,9 @@ namespace WebHost
         [STAThread]
         public static void Main(string[] args)
         {
-            using (var root = new CompositionRoot(args))
+            var ownerWindow = new Lazy<Window>(() => Current.MainWindow);
+            using (var root = new CompositionRoot(args, new SaveFileDialogService(ownerWindow),
+                new OpenFileDialogService(ownerWindow)))
             {
                 var viewModel = new LocalServerViewModel(root.RequestDispatcher, root.Logger,
                     new WindowSettings { MainWindowTitle = SafeConstants.ProductName }, new HostWindow());

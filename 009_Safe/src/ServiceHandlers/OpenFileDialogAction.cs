@@ -3,6 +3,8 @@ namespace ServiceHandlers
 	using System;
 	using System.Diagnostics;
 	using System.Net;
+	using App.Background;
+	using NativeBridge;
 	using Safe.Adapter.ServiceInteraction.Payload.Error;
 	using FileDialogPayload = Safe.Adapter.ServiceInteraction.Payload.FileDialog;
 

@@ -2,6 +2,7 @@ namespace ServiceHandlers
 {
 	using System;
 	using System.Net;
+	using NativeBridge;
 	using System.Text;
 	using Safe.Adapter.ServiceInteraction.Payload;
 	using Safe.Adapter.ServiceInteraction.Payload.CommissioningReport;

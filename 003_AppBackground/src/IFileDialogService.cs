@@ -1,0 +1,9 @@
+using System;
+
+namespace App.Background
+{
+    public interface IFileDialogService
+    {
+        Boolean ShowDialog(out String fileName, String title, String filterDescription, String fileExtension);
+    }
+}
