@@ -4,6 +4,7 @@ using Safe.Core.Container;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
 	#region Ownerships
 
 	/// <summary>

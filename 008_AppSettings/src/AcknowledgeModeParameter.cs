@@ -4,6 +4,7 @@ using Safe.Adapter.SafetyFunction.Enums;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Choice parameter with two options, automatic and manual. The choice is stored as a bool on
     /// the device: the enum value goes through Convert.ToBoolean, so any nonzero value becomes
@@ -27,7 +28,7 @@ namespace App.Settings
             if (parameterId == ParameterId2.AcknowledgeModeSafetyFunction9)
             {
                 var manualReference = new SafetyParameterReference(ParameterKind.Configuration, ParameterId2.ManualAcknowledgeEnabled);
-                allowances.Add(new ChoiceOption(SafetyOptionValues.AcknowledgeManual, Convert.ToInt32(AcknowledgeModeValue.Manual), new SafetyFunctionCondition(manualReference, Convert.ToInt32(true))));
+                allowances.Add(new ChoiceOption(SafetyOptionValues.AcknowledgeManual, Convert.ToInt32(AcknowledgeModeValue.Manual), new ICondition[] { new SafetyFunctionCondition(manualReference, Convert.ToInt32(true)) }));
             }
             else
             {

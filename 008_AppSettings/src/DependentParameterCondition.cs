@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Text;
 
 namespace App.Settings{
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// A condition on one parameter value that depends on the listed operands.
     /// </summary>

@@ -5,6 +5,7 @@ using Safe.Core.Container;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Parameter for one of four option-board safety inputs. The ParameterId (SdtInput1 to
     /// SdtInput4) picks which input this instance reads and writes. Reading and writing go through

@@ -1,5 +1,6 @@
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId; using ControlMode = Safe.Core.Container.OutputModeA; using OutputSelect = Safe.Core.Container.OutputSelect;
     using System;
     using System.Collections.Generic;
     using Safe.Adapter.SafetyFunction.Enums;

@@ -1,4 +1,5 @@
 namespace App.Settings {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
 	
 	public class DigitalOutputModule : SafetyFunctionDefinition {
 		

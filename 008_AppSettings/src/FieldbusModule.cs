@@ -4,6 +4,7 @@ using Safe.Core.Container;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
 	public class FieldbusModule : SafetyFunctionDefinition
 	{
 	    #region 01 - SafetyFunctionClass

@@ -5,6 +5,7 @@ using Safe.Core.Container;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
   /// <summary>
   /// General configuration page of the drive; only the settings list and the label character rule
   /// are supplied, and dependencies and conditions are null.

@@ -98,6 +98,20 @@ public abstract class ParameterBase : ConfigItem, IParameterSource
     {
         get;
     }
+
+    // The same parameter as the handlers read it (ServiceHandlers.IFunctionParameter). A text
+    // parameter keeps its length in Decimals and its default text in Unit; every other parameter
+    // keeps its unit in Limits.
+    App.SafetyConfig.ILocalisable ServiceHandlers.IFunctionParameter.SafetyUnit { get { return Limits; } }
+    double? ServiceHandlers.IFunctionParameter.DoubleValue { get { return DefaultValue; } }
+    double? ServiceHandlers.IFunctionParameter.MinDoubleValue { get { return Minimum; } }
+    double? ServiceHandlers.IFunctionParameter.MaxDoubleValue { get { return Maximum; } }
+    string ServiceHandlers.IFunctionParameter.StringValue { get { return Unit; } }
+    int? ServiceHandlers.IFunctionParameter.MaxLength { get { return Decimals; } }
+    IEnumerable<App.SafetyConfig.IOption> ServiceHandlers.IFunctionParameter.SafetyParameterList { get { return Rules; } }
+    IEnumerable<App.SafetyConfig.IOption> ServiceHandlers.IFunctionParameter.ValueItems { get { return Rules; } }
+    object ServiceHandlers.IFunctionParameter.ReadValue(ServiceHandlers.DriveEntry container) { return ReadValue(container); }
+    void ServiceHandlers.IFunctionParameter.WriteValue(ServiceHandlers.DriveEntry container, object value) { WriteValue(container, value); }
 }internal class AssemblyInfoAttribute : Attribute
 {
             public AssemblyInfoAttribute(string str)

@@ -4,7 +4,8 @@ using Safe.Core.Container;
 
 namespace App.Settings
 {
-    public class ParameterCatalog : IParameterCatalog
+    using ParameterKind = Safe.Core.SafetyFunctionId;
+    public class ParameterCatalog : IParameterCatalog, ServiceHandlers.IFunctionCatalogSource
     {
         private readonly IList<CatalogEntry> parameters = new List<CatalogEntry>();
 
@@ -94,6 +95,22 @@ namespace App.Settings
         public IEnumerable<CatalogEntry> GetParameters()
         {
             // Returns the live list, not a copy.
+            return this.parameters;
+        }
+
+        // The handlers read the same pages through ServiceHandlers.IFunctionCatalogSource.
+        public IEnumerable<ServiceHandlers.ISafetyFunction> GetFunctions()
+        {
+            return this.parameters;
+        }
+
+        public IEnumerable<ServiceHandlers.ISafetyFunction> GetSafetyFunctions()
+        {
+            return this.parameters;
+        }
+
+        public IEnumerable<ServiceHandlers.ISafetyFunction> GetSafetyFunctionDataList()
+        {
             return this.parameters;
         }
     }

@@ -4,6 +4,7 @@ using Safe.Core.Container;
 using App.Settings;
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Choice setting that selects the SS1 or SS2 ramp, depending on the parameter id passed in.
     /// </summary>
@@ -18,9 +19,9 @@ namespace App.Settings
             optionList.Add(new ChoiceOption(SafetyOptionValues.GlobalPlc, (int)Ss1AndSs2RampSelectEnum.SelectOtherRamp, null));
             var ramp1Condition = CreateRamp1Condition();
             // Ramp 1 is offered only while its condition on Ramp1Enabled holds.
-            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp1, (int)Ss1AndSs2RampSelectEnum.SelectRamp4, ramp1Condition));
+            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp1, (int)Ss1AndSs2RampSelectEnum.SelectRamp4, new[] { ramp1Condition }));
             var ramp2Condition = CreateRamp2Condition();
-            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp2, (int)Ss1AndSs2RampSelectEnum.SelectRamp5, ramp2Condition));
+            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp2, (int)Ss1AndSs2RampSelectEnum.SelectRamp5, new[] { ramp2Condition }));
             options = optionList;
             // Index 1 is the Ramp 1 option, so this fixed selection depends on the order in which
             // the options are added above.

@@ -6,6 +6,7 @@ using SupportedEncoderSelect = Safe.Core.Container.SupportedEncoderSelect;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
 	
 	public class SqsIconBlock : SafetyFunctionDefinition
 	{
@@ -54,7 +55,7 @@ namespace App.Settings
 			SqsRampDecTimeParameter rampDecTolerance = new SqsRampDecTimeParameter( ParameterId2.SqsRampDecTolerance , 0.1 , rampConditions );
 			GainSetting2 gain = new GainSetting2( gainConditions );
 			List<ConfigItem> variants = new List<ConfigItem> ();
-			variants.Add( new AcknowledgeModeParameter( ParameterId2.SfAcknowledgeMode , SafetyGroupNames.SqsGroup , "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE" ) );
+			variants.Add( new AcknowledgeModeParameter( (ParameterId2)32 , SafetyGroupNames.SqsGroup , "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE" ) );
 			variants.Add( sqsType );
 			variants.Add( monitoringMode );
 			variants.Add( delay );

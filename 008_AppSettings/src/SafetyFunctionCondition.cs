@@ -1,6 +1,7 @@
 using System.Text;
 
 namespace App.Settings{
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// A parameter condition that also records which safety function it belongs to.
     /// </summary>

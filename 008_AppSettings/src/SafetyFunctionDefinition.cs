@@ -1,5 +1,6 @@
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     using System.Collections.Generic;
 
     /// <summary>
@@ -85,5 +86,12 @@ namespace App.Settings
                 this.hiddenInAddFunctions = value;
             }
         }
+
+        // The same page as the handlers read it (ServiceHandlers.ISafetyFunction).
+        IEnumerable<ServiceHandlers.IFunctionParameter> ServiceHandlers.ISafetyFunction.Parameters { get { return FunctionVariants; } }
+        IEnumerable<App.SafetyConfig.IDependentParameter> ServiceHandlers.ISafetyFunction.AffectedFieldIds { get { return FunctionDependencies; } }
+        IEnumerable<App.SafetyConfig.IFunctionReference> ServiceHandlers.ISafetyFunction.RequiredFunctionIds { get { return FunctionConditions; } }
+        IEnumerable<App.SafetyConfig.IPlausibilityRule> ServiceHandlers.ISafetyFunction.PlausibilityChecks { get { return FunctionSettings; } }
+        IEnumerable<IPage> ServiceHandlers.ISafetyFunction.SafetFunctionImageInformation { get { return FunctionImages; } }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 
 namespace App.Settings{
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Tests whether a safety function exists, through its Exists parameter.
     /// </summary>

@@ -1,6 +1,7 @@
 using System.Text;
 
 namespace App.Settings{
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Points to one parameter, optionally within a given safety function.
     /// </summary>

@@ -6,6 +6,7 @@ using Safe.Core;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     public class SarSafetyFunction
         : SafetyFunctionDefinition
     {

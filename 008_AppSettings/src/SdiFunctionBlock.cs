@@ -5,6 +5,7 @@ using System.Collections.Generic;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Safety function block with one diagram image, five parameters, one required encoder and four
     /// plausibility rules.

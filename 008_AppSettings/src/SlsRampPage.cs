@@ -1,5 +1,6 @@
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId; using Container = Safe.Core.Container;
 	using Safe.Adapter.SafetyFunction.Enums;
 	using Safe.Core;
 	using System;

@@ -4,6 +4,7 @@ using Safe.Core;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId; using Container = Safe.Core.Container;
     /// <summary>
     /// Класс, описывающий параметры функции безопасности.
     /// </summary>
@@ -119,7 +120,7 @@ namespace App.Settings
             // The order of this list is the order of the settings offered by the function.
             variants.Add(
                 new AcknowledgeModeParameter(
-                    ParameterId2.AcknowledgeMode,
+                    (ParameterId2)30,
                     SafetyGroupNames.Ss1Group,
                     "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE"));
             variants.Add(monitoringState);

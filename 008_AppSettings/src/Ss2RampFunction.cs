@@ -4,6 +4,7 @@ using Safe.Core.Container;
 using Safe.Adapter.SafetyFunction.Enums;
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Definition of the SS2 safe-stop function. It lists the function's configurable parameters,
     /// one diagram per monitoring mode, the parameter dependencies and the plausibility rules.

@@ -4,6 +4,7 @@ using Safe.Core.Container;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     public class SsmSetupWizard : SafetyFunctionDefinition
     {
 		readonly IEnumerable<IPage> _outputPictures;
@@ -16,7 +17,7 @@ namespace App.Settings
 			var ssmDefaultOn = new UInt32CounterParameter();
 			var ssmDefaultOff = new UInt32LimitParameter();
 
-			var ParInteger_1 = new AcknowledgeModeParameter(ParameterId2.AcknowledgeMode, SafetyGroupNames.SsmGroup, "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE");
+			var ParInteger_1 = new AcknowledgeModeParameter((ParameterId2)36, SafetyGroupNames.SsmGroup, "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE");
 			var ParInteger_1Settings = new List<ICondition>();
 			// The safety-state parameter is conditioned on manual acknowledge mode, so it depends
 			// on the acknowledge-mode parameter created just above.

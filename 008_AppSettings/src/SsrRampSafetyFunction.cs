@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace App.Settings
 {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Safety function definition for the SSR ramp. It wires a ramp selector to the diagrams,
     /// dependent operands and plausibility checks, all chosen by the selector's value.
@@ -59,7 +60,7 @@ namespace App.Settings
                 new List<ConfigItem>
                 {
                     new AcknowledgeModeParameter(
-                        ParameterId2.SfAcknowledgeMode,
+                        (ParameterId2)33,
                         SafetyGroupNames.SsrGroup,
                         "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE"),
                     rampSelector,

@@ -4,6 +4,7 @@ using Safe.Core.Container;
 
 
 namespace App.Settings {
+    using ParameterKind = Safe.Core.SafetyFunctionId;
     /// <summary>
     /// Defines the STO-SBC safety function: its parameters, the state image for each parameter
     /// combination, and two checks comparing the SS1 ramp time with the SS1 delay.
@@ -32,7 +33,7 @@ namespace App.Settings {
             var groupContext = new TimeoutSecondsParameter(output);
             var acknowledgeModeContext = new AcknowledgeModeParameter2(output);
 
-            paramDefinitions.Add(new AcknowledgeModeParameter(ParameterId2.AcknowledgeMode, SafetyGroupNames.StoGroup, "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE"));
+            paramDefinitions.Add(new AcknowledgeModeParameter((ParameterId2)28, SafetyGroupNames.StoGroup, "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE"));
             paramDefinitions.Add(safeStateParameter);
             paramDefinitions.Add(groupContext);
             paramDefinitions.Add(acknowledgeModeContext);
@@ -103,7 +104,7 @@ namespace App.Settings {
             var rampExceedsDelay = new ValidationRule(
                 string.Format("getParameterValue('{0}') > getParameterValue('{1}')", ParameterId2.Ss1RampDuration, ParameterId2.Ss1Delay),
                 PlausibilityMessageKeys.SrsSf00295,
-                new SafetyFunctionCondition(acknowledgeModeContext, Convert.ToInt32(SwitchState.Off)),
+                new ICondition[] { new SafetyFunctionCondition(acknowledgeModeContext, Convert.ToInt32(SwitchState.Off)) },
                 new IOperand[] { encoderReference, delayReference, acknowledgeModeReference });
 
             // Flags a ramp shorter than the delay. A ramp of 0 is excluded, so an unset ramp

@@ -13,7 +13,7 @@ namespace App.Configuration
     /// container, so that container is the only state that gets serialized. Setters do no range
     /// checks; each value is bounded only by its declared type.
     /// </summary>
-    public class DefaultSafetyConfig : Container2
+    public partial class DefaultSafetyConfig : Container2
     {
         /// <summary>
         /// Seeded from the clock by the parameterless Random constructor. On .NET Framework, two
@@ -79,8 +79,8 @@ namespace App.Configuration
             container.SfZeroSpeed = 15;
             // The demo configuration starts with exactly these two active functions, in this
             // order.
-            container.SfSafetyFunctionsInUse.Add(ActiveSafetyFunctions.SafeMaximumSpeed);
-            container.SfSafetyFunctionsInUse.Add(ActiveSafetyFunctions.SafeStopping0);
+            container.SfSafetyFunctionsInUse.Add(Safe.Core.Container.ActiveSafetyFunctions.SafeMaximumSpeed);
+            container.SfSafetyFunctionsInUse.Add(Safe.Core.Container.ActiveSafetyFunctions.SafeStopping0);
             container.SfSdIt1 = 10000;
             container.SfSdiTd2 = 20;
             container.SfSdiDeadband = 0;
@@ -144,7 +144,7 @@ namespace App.Configuration
             set { container.MetaDataProjectName = value; }
         }
 
-        public bool MetaDataSealed
+        public override bool MetaDataSealed
         {
             get { return container.MetaDataSealed; }
             set { container.MetaDataSealed = value; }
@@ -283,17 +283,17 @@ namespace App.Configuration
         /// These getters return the container's live lists with no setters. Callers edit entries in
         /// place, and those edits go straight into the serialized data.
         /// </summary>
-        public IList<OutGroupEntryA> OutGroup1 { get { return container.OutGroup1; } }
-        public IList<OutGroupEntryB> OutGroup2 { get { return container.OutGroup2; } }
-        public IList<OutGroupEntryC> OutGroup3 { get { return container.OutGroup3; } }
-        public IList<OutGroupEntryD> OutGroup4 { get { return container.OutGroup4; } }
+        public override IList<OutGroupEntryA> OutGroup1 { get { return container.OutGroup1; } }
+        public override IList<OutGroupEntryB> OutGroup2 { get { return container.OutGroup2; } }
+        public override IList<OutGroupEntryC> OutGroup3 { get { return container.OutGroup3; } }
+        public override IList<OutGroupEntryD> OutGroup4 { get { return container.OutGroup4; } }
         /// <summary>
         /// Listed out of numeric order. Each getter still maps to the group with the same number.
         /// </summary>
-        public IList<OutGroupEntryD> OutGroup8 { get { return container.OutGroup8; } }
-        public IList<OutGroupEntryC> OutGroup7 { get { return container.OutGroup7; } }
-        public IList<OutGroupEntryB> OutGroup6 { get { return container.OutGroup6; } }
-        public IList<OutGroupEntryA> OutGroup5 { get { return container.OutGroup5; } }
+        public override IList<OutGroupEntryD> OutGroup8 { get { return container.OutGroup8; } }
+        public override IList<OutGroupEntryC> OutGroup7 { get { return container.OutGroup7; } }
+        public override IList<OutGroupEntryB> OutGroup6 { get { return container.OutGroup6; } }
+        public override IList<OutGroupEntryA> OutGroup5 { get { return container.OutGroup5; } }
 
         public bool InputMode1AEnabled
         {
@@ -787,7 +787,7 @@ namespace App.Configuration
             }
         }
 
-        public FieldbusTypeEnum FieldbusType
+        public override FieldbusTypeEnum FieldbusType
         {
             get
             {
@@ -880,7 +880,7 @@ namespace App.Configuration
             }
         }
 
-        public UsedSafetyTelegramSelect UsedSafetyTelegram
+        public override UsedSafetyTelegramSelect UsedSafetyTelegram
         {
             get
             {

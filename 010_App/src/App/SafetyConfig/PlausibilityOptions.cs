@@ -4,7 +4,7 @@ namespace App.SafetyConfig
     /// Flags for skipping the plausibility check or its localized error messages; both default to
     /// false.
     /// </summary>
-    public class PlausibilityOptions
+    public class PlausibilityOptions : ServiceHandlers.ICatalogSettings
     {
         bool _disablePlausibilityCheck;
         bool _disableLocalizedPlausibilityCheckErrorMessages;

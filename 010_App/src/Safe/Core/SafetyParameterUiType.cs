@@ -15,5 +15,20 @@ namespace Safe.Core
         TextArea,
         Date,
         Timespan,
+        // Other names: 008 (App.Settings) ControlType and 009 (ServiceHandlers) ParameterDataType.
+        Bool = Boolean,
+        Double = Number,
+        Selection = Select,
+        TextBox = String,
+        Phone = TextArea,
+        DateTime = Date,
+        Time = Timespan,
+        Error = Unkown,
+        Real = Number,
+        Integer = Select,
+        Frontplate = Boolean,
+        ByteString = TextArea,
+        Enumeration = Date,
+        LongEnumeration = Timespan,
     }
 }

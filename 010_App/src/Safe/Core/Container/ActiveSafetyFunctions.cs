@@ -18,5 +18,26 @@ namespace Safe.Core.Container
         Ssm,
         Sar,
         Sdi,
+        // Other names: the short names in upper case and the spelled-out names.
+        STO = Sto,
+        SS1 = Ss1,
+        SS2 = Ss2,
+        SQS = Sqs,
+        SOS = Sos,
+        SBC = Sbc,
+        SLS = Sls,
+        SSR = Ssr,
+        SMS = Sms,
+        SSM = Ssm,
+        SAR = Sar,
+        SDI = Sdi,
+        SafeBrakeControl = Sbc,
+        SafeMaximumSpeed = Sms,
+        SafeStopping0 = Sto,
+        // Functions named by 009 that have no entry above.
+        SFC = 12,
+        SLA = 13,
+        SLP = 14,
+        SLI = 15,
     }
 }

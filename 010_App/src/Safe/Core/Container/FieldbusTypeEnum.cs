@@ -9,5 +9,8 @@ namespace Safe.Core.Container
         Profibus,
         Profinet,
         EtherCat,
+        // Names that no evidence ties to a value above.
+        ModbusTcpSlave = 4,
+        Profisafe1Port = 5,
     }
 }

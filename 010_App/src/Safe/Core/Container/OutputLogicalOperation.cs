@@ -8,6 +8,11 @@ namespace Safe.Core.Container
         And,
         Or,
         Nand,
-        Nor
+        Nor,
+        // Other names.
+        AND = And,
+        OR = Or,
+        NAND = Nand,
+        NOR = Nor,
     }
 }
