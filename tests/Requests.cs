@@ -37,7 +37,7 @@ namespace Tests
             JsonConvert.SerializeObject(new { callbackFunctionName = "cb", transactionId = id.ToString(), transaction });
 
         public void Submit(string action, object payload = null, string header = null) =>
-            Root.Dispatcher.SubmitWork(action, header ?? Header(action, ++_transaction),
+            Root.Dispatcher.SubmitWork(action, header ?? Header(action + ++_transaction, _transaction),
                 payload as string ?? JsonConvert.SerializeObject(payload ?? new object()));
 
         public Tuple<string, HttpStatusCode, string> Next(int seconds = 10)
@@ -51,6 +51,14 @@ namespace Tests
         {
             Submit(action, payload);
             return Next();
+        }
+
+        /// <summary>Asks and expects 200; returns the answer's JSON.</summary>
+        public string Ok(string action, object payload = null)
+        {
+            var answer = Ask(action, payload);
+            Xunit.Assert.True(answer != null && answer.Item2 == HttpStatusCode.OK, action + ": " + (answer == null ? "no answer" : answer.Item3));
+            return answer.Item3;
         }
 
         public void Dispose() => Root.Dispose();

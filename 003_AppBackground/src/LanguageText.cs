@@ -49,7 +49,7 @@ namespace App.Background {
             return result;
         }
 
-        public string GetText(string textId) {
+        public override string GetText(string textId) {
             // Does the language pack include the user current language.
             dynamic pack;
             if (this.languagePack.ContainsKey(_appconf.current_language)) {

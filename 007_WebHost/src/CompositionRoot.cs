@@ -1,8 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using ActionBus;
 using App.Background;
+using App.Configuration;
+using App.SafetyConfig;
 using NativeBridge;
 using ServiceHandlers;
 
@@ -21,8 +24,25 @@ namespace WebHost
         {
             Logger = new FileLogger(Path.Combine(
                 Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "Safe", "Safe.log"));
+            // The program's settings file, App.exe.config, also when another program hosts this one.
+            var settings = ConfigurationManager.OpenExeConfiguration(typeof(CompositionRoot).Assembly.Location).AppSettings.Settings;
             var serializer = new JsonSerializerService();
-            var communicationSettings = new CommunicationSettings();
+            var communicationSettings = new CommunicationSettings { ScanTimeout = int.Parse(settings["ScanTimeout"].Value) };
+            var connectionSettings = new ConnectionSettings
+            {
+                ConnectionType = (DataLinkKind)Enum.Parse(typeof(DataLinkKind), settings["ConnectionType"].Value),
+                ComPort = settings["ComPort"].Value,
+                BaudRate = int.Parse(settings["BaudRate"].Value),
+                Ip = settings["Ip"].Value,
+                Port = settings["Port"].Value
+            };
+            var localizer = new LanguageText(communicationSettings, new AppDirectoryResources(), serializer, Logger);
+            localizer.LoadResources();
+            var deviceInfos = new DeviceInfoSet();
+            DeviceProvider = CreateDeviceProvider(settings["DeviceProvider"].Value, deviceInfos);
+            var containerSource = new ContainerSource(DeviceProvider, Logger);
+            var fieldbusSource = new FieldbusSource(DeviceProvider);
+            var activityLog = new ActivityLogSet();
             var handlers = new List<INativeCallHandler>
             {
                 new ChangeLanguageHandler(communicationSettings, Logger),
@@ -32,7 +52,23 @@ namespace WebHost
                 new StartupFromFileAction(new FileStartupService(commandLineArgs), Logger),
                 new GetAvailableSerialPortsHandler(new SerialPortProvider(), Logger),
                 new OpenFileDialogAction(Logger, openFileDialog),
+                new SaveFileDialogHandler(Logger, saveFileDialog),
                 new PrintCommissioningReportAction(new HtmlReportPrinter(), Logger),
+                new ScanDevicesHandler(fieldbusSource, Logger, communicationSettings),
+                new GetFieldbusNamesHandler(fieldbusSource, Logger),
+                new ConnectToDriveAction(Logger, containerSource, communicationSettings),
+                new DisconnectDriveHandler(containerSource, Logger),
+                new DriveOnlineStatusHandler(Logger, containerSource),
+                new CommunicationParametersHandler(connectionSettings, communicationSettings),
+                new AboutDialogHandler(new ProductInfo(), containerSource, localizer, Logger),
+                new GetFaultsAction(containerSource, Logger),
+                new ResetFaultsHandler(containerSource, Logger),
+                new GetMonitoringDataHandler(containerSource, Logger),
+                new DriveOperatingStatusHandler(containerSource, Logger),
+                new DriveControlHandler(containerSource, Logger),
+                new ChangePasswordAction(Logger, containerSource),
+                new ReadActivityLogAction(containerSource, activityLog, localizer, Logger),
+                new SaveActivityLogAction(activityLog, new FileStreamProvider(), localizer, Logger),
             };
             Dispatcher = new ActionDispatcher(new ActionRegistry(handlers), serializer, new ThreadRunnerFactory(), Logger);
             // Answers that come before the page registers its own handler are only logged.
@@ -41,7 +77,20 @@ namespace WebHost
             RequestDispatcher = new RequestDispatcher(Dispatcher);
         }
 
+        private IDeviceProvider CreateDeviceProvider(string name, DeviceInfoSet deviceInfos)
+        {
+            switch (name)
+            {
+                case "Simulated":
+                    return new DummyDeviceProvider(deviceInfos, null, Logger);
+                default:
+                    throw new ConfigurationErrorsException("Unknown DeviceProvider " + name);
+            }
+        }
+
         public ILogger Logger { get; private set; }
+
+        public IDeviceProvider DeviceProvider { get; private set; }
 
         public ActionDispatcher Dispatcher { get; private set; }
 

@@ -2,9 +2,7 @@ using System;
 using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
-using Safe.Core.Container.Manager;
-using Safe.Core.Logger;
-using Safe.Core.Service.Action;
+using NativeBridge;
 
 namespace ServiceHandlers {
     /// <summary>

@@ -2,6 +2,9 @@ using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
+using NativeBridge;
+using ConnectionKind = App.SafetyConfig.DataLinkKind;
+using ConnectionConfiguration = App.SafetyConfig.ConnectionSettings;
 namespace ServiceHandlers {
   /// <summary>
   /// Handles "getCommunicationParameters": reports the configured connection, or for a technician

@@ -2,6 +2,8 @@ using Safe.Adapter.ServiceInteraction.Payload.ConnectToDrive;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 using System.Net;
 
+using NativeBridge;
+using ConnectionKind = App.SafetyConfig.DataLinkKind;
 namespace ServiceHandlers
 {
     public class ConnectToDriveAction : ActionHandlerBase<ConnectToDriveRequest, ConnectToDriveResponse>

@@ -1,4 +1,5 @@
-using Safe.Core.Container.Object;
+using NativeBridge;
+using ConnectionKind = App.SafetyConfig.DataLinkKind;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
 namespace ServiceHandlers {

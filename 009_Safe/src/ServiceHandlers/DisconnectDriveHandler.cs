@@ -1,6 +1,7 @@
 using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
+using NativeBridge;
 namespace ServiceHandlers
 {
     /// <summary>

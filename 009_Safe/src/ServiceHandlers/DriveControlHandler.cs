@@ -2,6 +2,7 @@ using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
+using NativeBridge;
 namespace ServiceHandlers {
   /// <summary>
   /// Handles the "driveControl" action: forwards one command to the connected drive and answers

@@ -2,6 +2,7 @@ using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
+using NativeBridge;
 namespace ServiceHandlers
 {
 	public class DriveOnlineStatusHandler : ActionHandlerBase<DriveOnlineStatusRequest, DriveOnlineStatusResponse>

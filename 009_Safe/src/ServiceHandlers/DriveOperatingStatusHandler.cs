@@ -2,6 +2,8 @@ using System.Net;
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
+using NativeBridge;
+using IndcomStatusBit = App.Configuration.StatusFlags;
 namespace ServiceHandlers {
   /// <summary>
   /// Handles "getDriveOperatingStatus": decodes the drive status bits into flags and adds the
@@ -27,7 +29,7 @@ namespace ServiceHandlers {
       // NO_CONNECTION.
       if ((this.doorDriveAndLockPublisher.IndependentUnitServiceTool != null) &&
           this.doorDriveAndLockPublisher.IndependentUnitServiceTool.IndcomServiceToolReady) {
-        DriveStatus indcomOperatingStatusMonitor =
+        var indcomOperatingStatusMonitor =
           this.doorDriveAndLockPublisher.IndependentUnitServiceTool.IndcomOperatingStatusMonitor;
 
         // Each flag is true when its bit is set in Status; the bits are tested independently, so

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 
+using NativeBridge;
+using IFaultRecord = App.SafetyConfig.FaultRecord;
+using IFaultDetail = App.SafetyConfig.NamedValue;
 namespace ServiceHandlers
 {
 	public class GetFaultsAction : ActionHandlerBase<Safe.Adapter.ServiceInteraction.Payload.Faults.GetFaultsRequest, Safe.Adapter.ServiceInteraction.Payload.GetFaultsResponse>
@@ -122,7 +125,7 @@ namespace ServiceHandlers
 							faultRow.Columns[num] = item.OperatingTime.TimeValue.Hours.ToString("00") + ":" + item.OperatingTime.TimeValue.Minutes.ToString("00") + ":" + item.OperatingTime.TimeValue.Seconds.ToString("00");
 						}
 					}
-					foreach (IFaultDetail item2 in item.Details)
+					foreach (IFaultDetail item2 in item.Parameters)
 					{
 						string name = item2.Name;
 						Safe.Adapter.ServiceInteraction.Payload.FaultDiagnostics.FaultExtraInfo faultExtraInfo = new Safe.Adapter.ServiceInteraction.Payload.FaultDiagnostics.FaultExtraInfo();

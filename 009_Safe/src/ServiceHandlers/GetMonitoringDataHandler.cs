@@ -1,3 +1,11 @@
+using NativeBridge;
+using App.SafetyConfig;
+using MonitoringData = App.SafetyConfig.ProjectConfig;
+using ActivityLogDetails = App.SafetyConfig.SafetyConfiguration;
+using EventRecord = App.SafetyConfig.SafetyFunctionInfo;
+using PortNumber = App.SafetyConfig.PortKind;
+using PortState = App.SafetyConfig.ChannelState;
+using FieldbusStatus = App.SafetyConfig.AccessFlags;
 namespace ServiceHandlers
 {
     using System;

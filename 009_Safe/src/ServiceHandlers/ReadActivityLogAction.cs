@@ -1,3 +1,9 @@
+using NativeBridge;
+using Safe.Core;
+using DriveState = App.SafetyConfig.LogEntry;
+using EventRecord = App.SafetyConfig.SafetyFunctionInfo;
+using ActivityLogDetails = App.SafetyConfig.SafetyConfiguration;
+using ActivityLogHolder = App.SafetyConfig.ActivityLogSet;
 namespace ServiceHandlers
 {
 	using System.Collections.Generic;

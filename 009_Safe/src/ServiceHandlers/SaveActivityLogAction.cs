@@ -4,6 +4,14 @@ using System.IO;
 using System.Net;
 using System.Text;
 
+using NativeBridge;
+using Safe.Core;
+using DriveState = App.SafetyConfig.LogEntry;
+using EventRecord = App.SafetyConfig.SafetyFunctionInfo;
+using ActivityLogDetails = App.SafetyConfig.SafetyConfiguration;
+using ActivityLogHolder = App.SafetyConfig.ActivityLogSet;
+using IFileProvider = App.Background.IFileStreamProvider;
+using FileOpenMode = System.IO.FileMode;
 namespace ServiceHandlers
 {
 	public class SaveActivityLogAction : ActionHandlerBase<Safe.Adapter.ServiceInteraction.Payload.ActivityLog.SaveActivityLogRequest, Safe.Adapter.ServiceInteraction.Payload.ActivityLog.SaveActivityLogResponse>
@@ -63,7 +71,7 @@ namespace ServiceHandlers
 				string text2 = StatusFormatter.FormatErrorCode(item.Error);
 				Dictionary<SafetyFunctionStatus, IList<EventRecord>> groups = StatusFormatter.GroupByStatus(((ActivityLogDetails)item).SafetyFunctions);
 				string text3 = StatusFormatter.FormatEventIds(groups.ContainsKey(SafetyFunctionStatus.Active) ? groups[SafetyFunctionStatus.Active] : null);
-				string text4 = StatusFormatter.FormatEventIds(groups.ContainsKey(SafetyFunctionStatus.Requested) ? groups[SafetyFunctionStatus.Requested] : null);
+				string text4 = StatusFormatter.FormatEventIds(groups.ContainsKey(SafetyFunctionStatus.Reached) ? groups[SafetyFunctionStatus.Reached] : null);
 				string text5 = StatusFormatter.FormatDriveStatusSummary(groups, localizer);
 				string text6 = StatusFormatter.FormatPortStates(((ActivityLogDetails)item).IoParameters);
 				string text7 = StatusFormatter.FormatDomState(item, localizer);
@@ -78,7 +86,7 @@ namespace ServiceHandlers
 			StreamWriter streamWriter = null;
 			try
 			{
-				Stream stream = fileProvider.OpenFile(filePath, FileOpenMode.Create);
+				Stream stream = fileProvider.OpenStream(filePath, FileOpenMode.Create);
 				streamWriter = new StreamWriter(stream);
 				streamWriter.Write(csv.ToString());
 				streamWriter.Flush();

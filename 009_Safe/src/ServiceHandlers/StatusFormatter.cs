@@ -2,6 +2,17 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
+using NativeBridge;
+using Safe.Core;
+using DriveState = App.SafetyConfig.LogEntry;
+using EventRecord = App.SafetyConfig.SafetyFunctionInfo;
+using ActivityLogDetails = App.SafetyConfig.SafetyConfiguration;
+using ActivityLogHolder = App.SafetyConfig.ActivityLogSet;
+using ErrorCode = App.SafetyConfig.ErrorInfo;
+using PortStatus = App.SafetyConfig.PortStatus;
+using PortNumber = App.SafetyConfig.PortKind;
+using PortState = App.SafetyConfig.ChannelState;
+using ExtraInfoKind = Safe.Core.Monitoring.ExtraSafetyFunctionStatusInfo;
 namespace ServiceHandlers
 {
     /// <summary>

@@ -7,9 +7,24 @@ using System.Threading;
 
 using Safe.Core;
 using Safe.Core.Container;
-using Safe.Core.Logging;
-using Safe.Core.Adapter.Device;
+using App.SafetyConfig;
+using NativeBridge;
 using Utils.Core;
+using FaultParameter = App.SafetyConfig.NamedValue;
+using OperatingTimeInfo = App.SafetyConfig.OperatingTimeValue;
+using DeviceConfiguration = App.SafetyConfig.ProjectConfig;
+using GeneralFieldData = App.SafetyConfig.SpeedReading;
+using FieldBusStatus = App.SafetyConfig.AccessFlags;
+using IConfigurationTarget = App.SafetyConfig.SafetyConfiguration;
+using SafetyFunction = App.SafetyConfig.SafetyFunctionInfo;
+using SafetyFunctionType = Safe.Core.SafetyFunctionId;
+using SafetyLevel = Safe.Core.SafetyFunctionStatus;
+using SafetyFunctionOption = Safe.Core.Monitoring.ExtraSafetyFunctionStatusInfo;
+using IoParameter = App.SafetyConfig.PortStatus;
+using IoPinId = App.SafetyConfig.PortKind;
+using IoDirection = App.SafetyConfig.ChannelState;
+using Telegram = App.SafetyConfig.LogEntry;
+using FirmwareVersion = App.SafetyConfig.ErrorInfo;
 using Safe.Adapter.Device.Dummy;
 using System.IO;
 using System.Xml.Serialization;
@@ -21,9 +36,9 @@ namespace App.Configuration
     public class ContainerTransferService : IDevice
     {
         private readonly string                   _driveSerialNumber;           //drive serial number
-        private readonly IDriveIdentityProvider   _driveIdentityProvider;       //IDriveDevice Variable (Dummy, WMIC..)
+        private readonly DeviceInfoSet   _driveIdentityProvider;       //IDriveDevice Variable (Dummy, WMIC..)
         private readonly VseVersionComparison     _versionComparison;
-        private readonly IVersionProvider         _trace;                       //Trace Variable
+        private readonly ILogger         _trace;                       //Trace Variable
         private DefaultSafetyConfig               _sealedConfig;
         private DefaultSafetyConfig               _pendingConfig;
         private bool                              _verificationPending;
@@ -47,8 +62,8 @@ namespace App.Configuration
             string                    driveSerialNumber,
             string                    port,
             DataLinkKind              datalink,
-            IDriveIdentityProvider    driveIdentityProvider,
-            IVersionProvider          trace,
+            DeviceInfoSet    driveIdentityProvider,
+            ILogger          trace,
             VseVersionComparison      versionComparison = VseVersionComparison.Unspecified)
         {
             _random                 = new Random();

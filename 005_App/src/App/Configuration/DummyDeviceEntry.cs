@@ -1,9 +1,11 @@
+using App.SafetyConfig;
+
 namespace App.Configuration
 {
     /// <summary>
     /// Dummy device entry returned by GetDeviceEntries.
     /// </summary>
-    internal class DummyDeviceEntry : IDeviceEntry
+    internal class DummyDeviceEntry : IDataLink
     {
         private string _name;
 

@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using App.SafetyConfig;
+using NativeBridge;
 
 namespace App.Configuration
 {
@@ -10,9 +12,9 @@ namespace App.Configuration
     /// </summary>
     public class DummyDeviceProvider : IDeviceProvider, IDisposable
     {
-        private readonly IDriveIdentityProvider _identityProvider;
+        private readonly DeviceInfoSet _identityProvider;
         private readonly IPortProvider _portProvider;
-        private readonly IVersionProvider _versionProvider;
+        private readonly ILogger _versionProvider;
 
         private readonly List<ContainerTransferService> _dummyDevices;
 
@@ -24,7 +26,7 @@ namespace App.Configuration
         /// <param name="identityProvider">drive identity provider</param>
         /// <param name="portProvider">port provider</param>
         /// <param name="versionProvider">version provider</param>
-        public DummyDeviceProvider(IDriveIdentityProvider identityProvider, IPortProvider portProvider, IVersionProvider versionProvider)
+        public DummyDeviceProvider(DeviceInfoSet identityProvider, IPortProvider portProvider, ILogger versionProvider)
         {
             _identityProvider = identityProvider;
             _portProvider = portProvider;
@@ -210,13 +212,13 @@ namespace App.Configuration
         /// This method checks the various ports and returns relevant info of all devices on each port
         /// </summary>
         /// <returns>this is a list of device entries</returns>
-        public IList<IDeviceEntry> GetDeviceEntries(IList<DataLinkKind> deviceTypes, int baudrate)
+        public IList<IDataLink> GetDeviceEntries(IList<DataLinkKind> deviceTypes, int baudrate)
         {
             // The delay is up to baudrate minus one milliseconds; a baudrate of 0 gives no delay,
             // and a negative one makes Random.Next throw.
             System.Threading.Thread.Sleep(_rand.Next(0, baudrate));
 
-            List<IDeviceEntry> deviceInfoList = new List<IDeviceEntry>();
+            List<IDataLink> deviceInfoList = new List<IDataLink>();
 
             int i = 0;
 

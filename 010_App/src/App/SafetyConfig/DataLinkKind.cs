@@ -8,6 +8,25 @@ namespace App.SafetyConfig
 		Unused = 0,
 		Serial = 1,
 		Ethernet = 2,
-		Profibus = 3
+		Profibus = 3,
+
+		// The same kinds under the names the simulated drives (005) and the handlers (009) use.
+		// Serial links reach a drive by port name and baud rate, Ethernet links by address, and
+		// Profibus links by port number and baud rate.
+		Usb = Ethernet,
+		Ipor = Profibus,
+		GARDETRO = Serial,
+		DERBY = Ethernet,
+		SAFEBOX = Profibus,
+		DOTSAFE = Unused,
+		TCP = Serial,
+		USB = Ethernet,
+		SERIAL = Profibus,
+		StaticSerial = Serial,
+		SwivelNet = Ethernet,
+		FileDrive = Profibus,
+		MODBUS = Serial,
+		NETWORK = Ethernet,
+		TECHNICIAN = Unused
 	}
 }

@@ -11,7 +11,7 @@ namespace App.SafetyConfig
     {
         public LogEntry(
             TimeSpan timestamp, IList<SafetyFunctionInfo> safetyFunctions, IList<PortStatus> ioParameters,
-            ErrorInfo error, uint recordNumber, byte domState, bool reboot)
+            ErrorInfo error, uint recordNumber, byte domState, bool reboot = false)
         {
             this.DomState = domState;
             this.Timestamp = timestamp;

@@ -26,5 +26,8 @@ namespace Safe.Core
         SlotDOptionBoardSerial,
         SlotEOptionBoardName,
         SlotEOptionBoardSerial,
+        Model,
+        SerialNumber,
+        SafetyProtocolId,
     }
 }

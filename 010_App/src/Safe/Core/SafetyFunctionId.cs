@@ -85,6 +85,12 @@ namespace Safe.Core
         Idle,
         RequestedDin,
         RequestedPlc,
-        RequestedDrive
+        RequestedDrive,
+
+        // The same values under the names the handlers (009) use.
+        Active = Activity,
+        Acknowledge = RequestedDin,
+        Reset = RequestedPlc,
+        Passive = RequestedDrive,
     }
 }

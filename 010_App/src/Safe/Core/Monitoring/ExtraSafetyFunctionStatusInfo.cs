@@ -13,5 +13,12 @@ namespace Safe.Core.Monitoring
         SdiMinus = 5,
         RequestAck = 6,
         RequestReset = 7,
+
+        // The same values under the names the handlers (009) use.
+        Input_1 = NotDefined,
+        Feedback_Loop = SdiPlus,
+        Safety_Function_for_Inputs_3_and_4 = SdiMinus,
+        Success = RequestAck,
+        Fail = RequestReset,
     }
 }

@@ -1,0 +1,10 @@
+namespace App.Configuration
+{
+    /// <summary>
+    /// The state a container transfer ends in.
+    /// </summary>
+    public enum TransferState
+    {
+        None
+    }
+}

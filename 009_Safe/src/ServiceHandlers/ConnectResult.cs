@@ -1,0 +1,9 @@
+namespace ServiceHandlers
+{
+    public enum ConnectResult
+    {
+        NOTOK,
+        OK,
+        NotSupportedBySafety
+    }
+}

@@ -1,0 +1,11 @@
+namespace ServiceHandlers
+{
+    public enum DriveStatus
+    {
+        NotReady,
+        Ready,
+        ActiveFault,
+        ActiveAlarm,
+        MotorRunning
+    }
+}

@@ -1,0 +1,11 @@
+namespace ServiceHandlers
+{
+    public interface IProductInfo
+    {
+        string ProductName { get; }
+
+        string Version { get; }
+
+        string Copyright { get; }
+    }
+}
