@@ -4,6 +4,10 @@ namespace ServiceHandlers
     using System.Collections.Generic;
     using System.Linq;
     using System.Net;
+    using NativeBridge;
+    using ISafeFileReader = Safe.Adapter.Storage.IDriveInfoStore;
+    using SafeContainer = Safe.Adapter.Storage.IDriveInfo;
+    using DeviceInfoSource = App.SafetyConfig.DeviceInfoSet;
     using Safe.Adapter.ServiceInteraction;
     using Safe.Adapter;
     using Safe.Adapter.ServiceInteraction.Payload;
@@ -49,7 +53,7 @@ namespace ServiceHandlers
                 SafeContainer projectFile = null;
                 try
                 {
-                    projectFile = this.fileReader.ReadFile(request.FilePath);
+                    projectFile = this.fileReader.GetDriveInfo(request.FilePath);
                 }
                 catch (Exception ex)
                 {
@@ -62,8 +66,8 @@ namespace ServiceHandlers
                     IEnumerable<ISafetyFunction> safetyFunctions = this.functionCatalogSource.GetSafetyFunctions();
                     try
                     {
-                        DriveEntry container = this.containerVersionSource.CreateContainer(projectFile.ContainerData);
-                        this.deviceInfoSource.DeviceInfos = projectFile.DeviceInfos;
+                        DriveEntry container = this.containerVersionSource.CreateContainer(projectFile.DriveData);
+                        this.deviceInfoSource.DeviceInfos = projectFile.DriveIndex;
                         ValidationInfo validationInfo = null;
                         if ((container != null))
                         {

@@ -1,6 +1,7 @@
 namespace ServiceHandlers
 {
 	using System.Net;
+	using NativeBridge;
 	using Safe.Adapter.ServiceInteraction.Payload;
 	using Safe.Adapter.ServiceInteraction.Payload.Error;
 

@@ -4,6 +4,8 @@ using Safe.Adapter.ServiceInteraction.Payload.Base;
 using Safe.Adapter.ServiceInteraction.Payload.Project;
 using Safe.Adapter.ServiceInteraction.Payload.Project.Download;
 
+using NativeBridge;
+using TimeStampFormatter = App.Settings.DateTimeConverter;
 namespace ServiceHandlers
 {
     /// <summary>
@@ -217,7 +219,7 @@ namespace ServiceHandlers
                 // An empty or null timestamp keeps the previously stored VerificationTime.
                 if (!string.IsNullOrEmpty(validationInfo.TimeStamp))
                 {
-                    safeAsset.VerificationTime = _dateTimeTransformer.Deserialize(validationInfo.TimeStamp);
+                    safeAsset.VerificationTime = _dateTimeTransformer.ParseDate(validationInfo.TimeStamp);
                 }
             }
             else
@@ -263,7 +265,7 @@ namespace ServiceHandlers
             validationInfo.Company = safeAsset.VerifierCompany;
             validationInfo.OperatorName = safeAsset.VerifierName;
             validationInfo.Validated = safeAsset.IsVerified;
-            validationInfo.TimeStamp = _dateTimeTransformer.Serialize(safeAsset.IsVerified ? safeAsset.VerificationTime : DateTime.Now);
+            validationInfo.TimeStamp = _dateTimeTransformer.FormatDate(safeAsset.IsVerified ? safeAsset.VerificationTime : DateTime.Now);
             return validationInfo;
         }
 

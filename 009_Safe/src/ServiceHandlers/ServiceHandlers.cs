@@ -2,6 +2,9 @@ using System;
 using System.Net;
 using System.Collections.Generic;
 using Utils.Core;
+using NativeBridge;
+using ISafeFileReader = Safe.Adapter.Storage.IDriveInfoStore;
+using DeviceInfoSource = App.SafetyConfig.DeviceInfoSet;
 
 namespace ServiceHandlers
 {
@@ -104,7 +107,7 @@ namespace ServiceHandlers
 
             try
             {
-                return fileWriter.WriteFile(filePath, container.Serialize() , deviceInfos);
+                return fileWriter.SaveDriveInfo(filePath, container.Serialize() , deviceInfos);
             }
             catch (Exception ex)
             {
