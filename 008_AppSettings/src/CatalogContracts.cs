@@ -88,14 +88,6 @@ namespace App.Settings
     }
 
     /// <summary>
-    /// Supplies the characters a project label may not contain.
-    /// </summary>
-    public interface IConfigurationProvider
-    {
-        char[] GetConfiguration();
-    }
-
-    /// <summary>
     /// Order of SBC against STO; the option value is the flag stored in the configuration.
     /// </summary>
     public enum SwitchState

@@ -13,7 +13,7 @@ namespace App.Settings
         /// Builds the whole catalogue once; shared objects are created first because later entries
         /// hold references to them.
         /// </summary>
-        public ParameterCatalog(IDateTextEncoder textEncoder, IConfigurationProvider configurationProvider)
+        public ParameterCatalog(IDateTextEncoder textEncoder, App.Background.IInvalidFileNameCharsProvider configurationProvider)
         {
             StoSbcConfiguration stoSbc = new StoSbcConfiguration();
 
@@ -40,7 +40,7 @@ namespace App.Settings
             EncoderSelectParameter encoderSelect = new EncoderSelectParameter();
             // General parameters need the encoder selection so that the input conditions below can
             // refer to both.
-            GeneralParameters generalParameters = new GeneralParameters(textEncoder, encoderSelect, configurationProvider.GetConfiguration());
+            GeneralParameters generalParameters = new GeneralParameters(textEncoder, encoderSelect, configurationProvider.GetInvalidFileNameChars());
 
             // Digital input 1 gets six encoder-selection conditions, input 2 only one, and inputs
             // 3 and 4 none.

@@ -4,6 +4,7 @@ namespace ServiceHandlers
     using System.Collections.Generic;
     using System.Linq;
     using System.Net;
+    using NativeBridge;
     using Safe.Adapter.ServiceInteraction.Payload.Base;
     using Safe.Adapter.ServiceInteraction.Payload.Error;
     using Safe.Adapter.ServiceInteraction.Payload.GetFunctionCatalog;

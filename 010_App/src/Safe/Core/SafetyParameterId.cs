@@ -418,6 +418,14 @@ namespace Safe.Core
         SdiPlusActivityB = Group7SdiPlusActivity,
         WarningInAnySafetyFunctionOutGroup4 = Group4WarningAnySafety,
         WarningInAnySafetyFunctionOutGroup8 = Group8WarningAnySafety,
+        // 009 (ServiceHandlers) OptionIndex names: GroupN is the entry with value N; the handlers read 4 to 7
+        // as the project texts, 12 as the fieldbus type and 25 as the encoder choice.
+        Group4 = METADATAPROJECTNAME,
+        Group5 = MetadataOperatorName,
+        Group6 = MetadataCompanyName,
+        Group7 = MetadataTimestamp,
+        Group12 = SystemConfigurationListFieldbusType,
+        Group25 = ConfigurationParameterSupportedEncoder,
         // Names that no evidence ties to an entry above; they get values of their own, so nothing reads or writes a field through them.
         ManualAcknowledgeEnabled = 190,
         EncoderResolution = 191,
