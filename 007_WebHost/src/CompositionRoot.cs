@@ -6,7 +6,10 @@ using ActionBus;
 using App.Background;
 using App.Configuration;
 using App.SafetyConfig;
+using App.Settings;
+using Archive;
 using NativeBridge;
+using Safe.Adapter.Storage;
 using ServiceHandlers;
 
 namespace WebHost
@@ -43,6 +46,19 @@ namespace WebHost
             var containerSource = new ContainerSource(DeviceProvider, Logger);
             var fieldbusSource = new FieldbusSource(DeviceProvider);
             var activityLog = new ActivityLogSet();
+            var catalog = new ParameterCatalog(new DateTimeConverter(), new InvalidFileNameCharsProvider());
+            var catalogSettings = new PlausibilityOptions
+            {
+                DisablePlausibilityCheck = bool.Parse(settings["DisablePlausibilityCheck"].Value),
+                DisableLocalizedPlausibilityCheckErrorMessages = bool.Parse(settings["DisableLocalizedPlausibilityCheckErrorMessages"].Value)
+            };
+            var projectTranslator = new ProjectTranslator(Logger, new SafetyFunctionStateHandler(Logger), catalog, new DateTimeConverter());
+            var containerVersionSource = new ContainerVersionSource(new ContainerFactory());
+            var projectFiles = new DriveInfoStore(new StorageRepository(new FileStreamProvider(),
+                new ZipArchiveFactory(new FileStreamProvider(), new ArchiveSettings()), Logger), Logger);
+            var projectFileSaver = new ProjectFileSaver(projectFiles, deviceInfos, Logger);
+            var containerReceiver = new ContainerReceiver();
+            var containerProvider = new ContainerProvider(containerReceiver);
             var handlers = new List<INativeCallHandler>
             {
                 new ChangeLanguageHandler(communicationSettings, Logger),
@@ -69,6 +85,12 @@ namespace WebHost
                 new ChangePasswordAction(Logger, containerSource),
                 new ReadActivityLogAction(containerSource, activityLog, localizer, Logger),
                 new SaveActivityLogAction(activityLog, new FileStreamProvider(), localizer, Logger),
+                new GetFunctionCatalogAction(catalog, catalogSettings, Logger),
+                new NewFileAction(containerReceiver, containerProvider, Logger),
+                new LoadProjectFileHandler(projectFiles, containerVersionSource, projectTranslator, catalog, deviceInfos,
+                    containerReceiver, Logger),
+                new SaveProjectHandler(projectTranslator, containerVersionSource, projectFileSaver, containerProvider, Logger),
+                new SaveProjectBinaryHandler(containerReceiver, projectFileSaver, Logger),
             };
             Dispatcher = new ActionDispatcher(new ActionRegistry(handlers), serializer, new ThreadRunnerFactory(), Logger);
             // Answers that come before the page registers its own handler are only logged.

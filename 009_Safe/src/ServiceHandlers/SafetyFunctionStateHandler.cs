@@ -48,6 +48,8 @@ namespace ServiceHandlers
                     return ActiveSafetyFunctions.SLI;
                 case EventId.SOS:
                     return ActiveSafetyFunctions.SOS;
+                case EventId.SQS:
+                    return ActiveSafetyFunctions.SQS;
             }
 
             // Any unmapped id throws, which SetActiveSafetyFunctions turns into a false result.
@@ -65,8 +67,13 @@ namespace ServiceHandlers
 
             switch (safetyFunctionId)
             {
+                // STO and SS1, and the general, input/output and fieldbus settings, are part of
+                // every project.
                 case EventId.STO:
                 case EventId.SS1:
+                case EventId.General_Parameters:
+                case EventId.Input_Output:
+                case EventId.FieldBus:
                     return true;
 
                 case EventId.SBC:
@@ -99,6 +106,9 @@ namespace ServiceHandlers
             // make conversion fail.
             var hasSs1Removed = safetyFunctionIds.Remove(EventId.SS1);
             var hasSbcRemoved = safetyFunctionIds.Remove(EventId.SBC);
+            safetyFunctionIds.Remove(EventId.General_Parameters);
+            safetyFunctionIds.Remove(EventId.Input_Output);
+            safetyFunctionIds.Remove(EventId.FieldBus);
 
             var tempSafetyFuctions = new List<ActiveSafetyFunctions>();
 

@@ -1,0 +1,82 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using Newtonsoft.Json.Linq;
+using Xunit;
+
+namespace Tests
+{
+    public class ProjectFileTests
+    {
+        private static object Project(string path) => new
+        {
+            project = new
+            {
+                filename = path,
+                isVerified = false,
+                validationInfo = new { isDone = true, name = "Ann", company = "Acme", date = "2026-12-13 10:00", comment = "checked" },
+                safetyFunctions = new object[]
+                {
+                    new { id = "STO", parameters = new object[0] },
+                    new { id = "SafeMaximumSpeed", parameters = new[] { new { id = "SmsPositiveSpeedLimit", valueAsNumber = 1234.0 } } },
+                    new { id = "SafeStopOne", parameters = new[] { new { id = "Parameter53", valueAsNumber = 250.0 } } },
+                }
+            }
+        };
+
+        private static double Value(JObject project, string function, string parameter) =>
+            (double)project["safetyFunctions"].First(f => (string)f["id"] == function)["parameters"]
+                .First(p => (string)p["id"] == parameter)["valueAsNumber"];
+
+        [Fact]
+        public void SavedProjectLoadsBackWithItsFunctionsAndValues()
+        {
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".safe");
+            var binary = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".safe");
+            using (var requests = new Requests())
+            {
+                requests.Ok("newFile");
+                requests.Ok("saveProjectToFile", Project(path));
+                var loaded = JObject.Parse(requests.Ok("loadProjectFile", new { filename = path }));
+                requests.Ok("saveProjectToFileBinary", new { filename = binary });
+                var again = JObject.Parse(requests.Ok("loadProjectFile", new { filename = binary }));
+
+                Assert.Equal(1234.0, Value(loaded, "SafeMaximumSpeed", "SmsPositiveSpeedLimit"));
+                Assert.Equal(250.0, Value(loaded, "SafeStopOne", "Parameter53"));
+                Assert.DoesNotContain(loaded["safetyFunctions"], f => (string)f["id"] == "SafeLimitedSpeed");
+                Assert.Equal("Ann", (string)loaded["validationInfo"]["name"]);
+                Assert.Equal("2026-12-13 10:00", (string)loaded["validationInfo"]["date"]);
+                Assert.Equal((string)loaded["crc"], (string)again["crc"]);
+            }
+        }
+
+        [Fact]
+        public void MissingFileAndFileThatIsNoProjectAreRefused()
+        {
+            var notAProject = Path.GetTempFileName();
+            File.WriteAllText(notAProject, "just text");
+            using (var requests = new Requests())
+            {
+                foreach (var path in new[] { Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".safe"), notAProject })
+                {
+                    var answer = requests.Ask("loadProjectFile", new { filename = path });
+                    Assert.Equal(HttpStatusCode.InternalServerError, answer.Item2);
+                    Assert.Contains("ERROR.LOADPROJECTFILE_FAILED", answer.Item3);
+                }
+                Assert.Contains("ERROR.SAVEPROJECTFILE_FAILED", requests.Ask("saveProjectToFileBinary", new { filename = notAProject }).Item3);
+            }
+        }
+
+        [Fact]
+        public void UnknownFunctionIsNotSaved()
+        {
+            using (var requests = new Requests())
+            {
+                var project = new { project = new { filename = Path.GetTempFileName(), validationInfo = new { isDone = false },
+                    safetyFunctions = new[] { new { id = "NoSuchFunction", parameters = new object[0] } } } };
+                Assert.Contains("ERROR.SAVEPROJECTFILE_FAILED", requests.Ask("saveProjectToFile", project).Item3);
+            }
+        }
+    }
+}
