@@ -28,7 +28,7 @@ namespace Example
                     var parts = line.Split('\t');
                     root.RequestDispatcher.SubmitWork(parts[0], parts.Length > 1 ? parts[1] : "{}",
                         parts.Length > 2 ? parts[2] : "{}");
-                    if (!answered.WaitOne(TimeSpan.FromSeconds(10)))
+                    if (!answered.WaitOne(TimeSpan.FromSeconds(30)))
                     {
                         Console.WriteLine("{0}\t(no answer)", parts[0]);
                     }

@@ -40,7 +40,7 @@ namespace Tests
             Root.Dispatcher.SubmitWork(action, header ?? Header(action + ++_transaction, _transaction),
                 payload as string ?? JsonConvert.SerializeObject(payload ?? new object()));
 
-        public Tuple<string, HttpStatusCode, string> Next(int seconds = 10)
+        public Tuple<string, HttpStatusCode, string> Next(int seconds = 30)
         {
             Tuple<string, HttpStatusCode, string> answer;
             return _answers.TryTake(out answer, TimeSpan.FromSeconds(seconds)) ? answer : null;

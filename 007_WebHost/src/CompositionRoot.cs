@@ -91,6 +91,15 @@ namespace WebHost
                     containerReceiver, Logger),
                 new SaveProjectHandler(projectTranslator, containerVersionSource, projectFileSaver, containerProvider, Logger),
                 new SaveProjectBinaryHandler(containerReceiver, projectFileSaver, Logger),
+                new DownloadProjectAction(containerReceiver, catalog, containerSource, projectTranslator, Logger),
+                new UploadProjectAction(projectTranslator, catalog, containerSource, containerVersionSource, containerProvider, Logger),
+                new UploadProjectBinaryAction(containerSource, containerReceiver, Logger),
+                new ValidateSystemAction(Logger, containerSource, projectTranslator),
+                new VerifyAndApproveAction(Logger, containerSource),
+                new ToolVersionDialogHandler(containerSource, containerVersionSource, Logger),
+                new BinaryVersionDialogHandler(containerSource, containerReceiver, Logger),
+                new GetDriveInfoForCommissioningReportHandler(deviceInfos, containerSource, projectTranslator,
+                    new SafetyFunctionStateHandler(Logger), Logger),
             };
             Dispatcher = new ActionDispatcher(new ActionRegistry(handlers), serializer, new ThreadRunnerFactory(), Logger);
             // Answers that come before the page registers its own handler are only logged.

@@ -1,6 +1,8 @@
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
+using NativeBridge;
+using Safe.Core.Container.Manager;
 namespace ServiceHandlers {
   /// <summary>
   /// Compares the major version of the last received parameter file with the drive firmware major

@@ -16,5 +16,10 @@ namespace ServiceHandlers
         public int VseSwMajor { get; private set; }
 
         public string Text { get; private set; }
+
+        public string VseBinaryVersion
+        {
+            get { return Text; }
+        }
     }
 }

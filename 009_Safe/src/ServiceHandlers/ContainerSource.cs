@@ -39,6 +39,8 @@ namespace ServiceHandlers
 
         public DriveConnection DeviceInfo { get { return _drive; } }
 
+        public DriveConnection LatestProject { get { return _drive; } }
+
         /// <summary>The status last read by RequestOnlineStatusUpdate; null until then.</summary>
         public OnlineStatus CurrentOnlineStatus { get; private set; }
 

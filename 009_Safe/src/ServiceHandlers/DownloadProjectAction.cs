@@ -2,6 +2,8 @@ using Safe.Adapter.ServiceInteraction.Payload.Error;
 using Safe.Adapter.ServiceInteraction.Payload.Project.Download;
 using System.Net;
 
+using NativeBridge;
+using Safe.Core.Container.Manager;
 namespace ServiceHandlers
 {
     public class DownloadProjectAction: ActionHandlerBase<DownloadProjectRequest, DownloadProjectResponse>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using App.Configuration;
 using App.SafetyConfig;
+using Safe.Core.Container.Manager;
 
 namespace ServiceHandlers
 {
@@ -87,6 +88,50 @@ namespace ServiceHandlers
         public double Speed
         {
             set { Device.Speed = value; }
+        }
+
+        /// <summary>The version values of the safety board the version dialogs compare.</summary>
+        public BoardVersion MonitorValues
+        {
+            get { return Version; }
+        }
+
+        /// <summary>The container last read from or written to the drive.</summary>
+        public DriveEntry Container
+        {
+            get { return Device.Container; }
+        }
+
+        public DriveSummary ModalVersion
+        {
+            get { return new DriveSummary { Version = Version.Text }; }
+        }
+
+        public bool ReadContainer(out ContainerError error)
+        {
+            return Device.TryReadContainer(out error);
+        }
+
+        /// <summary>Starts a transfer: the drive takes the container for verification.</summary>
+        public bool WriteContainer(DriveEntry container, string password, out ContainerError error, out uint errorCode)
+        {
+            return Device.TryExportContainer((Container2)container, password, out error, out errorCode);
+        }
+
+        public bool WriteSealedContainer(DriveEntry container, string password, out ContainerError error,
+            out uint errorCode, bool validate, bool overwrite)
+        {
+            return Device.TryImportContainer((Container2)container, password, out error, out errorCode, validate, overwrite);
+        }
+
+        public bool SealContainer(out ContainerError error)
+        {
+            return Device.SealContainer(out error);
+        }
+
+        public bool ContainerTransferProcessReady
+        {
+            get { return Device.ContainerTransferProcessReady; }
         }
     }
 }

@@ -5,6 +5,8 @@ using Safe.Core;
 using System.Collections.Generic;
 using System.Net;
 
+using NativeBridge;
+using DeviceInfoSource = App.SafetyConfig.DeviceInfoSet;
 namespace ServiceHandlers {
 #pragma warning disable
 public class GetDriveInfoForCommissioningReportHandler : ActionHandlerBase<Safe.Adapter.ServiceInteraction.Payload.GetDriveInfoForCommissioningReportRequest, Safe.Adapter.ServiceInteraction.Payload.GetDriveInfoForCommissioningReportResponse> {

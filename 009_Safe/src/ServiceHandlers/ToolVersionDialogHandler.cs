@@ -1,6 +1,8 @@
 using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Error;
 
+using NativeBridge;
+using Safe.Core.Container.Manager;
 namespace ServiceHandlers {
   /// <summary>
   /// Compares the tool's default parameter file major version with the drive firmware major

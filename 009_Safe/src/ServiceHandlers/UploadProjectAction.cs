@@ -4,6 +4,8 @@ using Safe.Adapter.ServiceInteraction.Payload;
 using Safe.Adapter.ServiceInteraction.Payload.Project;
 using SvcPayload = Safe.Adapter.ServiceInteraction.Payload;
 
+using NativeBridge;
+using Safe.Core.Container.Manager;
 namespace ServiceHandlers {
   /// <summary>
   /// Converts a submitted safety project into a container, writes it to the device and answers with

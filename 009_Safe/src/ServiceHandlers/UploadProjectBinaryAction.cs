@@ -1,5 +1,7 @@
 using System.Net;
 
+using NativeBridge;
+using Safe.Core.Container.Manager;
 namespace ServiceHandlers {
   /// <summary>
   /// Writes the last received binary container back to the device as a sealed container, using the

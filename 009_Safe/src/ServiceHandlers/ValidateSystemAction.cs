@@ -1,5 +1,7 @@
 using System.Net;
 
+using NativeBridge;
+using Safe.Core.Container.Manager;
 namespace ServiceHandlers {
   /// <summary>
   /// Applies the validation info from the request to the container currently on the transfer, then

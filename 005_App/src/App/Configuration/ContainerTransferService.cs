@@ -25,6 +25,7 @@ using IoPinId = App.SafetyConfig.PortKind;
 using IoDirection = App.SafetyConfig.ChannelState;
 using Telegram = App.SafetyConfig.LogEntry;
 using FirmwareVersion = App.SafetyConfig.ErrorInfo;
+using TransferState = Safe.Core.Container.Manager.ContainerError;
 using Safe.Adapter.Device.Dummy;
 using System.IO;
 using System.Xml.Serialization;

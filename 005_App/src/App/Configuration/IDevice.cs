@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using App.SafetyConfig;
+using TransferState = Safe.Core.Container.Manager.ContainerError;
 
 namespace App.Configuration
 {

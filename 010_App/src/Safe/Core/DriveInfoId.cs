@@ -29,5 +29,17 @@ namespace Safe.Core
         Model,
         SerialNumber,
         SafetyProtocolId,
+        DriveName,
+        ApplicationSubVersion,
+        SlotAName,
+        SlotASerialNumber,
+        SlotBName,
+        SlotBSerialNumber,
+        SlotCName,
+        SlotCSerialNumber,
+        SlotDName,
+        SlotDSerialNumber,
+        SlotEName,
+        SlotESerialNumber,
     }
 }

@@ -1,0 +1,19 @@
+namespace Safe.Core.Container.Manager
+{
+    /// <summary>
+    /// How reading, writing or sealing a drive's container ended.
+    /// </summary>
+    public enum ContainerError
+    {
+        NoError,
+        Timeout,
+        InvalidPassword,
+        General,
+        InvalidContainer,
+        NotSealed,
+        CommReject,
+
+        // The name the simulated drives (005) give a transfer that reports no error.
+        None = NoError
+    }
+}
