@@ -8,6 +8,11 @@ namespace App
     /// </summary>
     public class AccelerationRange : ProtocolMessageBase, ISAR
     {
+        internal AccelerationRange(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// Accepted memory size
         /// </summary>

@@ -7,6 +7,11 @@ namespace App
     /// </summary>
     public class AcknowledgeModeBits : ProtocolMessageBase, IAcknowledgeMode
     {
+        internal AcknowledgeModeBits(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         internal const int AckLayoutId = 2;
 
         internal int DataOffset { get { return this.offset; } }

@@ -7,6 +7,11 @@ namespace App
 	/// </summary>
 	public class ActivityLogMask : SafetyContainerBase, IActivityLogMask, IActivityLogData
 	{
+		internal ActivityLogMask(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		public bool DomStateLogging
 		{
 			get

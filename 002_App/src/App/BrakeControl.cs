@@ -10,6 +10,11 @@ namespace App
     /// </summary>
     public class BrakeControl : ProtocolMessageBase, ISBC
     {
+        internal BrakeControl(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// Accepted memory size
         /// </summary>

@@ -14,6 +14,26 @@ namespace App
 		private const int ValInfoOffset = 496;
 		private const int ContainerSize = 832;
 
+		/// <summary>
+		/// Lays the blocks over the payload from offset on; without data a zeroed container of
+		/// ContainerSize bytes is made. initDefaults stamps the API's container version and a
+		/// matching CRC.
+		/// </summary>
+		internal ConfigurationContainer(byte[] data, bool initDefaults, int offset, bool isEncoded)
+			: base(data ?? new byte[ContainerSize], data == null ? 0 : offset, isEncoded)
+		{
+			MetaData = new ContainerMetaData(payload, this.offset + MetaDataOffset, isEncoded);
+			SysConf = new SystemConfiguration(payload, this.offset + SysConfOffset, isEncoded);
+			ConfPar = new SafetyParameters(payload, this.offset + ConfParOffset, isEncoded);
+			Sfunc = new FunctionSet(payload, this.offset + SfuncOffset, isEncoded);
+			ValInfo = new ValidationInfoBlock(payload, this.offset + ValInfoOffset, isEncoded);
+			if (initDefaults)
+			{
+				MetaData.Version = BoardSafetyService.ApiVersion;
+				UpdateCrc32();
+			}
+		}
+
 		public GARDEZO.Core.Safety.Container.IContainerMetaData MetaData { get; private set; }
 
 		public GARDEZO.Core.Safety.Container.ISystemConfigurationList SysConf { get; private set; }

@@ -11,6 +11,11 @@ namespace App
     /// </summary>
     public class ContainerMetaData : ProtocolMessageBase, IContainerMetaData
     {
+        internal ContainerMetaData(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
 
         #region Constants
 

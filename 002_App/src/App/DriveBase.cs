@@ -7,6 +7,15 @@ using GARDEZO.Core.Drive;
 using GARDEZO.Core.Drive.Fault;
 using GARDEZO.Core.Variable;
 using GARDEZO.Core.Common.Reference;
+using GARDEZO.Core.Common.FileSystem;
+using GARDEZO.Core.DataTable;
+using GARDEZO.Core.Datalogger;
+using GARDEZO.Core.Drive.Application;
+using GARDEZO.Core.Drive.Data;
+using GARDEZO.Core.Drive.Firmware;
+using GARDEZO.Core.Drive.MonitoringService;
+using GARDEZO.Core.Drive.Wizard;
+using GARDEZO.Core.Safety;
 
 namespace App
 {
@@ -61,6 +70,54 @@ namespace App
             {
                 return _deviceControl;
             }
+        }
+
+        /// <summary>
+        /// The services below are null unless a drive type supplies them.
+        /// </summary>
+        public virtual IDataModelService DataModel
+        {
+            get { return null; }
+        }
+
+        public virtual ICachedDataTableService DataTables
+        {
+            get { return null; }
+        }
+
+        public virtual IDataloggerServiceFactory Datalogger
+        {
+            get { return null; }
+        }
+
+        public virtual ISafetyService Safety
+        {
+            get { return null; }
+        }
+
+        public virtual IFileSystemService FileSystem
+        {
+            get { return null; }
+        }
+
+        public virtual IApplicationUpdateService ApplicationUpdate
+        {
+            get { return null; }
+        }
+
+        public virtual IFirmwareUpdateService FirmwareUpdate
+        {
+            get { return null; }
+        }
+
+        public virtual IMonitoringService Monitoring
+        {
+            get { return null; }
+        }
+
+        public virtual IWizardService WizardService
+        {
+            get { return null; }
         }
     }
 }

@@ -9,6 +9,13 @@ namespace App
     /// </summary>
     public class DualInputMode : ProtocolMessageBase, IInputMode
     {
+        internal DualInputMode(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+            this.InputChannelA = new InputChannel(payload, offset, isEncoded);
+            this.InputChannelB = new InputChannel(payload, offset + InputChannel.ByteLength, isEncoded);
+        }
+
         /// <summary>
         /// One mode always pairs exactly two channels, A and B. The explicit interface members map
         /// IInputMode.A and IInputMode.B to them.

@@ -9,6 +9,13 @@ namespace App
     /// </summary>
     public class DualOutputMode : ProtocolMessageBase, IOutputMode
     {
+        internal DualOutputMode(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+            this.OutputChannelA = new OutputChannel(payload, offset, isEncoded);
+            this.OutputChannelB = new OutputChannel(payload, offset + OutputChannel.ByteLength, isEncoded);
+        }
+
         /// <summary>
         /// As with the inputs, each output mode holds two channels. The setters are protected so
         /// that derived modes can assign the channels.

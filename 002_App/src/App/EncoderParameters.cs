@@ -7,6 +7,11 @@ namespace App
     /// </summary>
     public partial class EncoderParameters : ProtocolMessageBase, IEncoderParameter
     {
+        internal EncoderParameters(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// The fields below span offsets 0 through 8, so the nine bytes are fully used and this
         /// length must change with any field that moves.

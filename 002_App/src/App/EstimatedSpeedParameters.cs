@@ -7,6 +7,11 @@ namespace App
     /// </summary>
     public partial class EstimatedSpeedParameters : ProtocolMessageBase, IEstimatedSpeedParameter
     {
+        internal EstimatedSpeedParameters(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// The last field ends at offset 21, so offsets 22 and 23 fall inside the declared 24 bytes
         /// but are never read or written here.

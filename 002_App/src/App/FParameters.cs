@@ -4,6 +4,11 @@ namespace App
 {
     public partial class FParameters : ProtocolMessageBase, IFParameter
     {
+        internal FParameters(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// Fields cover offsets 0 to 6; offsets 7 to 10 are inside the length but are not accessed
         /// by this class.

@@ -10,6 +10,12 @@ namespace App
     /// </summary>
     public class FirmwareVersionInfo : ProtocolMessageBase, GARDEZO.Core.Safety.IVersionInfo
     {
+        internal FirmwareVersionInfo(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+            VseFwVersion = new System.Version(VersionMajor, VersionMinor);
+        }
+
         private const int VersionLayoutId = 4;
 
         private System.Version vseFwVersion;

@@ -12,6 +12,25 @@ namespace App
     /// </summary>
     public class FunctionSet : ProtocolMessageBase, IContainerData
     {
+        internal FunctionSet(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+            this.Global = new GlobalParameters(payload, offset + PositionGlobal, isEncoded);
+            this.Sto = new StoFunction(payload, offset + PositionSto, isEncoded);
+            this.Ss1 = new SafeStopOne(payload, offset + PositionSs1, isEncoded);
+            this.Ss2 = new SafeStopTwo(payload, offset + PositionSs2, isEncoded);
+            this.Sos = new RevolutionLimitSettings(payload, offset + PositionSos, isEncoded);
+            this.Sbc = new BrakeControl(payload, offset + PositionSbc, isEncoded);
+            this.Sqs = new RampSettings(payload, offset + PositionSqs, isEncoded);
+            this.Ssr = new SsrFunction(payload, offset + PositionSsr, isEncoded);
+            this.Sls = new LogicSelectInputs(payload, offset + PositionSls, isEncoded);
+            this.Sdi = new SpeedMonitorInputs(payload, offset + PositionSdi, isEncoded);
+            this.Sar = new AccelerationRange(payload, offset + PositionSar, isEncoded);
+            this.Ssm = new SsmFunction(payload, offset + PositionSsm, isEncoded);
+            this.Sms = new MonitorLimits(payload, offset + PositionSms, isEncoded);
+            this.OutputConfig = new OutputSettings(payload, offset + PositionOutput, isEncoded);
+        }
+
 
         #region Constants
 

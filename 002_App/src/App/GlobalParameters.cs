@@ -11,6 +11,13 @@ namespace App
     /// </summary>
     public class GlobalParameters : ProtocolMessageBase, IGlobalParameter
     {
+        internal GlobalParameters(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+            this.SfInUse = new InUseFlags(payload, offset, isEncoded);
+            this.AcknowledgeMode = new AcknowledgeModeBits(payload, offset + 4, isEncoded);
+        }
+
         #region const
 
         /// <summary>

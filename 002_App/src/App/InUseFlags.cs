@@ -4,6 +4,11 @@ namespace App
 {
     public partial class InUseFlags : ProtocolMessageBase, IInUse
     {
+        internal InUseFlags(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// Twelve function bits occupy bits 0 to 11 of the 16-bit word; bits 12 to 15 are left
         /// unchanged by the setters.

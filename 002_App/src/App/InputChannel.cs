@@ -5,6 +5,11 @@ namespace App
 {
     public partial class InputChannel : ProtocolMessageBase, IInputChannel
     {
+        internal InputChannel(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// All flags share one byte; bits 3 and 4 have no property here and are kept as they are by
         /// every setter.

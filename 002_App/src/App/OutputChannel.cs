@@ -5,6 +5,11 @@ namespace App
 {
     public partial class OutputChannel : ProtocolMessageBase, IOutputChannel
     {
+        internal OutputChannel(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// One flag byte; bits 6 and 7 are not mapped and are kept by the setters.
         /// </summary>

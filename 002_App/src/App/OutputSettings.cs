@@ -9,6 +9,11 @@ namespace App
     /// </summary>
     public class OutputSettings : ProtocolMessageBase, IOutput
     {
+        internal OutputSettings(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         #region const
 
         /// <summary>

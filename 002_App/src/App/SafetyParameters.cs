@@ -11,6 +11,43 @@ namespace App
     /// </summary>
     public class SafetyParameters : ProtocolMessageBase, IConfigurationParameter
     {
+        internal SafetyParameters(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+            // The blocks follow each other from byte 4, after the three fields above.
+            int position = offset + 4;
+            this.FPar = new FParameters(payload, position, isEncoded);
+            position += FParameters.ByteLength;
+            this.EncPar = new EncoderParameters(payload, position, isEncoded);
+            position += EncoderParameters.ByteLength;
+            this.EsPar = new EstimatedSpeedParameters(payload, position, isEncoded);
+            position += EstimatedSpeedParameters.ByteLength;
+            this.InputMode = new IInputMode[InputCount];
+            for (int i = 0; i < InputCount; i++, position += DualInputMode.ChannelCount * InputChannel.ByteLength)
+            {
+                this.InputMode[i] = new DualInputMode(payload, position, isEncoded);
+            }
+            this.InputDebFilterTimeOffOn = new IUWAB[InputCount];
+            for (int i = 0; i < InputCount; i++, position += UwAbPair.ByteLength)
+            {
+                this.InputDebFilterTimeOffOn[i] = new UwAbPair(payload, position, isEncoded);
+            }
+            this.InputDebFilterTimeOnOff = new IUWAB[InputCount];
+            for (int i = 0; i < InputCount; i++, position += UwAbPair.ByteLength)
+            {
+                this.InputDebFilterTimeOnOff[i] = new UwAbPair(payload, position, isEncoded);
+            }
+            // The four discrepancy times take the next 8 bytes.
+            position = offset + PositionInputMode + 8;
+            this.OutputMode = new IOutputMode[OutputCount];
+            for (int i = 0; i < OutputCount; i++, position += DualOutputMode.ChannelCount * OutputChannel.ByteLength)
+            {
+                this.OutputMode[i] = new DualOutputMode(payload, position, isEncoded);
+            }
+            this.TestOutputTestPulseWidth = new UbAbPair(payload, position, isEncoded);
+            this.TestOutputTestPulsePeriod = new UwAbPair(payload, position + UbAbPair.ByteLength, isEncoded);
+        }
+
 
         #region Constants
 
@@ -18,6 +55,10 @@ namespace App
         ///   The size of configuration data.
         /// </summary>
         internal const int BlockSize = 110;
+
+        private const int InputCount = 4;
+
+        private const int OutputCount = 3;
 
         /// <summary>
         /// Byte offsets within the block for each field. The scalar properties below do not use the

@@ -8,6 +8,11 @@ namespace App
 	/// </summary>
 	public class SsmFunction : ProtocolMessageBase, ISSM
 	{
+		internal SsmFunction(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		/// <summary>
 		/// Must equal the last field's offset plus its width (8 + 4) so that blocks placed back to
 		/// back do not overlap.

@@ -8,6 +8,11 @@ namespace App
 	/// </summary>
 	public class SsrFunction : ProtocolMessageBase, ISSR
 	{
+		internal SsrFunction(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		/// <summary>
 		/// Equals MinLimit's offset plus its width (16 + 4). Change this together with any field
 		/// offset.

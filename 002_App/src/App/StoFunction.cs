@@ -7,6 +7,11 @@ namespace App
 	/// </summary>
 	public class StoFunction : ProtocolMessageBase, ISTO
 	{
+		internal StoFunction(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		/// <summary>
 		/// Reserves 4 bytes even though only offset 0 is read or written.
 		/// </summary>

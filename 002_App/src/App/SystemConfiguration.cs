@@ -7,6 +7,11 @@ namespace App
     /// </summary>
     public partial class SystemConfiguration : ProtocolMessageBase, ISystemConfigurationList
     {
+        internal SystemConfiguration(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// Fields fill offsets 0 to 17; offsets 18 to 23 lie inside the length but have no accessor
         /// here.

@@ -4,6 +4,11 @@ namespace App
 {
     public partial class UbAbPair : ProtocolMessageBase, IUBAB
     {
+        internal UbAbPair(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         internal const int ByteLength = 2;
 
         #region Members

@@ -4,6 +4,11 @@ namespace App
 {
     public partial class UwAbPair : ProtocolMessageBase, IUWAB
     {
+        internal UwAbPair(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         internal const int ByteLength = 4;
 
         #region Members

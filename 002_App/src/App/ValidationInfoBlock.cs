@@ -10,6 +10,11 @@ namespace App
     /// </summary>
     public class ValidationInfoBlock : ProtocolMessageBase, IValidationInformation
     {
+        internal ValidationInfoBlock(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         #region const
 
         /// <summary>

@@ -411,6 +411,22 @@ namespace App
 	/// </summary>
 	public class MonitoringData : ProtocolMessageBase, IMonitoringData
 	{
+		internal MonitoringData(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+			SfStatus1 = new SfStatus1(payload, offset + 0, isEncoded);
+			SfStatus2 = new SfStatus2(payload, offset + 1, isEncoded);
+			SfStatus3 = new SfStatus3(payload, offset + 2, isEncoded);
+			SfStatus4 = new SfStatus4(payload, offset + 3, isEncoded);
+			SfStatus5 = new SfStatus5(payload, offset + 4, isEncoded);
+			SfStatus6 = new SfStatus6(payload, offset + 5, isEncoded);
+			SfStatus7 = new SfStatus7(payload, offset + 6, isEncoded);
+			SfStatus8 = new SfStatus8(payload, offset + 7, isEncoded);
+			SfStatus9 = new SfStatus9(payload, offset + 8, isEncoded);
+			SfStatus10 = new SfStatus10(payload, offset + 9, isEncoded);
+			ProfiSafeStatus = new ProfiSafeStatus(payload, offset + 19, isEncoded);
+		}
+
 		private const int DataLength = 20;
 
 		private const int ProfiSafeValidIndex = 18;
@@ -617,6 +633,11 @@ namespace App
 	/// </summary>
 	public class SafetyInfo : StatusBitsBase, ISafetyInfo
 	{
+		internal SafetyInfo(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		public bool OPTAF
 		{
 			get

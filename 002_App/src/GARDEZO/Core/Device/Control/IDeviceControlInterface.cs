@@ -41,13 +41,20 @@ namespace GARDEZO.Core.Device.Control
     {
         NotAvailable = 0,
         Clockwise = 1,
-        CounterClockwise = 2
+        CounterClockwise = 2,
+        CW = Clockwise,
+        CCW = CounterClockwise,
+        Forward = Clockwise,
+        Reverse = CounterClockwise,
+        Backward = CounterClockwise
     }
 
     public enum MotorState
     {
         NotAvailable = 0,
         NotRunning = 1,
-        Running = 2
+        Running = 2,
+        StandStill = NotRunning,
+        Started = Running
     }
 }

@@ -186,7 +186,25 @@ namespace GARDEZO.Core.Device.Identification
         VLT_StatusLine1,
         VLT_StatusLine2,
         VLT_StatusLine3,
-        VLT_AlarmLine
+        VLT_AlarmLine,
+        DriveRevision,
+        NX_Application1_FwVarsRevision,
+        NX_Application2_FwVarsRevision,
+        NX_Application3_FwVarsRevision,
+        NX_Application4_FwVarsRevision,
+        NX_Application5_FwVarsRevision,
+        NX_Application6_FwVarsRevision,
+        NX_Application7_FwVarsRevision,
+        NX_Application8_FwVarsRevision,
+        NX_Application9_FwVarsRevision,
+        NX_Application10_FwVarsRevision,
+        NX_HasBRC,
+        NX_HasDCBus,
+        NX_OPTimeCounter,
+        NX_PU1HasBRC,
+        NX_PU1HasDCBus,
+        NX_PU2HasBRC,
+        NX_PU2HasDCBus
     }
 
     /// <summary>
