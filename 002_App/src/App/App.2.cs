@@ -227,6 +227,16 @@ namespace App
 		bool Matches(string text);
 
 		int Count(string text);
+	}
+
+	/// <summary>
+	/// A message whose named elements are read as flags, numbers or text.
+	/// </summary>
+	public interface ITextMessage
+	{
+		bool Matches(string text);
+
+		int Count(string text);
 
 		string Read(string text);
 	}

@@ -1,5 +1,4 @@
 using System;
-using GARDEZO.Core.Transport.Platform.Utils;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;

@@ -1,6 +1,4 @@
 using GARDEZO.Core.Common.Identification;
-using GARDEZO.Core.Transport.HMI.DataType;
-using GARDEZO.Device.Common;
 
 namespace App
 {

@@ -2,7 +2,6 @@ using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Common.Return;
 using GARDEZO.Core.Safety;
 using GARDEZO.Core.Safety.ActivityLog;
-using GARDEZO.Core.Transport.HMI.DataHandlerContainer;
 using GARDEZO.Core.Platform.Security.Cryptography;
 using GARDEZO.Core.Platform.Timers;
 using GARDEZO.Core.Transport.HMI.Object;

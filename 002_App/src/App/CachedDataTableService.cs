@@ -5,7 +5,6 @@ using GARDEZO.Core.Common.Info;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.DataTable;
-using GARDEZO.Core.Drive.Services;
 using GARDEZO.Core.Platform.Data.DataTable;
 
 namespace App

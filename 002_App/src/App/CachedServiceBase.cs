@@ -4,7 +4,6 @@ using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Return;
 using GARDEZO.Core.Common.Variable;
 using GARDEZO.Core.DataTable;
-using GARDEZO.Core.Drive.Cache;
 using GARDEZO.Core.Platform.Data.DataTable;
 using GARDEZO.Core.Variable;
 

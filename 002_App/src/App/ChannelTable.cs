@@ -1,6 +1,5 @@
 using System;
 
-using GARDEZO.Converters;
 
 namespace App {
 	public struct ChannelTable {

@@ -16,7 +16,6 @@ using GARDEZO.Core.Platform.Timers;
 using GARDEZO.Core.Platform.IO.Compression;
 using ICSharpCode.SharpZipLib.Zip;
 using GARDEZO.Core.Datalogger.Metadata;
-using GARDEZO.Core.Transport.Plugin.Datalogger;
 
 
 namespace App

@@ -4,7 +4,6 @@ namespace App {
     using System.Linq;
     using GARDEZO.Core.Common.Reference;
     using GARDEZO.Core.Common.Return;
-    using GARDEZO.Core.Device.Drive;
     using GARDEZO.Core.Transport.DDCP.Control;
     using GARDEZO.Core.Variable;
     using GARDEZO.Core.Common.Logger;
@@ -12,7 +11,6 @@ namespace App {
     using GARDEZO.Core.Common.Variable;
     using GARDEZO.Core.Drive.Data;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Common.Services;
     using GARDEZO.Core.Transport.DDCP.Alarms;
     
     /// <summary>

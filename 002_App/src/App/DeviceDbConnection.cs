@@ -86,6 +86,14 @@ namespace App
         }
 
         /// <summary>
+        /// The drive answers table reads only; it has no query engine.
+        /// </summary>
+        public IDataTable RunQuery(string query)
+        {
+            throw new NotSupportedException();
+        }
+
+        /// <summary>
         /// Builds the table named by tableName from device reads and returns a new table each time,
         /// except for the variable-definition table, which is cached and shared. An unknown name
         /// returns null.

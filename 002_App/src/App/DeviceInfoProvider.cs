@@ -3,7 +3,6 @@ using GARDEZO.Core.Common.Return;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Device.Identification;
 using GARDEZO.Core.Transport.HMI;
-using GARDEZO.Core.Transport.HMI.IO;
 using GARDEZO.Core.Transport.HMI.Object;
 using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Variable;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GARDEZO.Core.Device.Config;
 using GARDEZO.Core.Device.Identification;
 using GARDEZO.Core.Transport.DDCP.Alarms;
 using GARDEZO.Core.Transport.DDCP.Language;

@@ -1,7 +1,6 @@
 using System;
 using GARDEZO.Core.Communication.Media;
 using GARDEZO.Core.Common.Logger;
-using GARDEZO.Core.Common.Config;
 
 namespace App
 {

@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using GARDEZO.Core.Common.Device;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Variable;
 using GARDEZO.Core.Drive.Data;
 using GARDEZO.Core.Drive.Model;
 using GARDEZO.Core.Platform;
-using GARDEZO.Core.Platform.Application;
 using GARDEZO.Core.Platform.Data;
 using GARDEZO.Core.Platform.Data.Collection;
 using GARDEZO.Core.Platform.IO;

@@ -233,6 +233,32 @@ namespace App
     }
 
     /// <summary>
+    /// Set the attributes of a file
+    /// </summary>
+    /// <param name="attributes">attribute bits</param>
+    /// <param name="name">file name</param>
+    /// <param name="status">status byte of response</param>
+    /// <returns>true if message exchange successfully done and no error</returns>
+    public bool SetFileAttributes(ushort attributes, string name, out byte status)
+    {
+      byte[] data = EndianBitConverter.ConcatBytes(new[] { EndianBitConverter.GetBytes(attributes, isLittleEndian), EndianBitConverter.GetBytes(name, true) });
+
+      return ExecuteCommand(nameof(FileCommand.SetAttributes), null, (byte)FileCommand.SetAttributes, out status, data, RequestMode.WriteWithResponse);
+    }
+
+    /// <summary>
+    /// Get the attributes of a file
+    /// </summary>
+    /// <param name="name">file name</param>
+    /// <param name="attributes">response data behind command and status byte</param>
+    /// <param name="status">status byte of response</param>
+    /// <returns>true if message exchange successfully done and no error</returns>
+    public bool GetFileAttributes(string name, out byte[] attributes, out byte status)
+    {
+      return ExecuteCommand(nameof(FileCommand.GetAttributes), null, (byte)FileCommand.GetAttributes, out status, out attributes, EndianBitConverter.GetBytes(name, true), RequestMode.WriteWithResponse);
+    }
+
+    /// <summary>
     /// send a file system command, response data is discarded
     /// </summary>
     /// <param name="commandName">command name for trace</param>

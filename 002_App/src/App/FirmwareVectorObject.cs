@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GARDEZO.Core.Common.Diagnostic;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Transport.HMI.Object;
 using GARDEZO.Core.Transport.HMI;

@@ -1,5 +1,4 @@
 using System;
-using GARDEZO.Core.Communication.Datatypes;
 using GARDEZO.Core.Variable;
 
 namespace App

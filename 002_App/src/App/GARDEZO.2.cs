@@ -2,12 +2,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -56,6 +53,14 @@ namespace App
             });
             DataLink.Connect();
             DetectDeviceType(timeout);
+        }
+
+        /// <summary>
+        /// The HMI protocol reports no version; reading it throws, as for FC connections.
+        /// </summary>
+        public override Version ProtocolVersion
+        {
+            get { throw new NotSupportedException(); }
         }
 
         /// <summary>
@@ -206,12 +211,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -270,6 +272,14 @@ namespace App
         }
 
         /// <summary>
+        /// The HMI protocol reports no version; reading it throws, as for FC connections.
+        /// </summary>
+        public override Version ProtocolVersion
+        {
+            get { throw new NotSupportedException(); }
+        }
+
+        /// <summary>
         /// State comes from the data link alone, since this class keeps no protocol object.
         /// </summary>
         public override ProtocolState ProtocolState
@@ -290,12 +300,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -335,6 +342,14 @@ namespace App
             DataLink.Connect();
         }
 
+        /// <summary>
+        /// The HMI protocol reports no version; reading it throws, as for FC connections.
+        /// </summary>
+        public override Version ProtocolVersion
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public override ProtocolState ProtocolState
         {
             get
@@ -353,12 +368,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -517,12 +529,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -585,12 +594,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -650,12 +656,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -712,6 +715,14 @@ namespace App
             }
         }
 
+        /// <summary>
+        /// The HMI protocol reports no version; reading it throws, as for FC connections.
+        /// </summary>
+        public override Version ProtocolVersion
+        {
+            get { throw new NotSupportedException(); }
+        }
+
         public override ProtocolState ProtocolState
         {
             get
@@ -730,12 +741,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;
@@ -756,12 +764,9 @@ namespace App
 {
     using GARDEZO.Core.Common.Identification;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Transport.Protocol;
     using GARDEZO.Core.Communication.Media;
     using GARDEZO.Core.Transport.HMI;
     using GARDEZO.Core.Platform.Sockets;
-    using Telegrams.Answer.HMI;
-    using Telegrams.Request.HMI;
     using GARDEZO.Core.Common.Logger;
     using GARDEZO.Core.Transport.HMI.Object;
     using System.Collections.Generic;

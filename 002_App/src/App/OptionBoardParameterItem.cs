@@ -167,6 +167,14 @@ namespace App
             return variable.GetFormattedValue(this.Format);
         }
 
+        /// <summary>
+        /// Option board parameters carry no choice list, so their values read as numbers.
+        /// </summary>
+        public System.Collections.Generic.IList<IConversionPair> GetChoiceList(int arrayIndex = 0)
+        {
+            return null;
+        }
+
         public override GARDEZO.Core.Common.Reference.IReference Reference
         {
             get

@@ -5,7 +5,6 @@ using GARDEZO.Core.Drive.Data;
 using GARDEZO.Core.Drive.Model;
 using GARDEZO.Core.Platform.Data;
 using GARDEZO.Core.Platform.Data.DataTable;
-using GARDEZO.Core.Platform.Exceptions;
 using GARDEZO.Core.Platform.IO.Compression;
 using ICSharpCode.SharpZipLib.Zip;
 using System;

@@ -1,6 +1,5 @@
 using System;
 using GARDEZO.Core.Common.Reference;
-using GARDEZO.Core.Transport.HMI.DataType;
 
 namespace App
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using GARDEZO.Converters;
 
 namespace App {
 	/// <summary>

@@ -1,4 +1,3 @@
-using GARDEZO.Core.Device.Function;
 using System.Collections.Generic;
 
 namespace App

@@ -95,7 +95,7 @@ namespace App
             if (m_ping != null)
             {
                 var reply = m_ping.Send(m_settings.HostName, m_settings.OpenConnectionTimeout);
-                if (reply == null || reply.Status != PingReplyStatus.Success)
+                if (reply == null || reply.Status != PingStatus.Success)
                     throw new Exception(string.Format("Failed connect to {0}", Name));
             }
             m_tcpClient = m_tcpClientFactory.CreateTcpSocket();

@@ -123,7 +123,7 @@ namespace App
             if (m_Pinger != null)
             {
                 var reply = m_Pinger.Send(m_Configuration.HostName, m_Configuration.OpenConnectionTimeout);
-                if (reply == null || reply.Status != IcmpStatus.Success)
+                if (reply == null || reply.Status != PingStatus.Success)
                     throw new Exception(string.Format("Cannot ping host to open connection with {0}.", Name));
             }
 

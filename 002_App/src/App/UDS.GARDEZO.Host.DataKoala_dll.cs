@@ -8,8 +8,6 @@ using ICSharpCode.SharpZipLib.Zip;
 
 namespace App {
 using GARDEZO.Core.Variable;
-using GARDEZO.Host.DataKoala;
-using GARDEZO.Core.Logger;
 using GARDEZO.Core.Common.Variable;
 using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Cache;

@@ -5,8 +5,6 @@ using ICSharpCode.SharpZipLib.Zip;
 namespace App
 {
 using GARDEZO.Core.Variable;
-using GARDEZO.Core.Logger;
-using GARDEZO.Host.DataKoala;
 using GARDEZO.Core.Common.Variable;
 using GARDEZO.Core.Common.Reference;
 

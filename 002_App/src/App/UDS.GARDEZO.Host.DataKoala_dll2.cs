@@ -1,9 +1,7 @@
 using GARDEZO.Core.Variable;
-using GARDEZO.Core.Logger;
 using GARDEZO.Core.Device;
 using System.Windows.Forms;
 using ICSharpCode.SharpZipLib.Zip;
-using GARDEZO.Host.DataKoala;
 using GARDEZO.Core.Common.Reference;
 
 namespace App

@@ -1,9 +1,7 @@
 using GARDEZO.Core.Device;
 using System.Windows.Forms;
 using GARDEZO.Core.Variable;
-using GARDEZO.Core.Logger;
 using ICSharpCode.SharpZipLib.Zip;
-using GARDEZO.Host.DataKoala;
 using GARDEZO.Core.Common.Variable;
 using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Return;

@@ -1,5 +1,4 @@
 using GARDEZO.Core.Platform.Data.DataTable;
-using GARDEZO.Core.Common.Log;
 
 namespace App {
     /// <summary>

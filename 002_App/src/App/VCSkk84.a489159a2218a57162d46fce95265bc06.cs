@@ -1,9 +1,7 @@
 using System;
 
 using GARDEZO.Core.Platform.Data.DataTable;
-using GARDEZO.Core.Common.Data;
 using GARDEZO.Core.Common.File;
-using GARDEZO.Core.Platform.Data.Decoder.MtEnums;
 
 namespace App {
     public class BinaryTable : DataTableBase {

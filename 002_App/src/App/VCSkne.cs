@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using GARDEZO.Core.Common.File;
 using GARDEZO.Core.Platform.Data.DataTable;
 using GARDEZO.Core.Common.Reference;
-using GARDEZO.Core.Platform.Data.Decoder;
-using GARDEZO.Core.Platform.Data.Decoder.MtEnums;
 
 namespace App {
     /// <summary>

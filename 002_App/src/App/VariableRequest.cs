@@ -1,7 +1,6 @@
 namespace App {
     using GARDEZO.Core.Common.Reference;
     using GARDEZO.Core.Common.Return;
-    using GARDEZO.Core.Device.Drive;
     using GARDEZO.Core.Transport.DDCP.Control;
     using GARDEZO.Core.Variable;
     using GARDEZO.Core.Common.Logger;
@@ -9,7 +8,6 @@ namespace App {
     using GARDEZO.Core.Common.Variable;
     using GARDEZO.Core.Drive.Data;
     using GARDEZO.Core.Platform.Threading.Tasks;
-    using GARDEZO.Core.Common.Services;
     using GARDEZO.Core.Transport.DDCP.Alarms;
     using GARDEZO.Core.Transport.DDCP.Data;
     using GARDEZO.Core.Transport.DDCP.Conversion;

@@ -133,6 +133,31 @@ namespace App
         /// </summary>
         private const int DelaySealContainer = 8000;
 
+        // Message names used in the protocol log.
+        private const string CmdStartParameterization = "StartParameterization";
+        private const string CmdOpenConnection = "OpenConnection";
+        private const string CmdCloseConnection = "CloseConnection";
+        private const string CmdEndParameterization = "EndParameterization";
+        private const string CmdStartPasswordChange = "StartPasswordChange";
+        private const string CmdPasswordVerification = "PasswordVerification";
+        private const string CmdChangePassword = "ChangePassword";
+        private const string CmdEndPasswordChange = "EndPasswordChange";
+        private const string CmdTransferContainerSegment = "TransferContainerSegment";
+        private const string CmdTransferCrcSegment = "TransferCrcSegment";
+        private const string CmdRequestCrcCheckResult = "RequestCrcCheckResult";
+        private const string CmdRequestSealedContainerAndAckPrevious = "RequestSealedContainerAndAckPrevious";
+        private const string CmdStartSendingSealedContainer = "StartSendingSealedContainer";
+        private const string CmdEndSendingSealedContainer = "EndSendingSealedContainer";
+        private const string CmdRequestSealingOfContainer = "RequestSealingOfContainer";
+        private const string CmdRequestVseToIdleState = "RequestVseToIdleState";
+        private const string CmdReadVersionInfo = "ReadVersionInfo";
+        private const string CmdReadSafetyInfo = "ReadSafetyInfo";
+        private const string CmdReadSafetyState = "ReadSafetyState";
+        private const string CmdReadRuntimeMonitoringData = "ReadRuntimeMonitoringData";
+        private const string CmdReadActivityLogEntry = "ReadActivityLogEntry";
+        private const string CmdReadActivityLogMask = "ReadActivityLogMask";
+        private const string CmdWriteActivityLogMask = "WriteActivityLogMask";
+
         /// <summary>
         /// Initializes a new instance of the <see cref="VseProtocol"/> class.
         /// </summary>

@@ -15,7 +15,6 @@ using GARDEZO.Core.Transport.DDCP.Language;
 using GARDEZO.Core.Transport.DDCP.Wizard;
 using GARDEZO.Core.Variable;
 using GARDEZO.Core.Variable.Formatting;
-using GARDEZO.Core.Variable.MenuFormatting;
 
 namespace App
 {

@@ -18,6 +18,6 @@ namespace GARDEZO.API
 		/// <summary>
 		/// Utilities
 		/// </summary>
-		public static Utils Utils = new Utils();
+		public static Common.Utils Utils = new Common.Utils();
 	}
 }

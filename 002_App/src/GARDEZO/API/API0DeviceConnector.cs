@@ -9,7 +9,7 @@ namespace GARDEZO.API
     /// <summary>
     /// Connector for device communication
     /// </summary>
-	public class API0DeviceConnector : DeviceConnector<Device>
+	public class API0DeviceConnector : DeviceConnector<V0.Device>
 	{
 		#region Constructor
 		/// <summary>
@@ -24,15 +24,15 @@ namespace GARDEZO.API
 		/// Each connected drive is wrapped in a new V0 Device; nothing is cached, so two calls give
 		/// two wrappers over different drives.
 		/// </summary>
-		protected override Device CreateDevice(IDrive device)
+		protected override V0.Device CreateDevice(IDrive device)
 		{
-		    return new Device(device);
+		    return new V0.Device(device);
 		}
 		/// <summary>
 		/// Hands the unwrapped drive back to the factory; a null device is ignored rather than
 		/// rejected.
 		/// </summary>
-		protected override void ReleaseDevice(IDriveFactory device, Device apiDevice)
+		protected override void ReleaseDevice(IDriveFactory device, V0.Device apiDevice)
 		{
 		    // Skipping null keeps DisposeDevice tolerant of a failed or never-made connection.
 		    if (apiDevice != null)

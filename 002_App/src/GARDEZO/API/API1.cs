@@ -18,7 +18,7 @@ namespace GARDEZO.API
 		/// <summary>
 		/// Utilities
 		/// </summary>
-		public static Utils Utils = new Utils();
+		public static Common.Utils Utils = new Common.Utils();
 
         /// <summary>
         /// Inits the API

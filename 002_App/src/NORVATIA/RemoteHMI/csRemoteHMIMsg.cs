@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 namespace NORVATIA.RemoteHMI
 {
     [Serializable()]
-    public partial class csRemoteHMIMsg : ISerializable, ITextBuffer
+    public partial class csRemoteHMIMsg : ISerializable, ITextMessage
     {
         public enum CallKind
         {
@@ -148,7 +148,7 @@ namespace NORVATIA.RemoteHMI
         }
         #endregion
 
-        #region ITextBuffer Members
+        #region ITextMessage Members
 
         public bool Matches(string name) {
             // Always throws through Logger2.Throw; the return only satisfies the compiler.

@@ -1,4 +1,3 @@
-using GARDEZO.Core.Common.Enums;
 using GARDEZO.Core.Common.Info;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Drive.Model;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 
 using App;
-using GARDEZO.Core.Common.Enums;
 using GARDEZO.Core.Common.Info;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Drive.Model;

@@ -10,6 +10,11 @@ namespace GARDEZO.Core.Drive.Model
     [DataContract] public class ParameterBackup
     {
         /// <summary>
+        /// Extension of a full parameter backup file (an MS store).
+        /// </summary>
+        public const string FULL_FILEEXTENTION = ".bkp";
+
+        /// <summary>
         /// The member names set the serialized keys, so renaming a property does not change stored
         /// backups but renaming a Name value does.
         /// </summary>
