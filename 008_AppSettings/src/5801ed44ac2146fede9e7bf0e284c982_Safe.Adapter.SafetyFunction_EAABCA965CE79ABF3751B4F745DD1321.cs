@@ -15,8 +15,8 @@ namespace App.Settings
             // ids, throw here.
             switch (parameterId)
             {
-            case ParameterId2.SmsActivityGroup7:
-            case ParameterId2.SmsActivityGroup3:
+            case ParameterId2.Group7SmsActivity:
+            case ParameterId2.Group3SmsActivity:
                 return;
             default:
                 throw (new InvalidOperationException(String.Format("Constructing SmsActivity with parameter id {0} not allowed", parameterId)));
@@ -29,10 +29,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.SmsActivityGroup7:
+            case ParameterId2.Group7SmsActivity:
                 WriteGroup7(context, value);
                 return;
-            case ParameterId2.SmsActivityGroup3:
+            case ParameterId2.Group3SmsActivity:
                 WriteGroup3(context, value);
                 return;
             default:
@@ -47,9 +47,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.SmsActivityGroup3:
+            case ParameterId2.Group3SmsActivity:
                 return context.OutGroup3.Contains(ActivityFlag.SmsActivated);
-            case ParameterId2.SmsActivityGroup7:
+            case ParameterId2.Group7SmsActivity:
                 return context.OutGroup7.Contains(ActivityFlag.SmsActivated);
             default:
                 throw (new InvalidOperationException(String.Format("Reading SmsActivity parameter value with Id {0} not possible", ParameterId)));

@@ -15,8 +15,8 @@ namespace App.Settings
             // throws, but no instance is returned.
             switch (parameterId)
             {
-            case ParameterId2.Sls2ActivityGroup7:
-            case ParameterId2.Sls2ActivityGroup3:
+            case ParameterId2.Group7Sls2Activity:
+            case ParameterId2.Group3Sls2Activity:
                 return;
             default:
                 throw (new InvalidOperationException(String.Format("Constructing Sls2Activity with parameter id {0} not allowed", parameterId)));
@@ -29,10 +29,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls2ActivityGroup7:
+            case ParameterId2.Group7Sls2Activity:
                 WriteGroup7(context, value);
                 return;
-            case ParameterId2.Sls2ActivityGroup3:
+            case ParameterId2.Group3Sls2Activity:
                 WriteGroup3(context, value);
                 return;
             default:
@@ -48,9 +48,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls2ActivityGroup3:
+            case ParameterId2.Group3Sls2Activity:
                 return context.OutGroup3.Contains(ActivityFlag.Sls2Activated);
-            case ParameterId2.Sls2ActivityGroup7:
+            case ParameterId2.Group7Sls2Activity:
                 return context.OutGroup7.Contains(ActivityFlag.Sls2Activated);
             default:
                 throw (new InvalidOperationException(String.Format("Reading Sls2Activity parameter value with Id {0} not possible", ParameterId)));

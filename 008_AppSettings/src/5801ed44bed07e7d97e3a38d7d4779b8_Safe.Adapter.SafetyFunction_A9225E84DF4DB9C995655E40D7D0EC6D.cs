@@ -15,8 +15,8 @@ namespace App.Settings
             // be used.
             switch (parameterId)
             {
-            case ParameterId2.Sls2ReachedGroup2:
-            case ParameterId2.Sls2ReachedGroup6:
+            case ParameterId2.Group2Sls2Reached:
+            case ParameterId2.Group6Sls2Reached:
                 return;
             default:
                 throw (new InvalidOperationException(String.Format("Constructing Sls2Reached with parameter id {0} not allowed", parameterId)));
@@ -30,10 +30,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls2ReachedGroup2:
+            case ParameterId2.Group2Sls2Reached:
                 WriteGroup2(context, value);
                 return;
-            case ParameterId2.Sls2ReachedGroup6:
+            case ParameterId2.Group6Sls2Reached:
                 WriteGroup6(context, value);
                 return;
             default:
@@ -49,9 +49,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls2ReachedGroup2:
+            case ParameterId2.Group2Sls2Reached:
                 return context.OutGroup2.Contains(LimitMember.Sls2Reached);
-            case ParameterId2.Sls2ReachedGroup6:
+            case ParameterId2.Group6Sls2Reached:
                 return context.OutGroup6.Contains(LimitMember.Sls2Reached);
             default:
                 throw (new InvalidOperationException(String.Format("Reading Sls2Reached parameter value with {0} id is not possible", ParameterId)));

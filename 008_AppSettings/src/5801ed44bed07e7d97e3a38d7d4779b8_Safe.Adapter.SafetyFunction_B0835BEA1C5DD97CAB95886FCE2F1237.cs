@@ -15,8 +15,8 @@ namespace App.Settings
             // targets the same groups.
             switch (parameterId)
             {
-            case ParameterId2.Sls3ActivityGroup7:
-            case ParameterId2.Sls3ActivityGroup3:
+            case ParameterId2.Group7Sls3Activity:
+            case ParameterId2.Group3Sls3Activity:
                 return;
             default:
                 throw (new InvalidOperationException(String.Format("Constructing Sls3Activity with parameter id {0} not allowed", parameterId)));
@@ -29,10 +29,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls3ActivityGroup7:
+            case ParameterId2.Group7Sls3Activity:
                 WriteGroup7(context, value);
                 return;
-            case ParameterId2.Sls3ActivityGroup3:
+            case ParameterId2.Group3Sls3Activity:
                 WriteGroup3(context, value);
                 return;
             default:
@@ -48,9 +48,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls3ActivityGroup3:
+            case ParameterId2.Group3Sls3Activity:
                 return context.OutGroup3.Contains(ActivityFlag.Sls3Activated);
-            case ParameterId2.Sls3ActivityGroup7:
+            case ParameterId2.Group7Sls3Activity:
                 return context.OutGroup7.Contains(ActivityFlag.Sls3Activated);
             default:
                 throw (new InvalidOperationException(String.Format("Reading Sls3Activity parameter value with Id {0} not possible", ParameterId)));

@@ -14,8 +14,8 @@ namespace App.Settings
             // construction.
             switch (parameterId)
             {
-            case ParameterId2.Sls3ReachedGroup6:
-            case ParameterId2.Sls3ReachedGroup2:
+            case ParameterId2.Group6Sls3Reached:
+            case ParameterId2.Group2Sls3Reached:
                 return;
             default:
                 throw (new InvalidOperationException(String.Format("Constructing Sls3Reached with parameter id {0} not allowed", parameterId)));
@@ -28,10 +28,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls3ReachedGroup6:
+            case ParameterId2.Group6Sls3Reached:
                 WriteGroup6(context, value);
                 return;
-            case ParameterId2.Sls3ReachedGroup2:
+            case ParameterId2.Group2Sls3Reached:
                 WriteGroup2(context, value);
                 return;
             default:
@@ -46,9 +46,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-            case ParameterId2.Sls3ReachedGroup6:
+            case ParameterId2.Group6Sls3Reached:
                 return context.OutGroup6.Contains(LimitMember.Sls3Reached);
-            case ParameterId2.Sls3ReachedGroup2:
+            case ParameterId2.Group2Sls3Reached:
                 return context.OutGroup2.Contains(LimitMember.Sls3Reached);
             default:
                 throw (new InvalidOperationException(String.Format("Reading Sls3Reached parameter value with {0} id is not possible", ParameterId)));

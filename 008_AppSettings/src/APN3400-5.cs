@@ -19,7 +19,7 @@ namespace App.Settings
 		/// time. The caller supplies the validation conditions.
 		/// </summary>
 		public ThresholdSetting(IEnumerable<ICondition> validationParameters):
-			base(ParameterId2.Parameter53, 20, 65535, 20, SafetyGroupNames.Ss1Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
+			base(ParameterId2.ConfigurationParameterSfSs1Td1, 20, 65535, 20, SafetyGroupNames.Ss1Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
 		{
 		}
 
@@ -60,7 +60,7 @@ namespace App.Settings
 	    #region Constructor
 
 		public OffsetSetting(IEnumerable<ICondition> validationParameters):
-			base(ParameterId2.Parameter54, 0, 65535, 0, SafetyGroupNames.Ss1Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
+			base(ParameterId2.ConfigurationParameterSfSs1Td2, 0, 65535, 0, SafetyGroupNames.Ss1Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
 		{
 		}
 
@@ -107,12 +107,12 @@ namespace App.Settings
         /// independently of the other settings.
         /// </summary>
         public MonitoringSelector():
-			base(ParameterId2.Parameter56, SafetyGroupNames.Ss2Group, null)
+			base(ParameterId2.ConfigurationParameterSfSs2Monitoring, SafetyGroupNames.Ss2Group, null)
 		{
             IList<ChoiceOptionBase> allowableValues1 = new List<ChoiceOptionBase>();
-			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.MonitoringTime, Convert.ToInt32(MonitoringValue.Value0), null));
-			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeed, Convert.ToInt32(MonitoringValue.Value1), null));
-			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeedRamp, Convert.ToInt32(MonitoringValue.Value2), null));
+			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.MonitoringTime, Convert.ToInt32(MonitoringValue.Time), null));
+			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeed, Convert.ToInt32(MonitoringValue.TimeZeroSpeed), null));
+			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeedRamp, Convert.ToInt32(MonitoringValue.TimeZeroSpeedRamp), null));
             // The first option, the plain monitoring time, is the selected option for every
             // instance. It is fixed at construction because the field is read-only.
             selectedOption = allowableValues1[0];
@@ -167,7 +167,7 @@ namespace App.Settings
         /// This setting has no validation conditions. The default 0.3 s is written as 300 ms.
         /// </summary>
         public DelaySetting() : 
-            base(ParameterId2.Parameter57, 0, 3000, 0.3, SafetyGroupNames.Ss2Group, new LocalisedName(UnitNames.UnitSecond), null)
+            base(ParameterId2.ConfigurationParameterSfSs2T1, 0, 3000, 0.3, SafetyGroupNames.Ss2Group, new LocalisedName(UnitNames.UnitSecond), null)
 		{
 		}
 
@@ -214,7 +214,7 @@ namespace App.Settings
 	    #region Constructor
 
 		public LimitSetting(IEnumerable<ICondition> validationParameters):
-			base(ParameterId2.Parameter58, 20, 65535, 20, SafetyGroupNames.Ss2Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
+			base(ParameterId2.ConfigurationParameterSfSs2Td1, 20, 65535, 20, SafetyGroupNames.Ss2Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
 		{
 		}
 
@@ -252,7 +252,7 @@ namespace App.Settings
 	    #region Constructor
 
 		public BiasSetting(IEnumerable<ICondition> validationParameters):
-			base(ParameterId2.Parameter59, 0, 65535, 0, SafetyGroupNames.Ss2Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
+			base(ParameterId2.ConfigurationParameterSfSs2Td2, 0, 65535, 0, SafetyGroupNames.Ss2Group, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
 		{
 		}
 
@@ -290,7 +290,7 @@ namespace App.Settings
 	    #region Constructor
 
         public IntervalSetting() : 
-            base(ParameterId2.Parameter74, 0, 65535, 0, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitRpm), null)
+            base(ParameterId2.ConfigurationParameterSfSsrMaxLimit, 0, 65535, 0, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitRpm), null)
 		{
 		}
 
@@ -330,7 +330,7 @@ namespace App.Settings
 	    #region Constructor
 
         public PeriodSetting() : 
-            base(ParameterId2.Parameter75, 0, 65535, 0, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitRpm), null)
+            base(ParameterId2.ConfigurationParameterSfSsrMinLimit, 0, 65535, 0, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitRpm), null)
 		{
 		}
 
@@ -373,18 +373,18 @@ namespace App.Settings
         #region Constructor
 
         public RampSelector():
-			base(ParameterId2.Parameter70, SafetyGroupNames.SsrGroup, null)
+			base(ParameterId2.ConfigurationParameterSfSsrRampSelect, SafetyGroupNames.SsrGroup, null)
 		{
             IList<ChoiceOptionBase> allowableValues1 = new List<ChoiceOptionBase>();
             List<ICondition> currValidationPara0 = new List<ICondition>();
 			// These conditions belong to the first ramp only. Each one refers to a safety-function
 			// parameter (41 through 45) and pairs it with 0. Selecting the first ramp thus depends
 			// on those five settings.
-			SafetyFunctionCondition currValidationPar0 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter41), 0);
-			SafetyFunctionCondition currValidationPar1 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter44), 0);
-			SafetyFunctionCondition currValidationPar2 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter45), 0);
-			SafetyFunctionCondition currValidationPar3 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter43), 0);
-			SafetyFunctionCondition currValidationPar4 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter42), 0);
+			SafetyFunctionCondition currValidationPar0 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp1Speed), 0);
+			SafetyFunctionCondition currValidationPar1 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp1DecTimeMin), 0);
+			SafetyFunctionCondition currValidationPar2 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp1DecTimeMax), 0);
+			SafetyFunctionCondition currValidationPar3 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp1AccTimeMax), 0);
+			SafetyFunctionCondition currValidationPar4 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp1AccTimeMin), 0);
             currValidationPara0.Add(currValidationPar0);
             currValidationPara0.Add(currValidationPar1);
             currValidationPara0.Add(currValidationPar2);
@@ -392,23 +392,23 @@ namespace App.Settings
             currValidationPara0.Add(currValidationPar4);
 			// The "none" option carries no conditions, so it is available whatever the other
 			// settings are. It is also at index 0, which makes it the selected option below.
-			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.GlobalNone, Convert.ToInt32(SsrAndSlsRampSelectValue.Value0), null));
-			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.RampRamp1, Convert.ToInt32(SsrAndSlsRampSelectValue.Value1), currValidationPara0));
+			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.GlobalNone, Convert.ToInt32(SsrAndSlsRampSelectValue.None), null));
+			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.RampRamp1, Convert.ToInt32(SsrAndSlsRampSelectValue.Ramp1), currValidationPara0));
             List<ICondition> currValidationPara1 = new List<ICondition>();
 			// The second ramp depends on its own set of five safety-function parameters (46
 			// through 50), which do not overlap with the first ramp's set. Changing one ramp's
 			// dependencies leaves the other unaffected.
-			SafetyFunctionCondition currValidationPar5 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter46), 0);
-			SafetyFunctionCondition currValidationPar6 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter49), 0);
-			SafetyFunctionCondition currValidationPar7 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter50), 0);
-			SafetyFunctionCondition currValidationPar8 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter48), 0);
-			SafetyFunctionCondition currValidationPar9 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Parameter47), 0);
+			SafetyFunctionCondition currValidationPar5 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp2Speed), 0);
+			SafetyFunctionCondition currValidationPar6 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp2DecTimeMin), 0);
+			SafetyFunctionCondition currValidationPar7 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp2DecTimeMax), 0);
+			SafetyFunctionCondition currValidationPar8 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp2AccTimeMax), 0);
+			SafetyFunctionCondition currValidationPar9 = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.ConfigurationParameterSfRamp2AccTimeMin), 0);
             currValidationPara1.Add(currValidationPar5);
             currValidationPara1.Add(currValidationPar6);
             currValidationPara1.Add(currValidationPar7);
             currValidationPara1.Add(currValidationPar8);
             currValidationPara1.Add(currValidationPar9);
-			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.RampRamp2, Convert.ToInt32(SsrAndSlsRampSelectValue.Value2), currValidationPara1));
+			allowableValues1.Add(new ChoiceOption(SafetyOptionValues.RampRamp2, Convert.ToInt32(SsrAndSlsRampSelectValue.Ramp2), currValidationPara1));
             // Index 0 is the "none" choice, so a new selector starts with no ramp chosen.
             selectedOption = allowableValues1[0];
             this.optionList = allowableValues1;
@@ -458,7 +458,7 @@ namespace App.Settings
 	    #region Constructor
 
         public TimeSetting() : 
-            base(ParameterId2.Parameter71, 0, 3000, 10, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitSecond), null)
+            base(ParameterId2.ConfigurationParameterSfSsrT1, 0, 3000, 10, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitSecond), null)
 		{
 		}
 
@@ -504,7 +504,7 @@ namespace App.Settings
 		/// The conditions are optional and default to null, so callers can omit them.
 		/// </summary>
 		public GainSetting(IEnumerable<ICondition> validationParameters = null):
-			base(ParameterId2.Parameter72, 20, 65535, 1000, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
+			base(ParameterId2.ConfigurationParameterSfSsrTd1, 20, 65535, 1000, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitMillisecond), validationParameters)
 		{
 		}
 
@@ -545,7 +545,7 @@ namespace App.Settings
 	    #region Constructor
 
         public LevelSetting() : 
-            base(ParameterId2.Parameter73, 0, 65535, 20, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitMillisecond), null)
+            base(ParameterId2.ConfigurationParameterSfSsrTd2, 0, 65535, 20, SafetyGroupNames.SsrGroup, new LocalisedName(UnitNames.UnitMillisecond), null)
 		{
 		}
 

@@ -25,7 +25,7 @@ namespace App.Settings
 
             // For safety function 9 only, manual is offered just when the ManualAcknowledgeEnabled
             // configuration parameter equals Convert.ToInt32(true), which is 1.
-            if (parameterId == ParameterId2.AcknowledgeModeSafetyFunction9)
+            if (parameterId == ParameterId2.ConfigurationParameterSfAcknowledgeModeSsm)
             {
                 var manualReference = new SafetyParameterReference(ParameterKind.Configuration, ParameterId2.ManualAcknowledgeEnabled);
                 allowances.Add(new ChoiceOption(SafetyOptionValues.AcknowledgeManual, Convert.ToInt32(AcknowledgeModeValue.Manual), new ICondition[] { new SafetyFunctionCondition(manualReference, Convert.ToInt32(true)) }));
@@ -41,7 +41,7 @@ namespace App.Settings
 
             // The general mode starts on automatic. Every per-function mode starts on manual,
             // including function 9 even when its manual option is conditioned.
-            if (parameterId == ParameterId2.AcknowledgeModeGeneral)
+            if (parameterId == ParameterId2.ConfigurationParameterSfAcknowledgeStartup)
             {
                 SelectedOption = allowances[0];
             }
@@ -69,47 +69,47 @@ namespace App.Settings
 
             switch (ParameterId)
             {
-                case ParameterId2.AcknowledgeModeSafetyFunction1:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSto:
                     safetyDevice.AcknowledgeModeSafetyFunction1 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction2:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSdi:
                     safetyDevice.AcknowledgeModeSafetyFunction2 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction3:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSs1:
                     safetyDevice.AcknowledgeModeSafetyFunction3 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction4:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSs2:
                     safetyDevice.AcknowledgeModeSafetyFunction4 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction5:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSqs:
                     safetyDevice.AcknowledgeModeSafetyFunction5 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction6:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSsr:
                     safetyDevice.AcknowledgeModeSafetyFunction6 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction7:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSls:
                     safetyDevice.AcknowledgeModeSafetyFunction7 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction8:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSar:
                     safetyDevice.AcknowledgeModeSafetyFunction8 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction9:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSsm:
                     safetyDevice.AcknowledgeModeSafetyFunction9 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction10:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSms:
                     safetyDevice.AcknowledgeModeSafetyFunction10 = Convert.ToBoolean(value);
                     break;
 
-                case ParameterId2.AcknowledgeModeGeneral:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeStartup:
                     safetyDevice.AcknowledgeModeGeneral = Convert.ToBoolean(value);
                     break;
             }
@@ -125,56 +125,56 @@ namespace App.Settings
 
             switch (ParameterId)
             {
-                case ParameterId2.AcknowledgeModeSafetyFunction1:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSto:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction1);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction2:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSdi:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction2);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction3:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSs1:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction3);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction4:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSs2:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction4);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction5:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSqs:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction5);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction6:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSsr:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction6);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction7:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSls:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction7);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction8:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSar:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction8);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction9:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSsm:
                     value = Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction9);
                     break;
 
-                case ParameterId2.AcknowledgeModeSafetyFunction10:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeModeSms:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeSafetyFunction10);
                     break;
 
-                case ParameterId2.AcknowledgeModeGeneral:
+                case ParameterId2.ConfigurationParameterSfAcknowledgeStartup:
                     value =
                         Convert.ToInt32(safetyDevice.AcknowledgeModeGeneral);
                     break;

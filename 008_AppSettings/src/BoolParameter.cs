@@ -12,7 +12,7 @@ public abstract class BoolParameter : ParameterBase
     private readonly double? defaultValue;
 
     protected BoolParameter(ParameterId2 parameterId, string languageId, string groupLangId, bool defaultValue = false, IEnumerable<ICondition> disableConditions = null)
-        : base(parameterId, languageId, ControlType.Bool, groupLangId, disableConditions)
+        : base(parameterId, languageId, ControlType.Boolean, groupLangId, disableConditions)
     {
         // The default is kept as a double so it fits the shared DefaultValue contract: false
         // becomes 0 and true becomes 1.

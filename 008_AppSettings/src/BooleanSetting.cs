@@ -12,7 +12,7 @@ namespace App.Settings
         private readonly IList<ChoiceOptionBase> _vListAttributes;
 
         public BooleanSetting(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.SWCFMonitoringActive, SafetyGroupNames.Common, conditions)
+            : base(ParameterId2.ConfigurationParameterSfAcknowledgeDrive, SafetyGroupNames.Common, conditions)
         {
             var active = new ChoiceOption(SafetyOptionValues.GlobalEnabled, Convert.ToInt32(true), null);
             var inactive = new ChoiceOption(SafetyOptionValues.GlobalDisabled, Convert.ToInt32(false), null);

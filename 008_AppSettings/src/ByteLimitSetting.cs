@@ -10,7 +10,7 @@ namespace App.Settings
 	public class ByteLimitSetting : DoubleParameter
 	{
 		public ByteLimitSetting()
-			: base(ParameterId2.LimitValueSpeedOverride, 0.0, 255.0, 100.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitMillisecond))
+			: base(ParameterId2.ConfigurationParameterSfSlsTd3, 0.0, 255.0, 100.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitMillisecond))
 		{
 		}
 

@@ -9,7 +9,7 @@ namespace App.Settings
     public class ChannelCountParameter : DoubleParameter
     {
         public ChannelCountParameter(IEnumerable<ICondition> conditions)
-            : base(ParameterId2.SWCFMscRefValue, 1, 16383, 1024, SafetyGroupNames.Encoder, new LocalisedName(UnitNames.UnitPulses), conditions) { }
+            : base(ParameterId2.ConfigurationParameterEncNoIncrements, 1, 16383, 1024, SafetyGroupNames.Encoder, new LocalisedName(UnitNames.UnitPulses), conditions) { }
 
         protected override void WriteDouble(ActivityContext c, double p)
         {

@@ -11,7 +11,7 @@ namespace App.Settings
 	public class CounterSetting : DoubleParameter
 	{
 		public CounterSetting(IEnumerable<ICondition> conditions = null)
-			: base(ParameterId2.MaxSpeedAtTd, 20.0, 65535.0, 20.0, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitMillisecond), conditions)
+			: base(ParameterId2.ConfigurationParameterSfSqsTd1, 20.0, 65535.0, 20.0, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitMillisecond), conditions)
 		{
 		}
 

@@ -11,7 +11,7 @@ namespace App.Settings
 	public class DelaySetting2 : DoubleParameter
 	{
 		public DelaySetting2(IEnumerable<ICondition> conditions = null)
-			: base(ParameterId2.ActualStoDefinedAtProgramming, 0.0, 3000.0, 0.3, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitSecond), conditions)
+			: base(ParameterId2.ConfigurationParameterSfSqsT1, 0.0, 3000.0, 0.3, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitSecond), conditions)
 		{
 		}
 

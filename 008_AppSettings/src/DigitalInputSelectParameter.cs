@@ -106,16 +106,16 @@ namespace App.Settings
             // keyed by that InputSelect, not by the id.
             switch (ParameterId)
             {
-                case ParameterId2.SdtInput1: //item 1 
+                case ParameterId2.DigitalInput1: //item 1 
                     DisableOrEnableInput((DigitalInputValue)value, InputSelect.Input1, newContainer);
                         break;
-                case ParameterId2.SdtInput2: //item 2 
+                case ParameterId2.DigitalInput2: //item 2 
                     DisableOrEnableInput((DigitalInputValue)value, InputSelect.Input2, newContainer);
                         break;
-                case ParameterId2.SdtInput3: //item 3 
+                case ParameterId2.DigitalInput3: //item 3 
                     DisableOrEnableInput((DigitalInputValue)value, InputSelect.Input3, newContainer);
                         break;
-                case ParameterId2.SdtInput4: //item 4 
+                case ParameterId2.DigitalInput4: //item 4 
                     DisableOrEnableInput((DigitalInputValue)value, InputSelect.Input4, newContainer);
                         break;
                 default:
@@ -547,16 +547,16 @@ namespace App.Settings
 
             switch (ParameterId)
             {
-                case ParameterId2.SdtInput1: //item 1 
+                case ParameterId2.DigitalInput1: //item 1 
                     val = GetDigitalInputValue(InputSelect.Input1, container);
                         break;
-                case ParameterId2.SdtInput2: //item 2 
+                case ParameterId2.DigitalInput2: //item 2 
                     val = GetDigitalInputValue(InputSelect.Input2, container);
                         break;
-                case ParameterId2.SdtInput3: //item 3 
+                case ParameterId2.DigitalInput3: //item 3 
                     val = GetDigitalInputValue(InputSelect.Input3, container);
                         break;
-                case ParameterId2.SdtInput4: //item 4 
+                case ParameterId2.DigitalInput4: //item 4 
                     val = GetDigitalInputValue(InputSelect.Input4, container);
                         break;
                 default:
@@ -824,25 +824,25 @@ namespace App.Settings
         {
             var list = new List<ICondition>();
 
-            if (ParameterId == ParameterId2.SdtInput1)//which = 1
+            if (ParameterId == ParameterId2.DigitalInput1)//which = 1
             {                
                 list.Add(AssignInput2Select(val));                
                 list.Add(AssignInput3Select(val));
                 list.Add(AssignInput4Select(val));
             }
-            else if (ParameterId == ParameterId2.SdtInput2)//which = 2
+            else if (ParameterId == ParameterId2.DigitalInput2)//which = 2
             {                                
                 list.Add(AssignInput1Select(val));
                 list.Add(AssignInput3Select(val));
                 list.Add(AssignInput4Select(val));                
             }
-            else if (ParameterId == ParameterId2.SdtInput3)//which = 3
+            else if (ParameterId == ParameterId2.DigitalInput3)//which = 3
             {                
                 list.Add(AssignInput2Select(val));                
                 list.Add(AssignInput1Select(val));
                 list.Add(AssignInput4Select(val));
             }
-            else if (ParameterId == ParameterId2.SdtInput4)//which = 4
+            else if (ParameterId == ParameterId2.DigitalInput4)//which = 4
             {                
                 list.Add(AssignInput2Select(val));                                
                 list.Add(AssignInput3Select(val));
@@ -858,22 +858,22 @@ namespace App.Settings
         /// </summary>
         private ICondition AssignInput1Select(DigitalInputValue val)
         {
-            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalInput, ParameterId2.SdtInput1), Convert.ToInt32(val));
+            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalInput1), Convert.ToInt32(val));
         }
 
         private ICondition AssignInput2Select(DigitalInputValue val)
         {
-            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalInput, ParameterId2.SdtInput2), Convert.ToInt32(val));
+            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalInput2), Convert.ToInt32(val));
         }
 
         private ICondition AssignInput3Select(DigitalInputValue val)
         {
-            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalInput, ParameterId2.SdtInput3), Convert.ToInt32(val));
+            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalInput3), Convert.ToInt32(val));
         }
 
         private ICondition AssignInput4Select(DigitalInputValue val)
         {
-            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalInput, ParameterId2.SdtInput4), Convert.ToInt32(val));
+            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalInput4), Convert.ToInt32(val));
         }
     }
 }

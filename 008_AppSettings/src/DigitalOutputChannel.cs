@@ -60,12 +60,12 @@ namespace App.Settings
 
             if (ParameterId == ParameterId2.DigitalOutput1)
             {
-                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalOutput, ParameterId2.DigitalOutput2), Convert.ToInt32(DigitalOutputValue.Ssm));
+                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalOutput2), Convert.ToInt32(DigitalOutputValue.Ssm));
                 conditions.Add(outputCondition);
             }
             else if (ParameterId == ParameterId2.DigitalOutput2)
             {
-                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalOutput, ParameterId2.DigitalOutput1), Convert.ToInt32(DigitalOutputValue.Ssm));
+                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalOutput1), Convert.ToInt32(DigitalOutputValue.Ssm));
                 conditions.Add(outputCondition);
             }
 
@@ -88,12 +88,12 @@ namespace App.Settings
 
             if (ParameterId == ParameterId2.DigitalOutput1)
             {
-                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalOutput, ParameterId2.DigitalOutput2), Convert.ToInt32(DigitalOutputValue.Sbc));
+                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalOutput2), Convert.ToInt32(DigitalOutputValue.Sbc));
                 conditions.Add(outputCondition);
             }
             else if (ParameterId == ParameterId2.DigitalOutput2)
             {
-                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalOutput, ParameterId2.DigitalOutput1), Convert.ToInt32(DigitalOutputValue.Sbc));
+                var outputCondition = new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalOutput1), Convert.ToInt32(DigitalOutputValue.Sbc));
                 conditions.Add(outputCondition);
             }
 

@@ -24,7 +24,7 @@ public abstract class DoubleParameter : ParameterBase
     /// above maximum or that the default lies between them.
     /// </summary>
     protected DoubleParameter(ParameterId2 parameterId, string languageId, double minimum, double maximum, double defaultValue, string groupLangId, ISettingFormatter limits, IEnumerable<ICondition> disableConditions = null)
-        : base(parameterId, languageId, ControlType.Double, groupLangId, disableConditions)
+        : base(parameterId, languageId, ControlType.Number, groupLangId, disableConditions)
     {
         this.minimum = minimum;
         this.maximum = maximum;

@@ -12,7 +12,7 @@ namespace App.Settings
         private readonly IList<ChoiceOptionBase> _vListAttributes;
 
         public FSilSelectSetting(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.FSilSelect, SafetyGroupNames.Profisafe, conditions)
+            : base(ParameterId2.ConfigurationParameterFSil, SafetyGroupNames.Profisafe, conditions)
         {
             var FSilSIL1 = new ChoiceOption(SafetyOptionValues.Sil1, Convert.ToInt32(global::Safe.Core.Container.FSilSelect.Sil1), null);
             var FSilSIL2 = new ChoiceOption(SafetyOptionValues.Sil2, Convert.ToInt32(global::Safe.Core.Container.FSilSelect.Sil2), null);

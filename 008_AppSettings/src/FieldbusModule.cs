@@ -23,7 +23,7 @@ namespace App.Settings
 	    /// <summary>
 	    /// Images and dependencies stay null; callers of those properties must handle null.
 	    /// </summary>
-	    public FieldbusModule() : base("fieldbus-icon.svg", false, ParameterKind.Fieldbus, false)
+	    public FieldbusModule() : base("fieldbus-icon.svg", false, ParameterKind.FieldBus, false)
 	    {
 			_images = null;
 			_dependencies = null;
@@ -90,12 +90,12 @@ namespace App.Settings
 	        var destinationAddressSilReference = new SafetyParameterReference(destinationAddressSil);
 
 	        var destinationAddressRule = new ValidationRule(
-	            string.Format(HexFormatExpression, ParameterId2.DestinationAddressF),
+	            string.Format(HexFormatExpression, ParameterId2.ConfigurationParameterFDestinationAddress),
 	            PlausibilityMessageKeys.HexFormatRequired,
 	            new IOperand[] { destinationAddressReference });
 
 	        var destinationAddressSilRule = new ValidationRule(
-	            string.Format(HexFormatExpression, ParameterId2.DestinationAddressFsil),
+	            string.Format(HexFormatExpression, ParameterId2.ConfigurationParameterFSourceAddress),
 	            PlausibilityMessageKeys.HexFormatRequired,
 	            new IOperand[] { destinationAddressSilReference });
 

@@ -14,7 +14,7 @@ namespace App.Settings
         private readonly IList<ChoiceOptionBase> _vListAttributes;
 
         public FieldbusTypeSetting()
-        : base(ParameterId2.FieldbusType, SafetyGroupNames.Fieldbus, null)
+        : base(ParameterId2.SystemConfigurationListFieldbusType, SafetyGroupNames.Fieldbus, null)
         {
             var profibus = new ChoiceOption(SafetyOptionValues.FieldbusTypeProfibus, Convert.ToInt32(FieldbusTypeEnum.Profibus), null);
 

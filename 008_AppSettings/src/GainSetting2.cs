@@ -11,7 +11,7 @@ namespace App.Settings
 	public class GainSetting2 : DoubleParameter
 	{
 		public GainSetting2(IEnumerable<ICondition> conditions = null)
-			: base(ParameterId2.SosSpeedDeviationDelay, 0.01, 100.0, 0.2, SafetyGroupNames.SosGroup, new LocalisedName(UnitNames.UnitRevolution), conditions)
+			: base(ParameterId2.ConfigurationParameterSfSosRevolutionLimit, 0.01, 100.0, 0.2, SafetyGroupNames.SosGroup, new LocalisedName(UnitNames.UnitRevolution), conditions)
 		{
 		}
 

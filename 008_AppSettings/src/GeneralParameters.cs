@@ -22,7 +22,7 @@ namespace App.Settings
     /// array gives an empty character class.
     /// </summary>
     public GeneralParameters(IDateTextEncoder dateTextEncoder, EncoderSelectParameter encoderSelect, char[] forbiddenCharacters)
-      : base("general-parameters-icon.svg", true, ParameterKind.GeneralParameters, false)
+      : base("general-parameters-icon.svg", true, ParameterKind.General_Parameters, false)
     {
       m_forbiddenCharacters = forbiddenCharacters;
       m_functionSettings = null;
@@ -39,7 +39,7 @@ namespace App.Settings
       parameters.Add(new ShortValueParameter());
       parameters.Add(new BooleanChoiceParameter());
       parameters.Add(new BooleanSetting(null));
-      parameters.Add(new AcknowledgeModeParameter(ParameterId2.FaultAcknowledgeModeStartup, SafetyGroupNames.Common,
+      parameters.Add(new AcknowledgeModeParameter(ParameterId2.ConfigurationParameterSfAcknowledgeStartup, SafetyGroupNames.Common,
         "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODESTARTUP"));
 
       parameters.Add(encoderSelect);
@@ -69,11 +69,11 @@ namespace App.Settings
       var powerSupplyConditions = new List<ICondition>();
       // One condition per encoder that should show the supply settings; the list reads as
       // alternatives for a single encoder selection.
-      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type10));
-      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type30));
-      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.None));
-      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type40));
-      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type50));
+      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.ProximitySwitch1));
+      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.ProximitySwitch1And2));
+      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.NoEncoder));
+      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.EstimatedSpeed));
+      powerSupplyConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.EstimatedSpeedAndProximitySwitch1));
       var channelCount = new ChannelCountParameter(powerSupplyConditions);
       var powerSupply = new PowerSupplyParameter(powerSupplyConditions);
       var powerSupplySelect = new PowerSupplySelectSetting(powerSupplyConditions);
@@ -82,51 +82,51 @@ namespace App.Settings
       parameters.Add(powerSupplySelect);
 
       var byteConditions = new List<ICondition>();
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type02));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type04));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.None));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type08));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type01));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type40));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type42));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type44));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TypeC4));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type81));
-      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type84));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Htl));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Ttl));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.NoEncoder));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Resolver));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCos));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.EstimatedSpeed));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.HtlAndEstimatedSpeed));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlAndEstimatedSpeed));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlAndEstimatedSpeedWithTermination));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCosWithTermination));
+      byteConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlWithTermination));
       parameters.Add(new ByteSetting(byteConditions));
       parameters.Add(new SignedByteSetting(byteConditions));
 
       var secondsDurationConditions = new List<ICondition>();
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type02));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type04));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.None));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type10));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type30));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type08));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type01));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type81));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type91));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type11));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type12));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type14));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type84));
-      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type94));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Htl));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Ttl));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.NoEncoder));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.ProximitySwitch1));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.ProximitySwitch1And2));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Resolver));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCos));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCosWithTermination));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCosAndProximitySwitch1WithTermination));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCosAndProximitySwitch1));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.HtlAndProximitySwitch1));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlAndProximitySwitch1));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlWithTermination));
+      secondsDurationConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlAndProximitySwitch1WithTermination));
 
       var noEncoderConditions = new List<ICondition>();
-      noEncoderConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.None));
+      noEncoderConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.NoEncoder));
 
       var scaledConditions = new List<ICondition>();
       // Starts from the no-encoder case so the scaled settings also appear when no encoder is
       // selected.
       scaledConditions.AddRange(noEncoderConditions);
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type02));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type04));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type10));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type08));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type01));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type81));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type84));
-      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Type40));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Htl));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Ttl));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.ProximitySwitch1));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.Resolver));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCos));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.SinCosWithTermination));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.TtlWithTermination));
+      scaledConditions.Add(EncoderCondition(encoderSelect, SupportedEncoderSelect.EstimatedSpeed));
 
       var scaledUShort = new ScaledUShortSetting(scaledConditions);
       var interval = new IntervalParameter(scaledConditions);
@@ -207,7 +207,7 @@ namespace App.Settings
       // The forbidden characters sit inside a character class, so any match means the label holds
       // at least one of them and the rule reports InvalidCharProjectName.
       var constraintRegEx = string.Format("getParameterValue('{0}').match(/[{1}]/)",
-        ParameterId2.ProjectName, GetValidatedCharsPattern(m_forbiddenCharacters));
+        ParameterId2.METADATAPROJECTNAME, GetValidatedCharsPattern(m_forbiddenCharacters));
       var constraint = new ValidationRule(constraintRegEx, PlausibilityMessageKeys.InvalidCharProjectName,
         new IOperand[] { reference });
       result.Add(constraint);

@@ -8,7 +8,7 @@ namespace App.Settings
     public class HexAddressParameter : StringParameterBase
     {
         public HexAddressParameter(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.DestinationAddressF, null, 6, SafetyGroupNames.Profisafe, ControlType.TextBox, "0x0001", conditions) { }
+            : base(ParameterId2.ConfigurationParameterFDestinationAddress, null, 6, SafetyGroupNames.Profisafe, ControlType.String, "0x0001", conditions) { }
 
         protected override void SetStringValue(ActivityContext c, string p)
         {

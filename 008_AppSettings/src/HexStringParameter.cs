@@ -8,7 +8,7 @@ namespace App.Settings
     internal class HexStringParameter : StringParameterBase
     {
         public HexStringParameter(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.DestinationAddressFsil, null, 6, SafetyGroupNames.Profisafe, ControlType.TextBox, "0x0001", conditions)
+            : base(ParameterId2.ConfigurationParameterFSourceAddress, null, 6, SafetyGroupNames.Profisafe, ControlType.String, "0x0001", conditions)
         {
         }
         protected override void SetStringValue(ActivityContext c, string p)

@@ -8,7 +8,7 @@ namespace App.Settings
     /// </summary>
     public class Int32RangeParameter : DoubleParameter
     {
-        public Int32RangeParameter() : base(ParameterId2.SmsNegativeSpeedLimit, -65535, 0, 0, SafetyGroupNames.SmsGroup, new LocalisedName(UnitNames.UnitRpm), null)
+        public Int32RangeParameter() : base(ParameterId2.ConfigurationParameterSfSmsLimitMinus, -65535, 0, 0, SafetyGroupNames.SmsGroup, new LocalisedName(UnitNames.UnitRpm), null)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

@@ -8,7 +8,7 @@ namespace App.Settings
     /// </summary>
     public class Int32TimeParameter : DoubleParameter
     {
-        public Int32TimeParameter() : base(ParameterId2.SmsPositiveSpeedLimit, 0, 65535, 0, SafetyGroupNames.SmsGroup, new LocalisedName(UnitNames.UnitRpm), null)
+        public Int32TimeParameter() : base(ParameterId2.ConfigurationParameterSfSmsLimitPlus, 0, 65535, 0, SafetyGroupNames.SmsGroup, new LocalisedName(UnitNames.UnitRpm), null)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

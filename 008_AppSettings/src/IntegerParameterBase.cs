@@ -13,12 +13,12 @@ namespace App.Settings
         /// Passes a null name, unlike the overload below.
         /// </summary>
         protected IntegerParameterBase(ParameterId2 id, string group, IEnumerable<ICondition> disableConditions = null)
-            : base(id, null, ControlType.Selection, group, disableConditions)
+            : base(id, null, ControlType.Select, group, disableConditions)
         {
         }
 
         protected IntegerParameterBase(ParameterId2 id, string name, string group, IEnumerable<ICondition> disableConditions = null)
-            : base(id, name, ControlType.Selection, group, disableConditions)
+            : base(id, name, ControlType.Select, group, disableConditions)
         {
         }
 

@@ -9,7 +9,7 @@ namespace App.Settings
     public class IntervalParameter : DoubleParameter
     {
         public IntervalParameter(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.PtStartValue, 0.0, 5000.0, 2500.0, SafetyGroupNames.Encoder, new LocalisedName(UnitNames.UnitMillisecond), conditions) { }
+            : base(ParameterId2.ConfigurationParameterSfDiscrepancyTimeEsValid, 0.0, 5000.0, 2500.0, SafetyGroupNames.Encoder, new LocalisedName(UnitNames.UnitMillisecond), conditions) { }
 
         protected override void WriteDouble(ActivityContext c, double p)
         {

@@ -10,7 +10,7 @@ namespace App.Settings
 	public class LatencySetting : DoubleParameter
 	{
 		public LatencySetting()
-			: base(ParameterId2.SpeedDeviationDelayIncrease, 0.0, 3000.0, 0.3, SafetyGroupNames.Ss1Group, new LocalisedName(UnitNames.UnitSecond))
+			: base(ParameterId2.ConfigurationParameterSfSs1T1, 0.0, 3000.0, 0.3, SafetyGroupNames.Ss1Group, new LocalisedName(UnitNames.UnitSecond))
 		{
 		}
 

@@ -26,12 +26,12 @@ namespace App.Settings
 		/// Conditions are handed to the base class and default to null when none are given.
 		/// </summary>
 		public MonitoringModeSetting(IEnumerable<ICondition> conditions = null)
-			: base(ParameterId2.CommandedSto, SafetyGroupNames.SqsGroup, conditions)
+			: base(ParameterId2.ConfigurationParameterSfSqsMonitoring, SafetyGroupNames.SqsGroup, conditions)
 		{
 			IList<ChoiceOptionBase> list = new List<ChoiceOptionBase>();
-			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTime, Convert.ToInt32(MonitoringValue.MonitoringTime)));
-			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeed, Convert.ToInt32(MonitoringValue.MonitoringTimeZeroSpeed)));
-			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeedRamp, Convert.ToInt32(MonitoringValue.MonitoringTimeZeroSpeedRamp)));
+			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTime, Convert.ToInt32(MonitoringValue.Time)));
+			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeed, Convert.ToInt32(MonitoringValue.TimeZeroSpeed)));
+			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeedRamp, Convert.ToInt32(MonitoringValue.TimeZeroSpeedRamp)));
 			// MonitoringTime, the first option, is the selected option.
 			this.selectedOption = list[0];
 			this.optionList = list;

@@ -23,12 +23,12 @@ namespace App.Settings
 		private readonly IList<ChoiceOptionBase> optionList;
 
 		public MonitoringStateSetting()
-			: base(ParameterId2.MaxReactionTimeOfSto, SafetyGroupNames.Ss1Group)
+			: base(ParameterId2.ConfigurationParameterSfSs1Monitoring, SafetyGroupNames.Ss1Group)
 		{
 			IList<ChoiceOptionBase> list = new List<ChoiceOptionBase>();
-			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTime, Convert.ToInt32(MonitoringValue.MonitoringTime)));
-			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeed, Convert.ToInt32(MonitoringValue.MonitoringTimeZeroSpeed)));
-			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeedRamp, Convert.ToInt32(MonitoringValue.MonitoringTimeZeroSpeedRamp)));
+			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTime, Convert.ToInt32(MonitoringValue.Time)));
+			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeed, Convert.ToInt32(MonitoringValue.TimeZeroSpeed)));
+			list.Add(new ChoiceOption(SafetyOptionValues.MonitoringTimeZeroSpeedRamp, Convert.ToInt32(MonitoringValue.TimeZeroSpeedRamp)));
 			// MonitoringTime, the first option, is the selected option.
 			this.selectedOption = list[0];
 			this.optionList = list;

@@ -17,8 +17,8 @@ namespace App.Settings
         {
             // Only the two output-logic ids are accepted, so the switches in SetIntValue and
             // GetIntValue can map every constructed instance to a stored field.
-            if (parameterId != ParameterId2.TwoSensorsOutputLogic &&
-                        parameterId != ParameterId2.ThreeSensorsOutputLogic)
+            if (parameterId != ParameterId2.ConfigurationParameterSfDout1Logic &&
+                        parameterId != ParameterId2.ConfigurationParameterSfDout2Logic)
             {
                 string errorMessage = "Constructing OutputLogic with parameter id {0} not allowed";
                 throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, errorMessage, parameterId));
@@ -27,10 +27,10 @@ namespace App.Settings
             // Option values are the integer form of OutputLogicalOperation, so the same numbers
             // round-trip through SetIntValue and GetIntValue.
             var groups = new List<ChoiceOptionBase>();
-            groups.Add(new ChoiceOption(SafetyOptionValues.LogicAnd, Convert.ToInt32(OutputLogicalOperation.AND), null));
-            groups.Add(new ChoiceOption(SafetyOptionValues.LogicOr, Convert.ToInt32(OutputLogicalOperation.OR), null));
-            groups.Add(new ChoiceOption(SafetyOptionValues.LogicNand, Convert.ToInt32(OutputLogicalOperation.NAND), null));
-            groups.Add(new ChoiceOption(SafetyOptionValues.LogicNor, Convert.ToInt32(OutputLogicalOperation.NOR), null));
+            groups.Add(new ChoiceOption(SafetyOptionValues.LogicAnd, Convert.ToInt32(OutputLogicalOperation.And), null));
+            groups.Add(new ChoiceOption(SafetyOptionValues.LogicOr, Convert.ToInt32(OutputLogicalOperation.Or), null));
+            groups.Add(new ChoiceOption(SafetyOptionValues.LogicNand, Convert.ToInt32(OutputLogicalOperation.Nand), null));
+            groups.Add(new ChoiceOption(SafetyOptionValues.LogicNor, Convert.ToInt32(OutputLogicalOperation.Nor), null));
 
             OptionList = groups;
             // AND is the first option and therefore the initial selection.
@@ -50,10 +50,10 @@ namespace App.Settings
             ParameterId2 t = ParameterId;
             switch (t)
             {
-                case ParameterId2.TwoSensorsOutputLogic:
+                case ParameterId2.ConfigurationParameterSfDout1Logic:
                     block.memTwoSensorsOutputLogic = (OutputLogicalOperation)value;
                     break;
-                case ParameterId2.ThreeSensorsOutputLogic:
+                case ParameterId2.ConfigurationParameterSfDout2Logic:
                     block.memThreeSensorsOutputLogic = (OutputLogicalOperation)value;
                     break;
                 // Unreachable for instances built through the constructor, which already limits
@@ -73,9 +73,9 @@ namespace App.Settings
             var id = this.ParameterId;
             switch (id)
             {
-                case ParameterId2.TwoSensorsOutputLogic:
+                case ParameterId2.ConfigurationParameterSfDout1Logic:
                     return Convert.ToInt32(block.memTwoSensorsOutputLogic);
-                case ParameterId2.ThreeSensorsOutputLogic:
+                case ParameterId2.ConfigurationParameterSfDout2Logic:
                     return Convert.ToInt32(block.memThreeSensorsOutputLogic);
                 default:
                     string errorMessage = "Reading OutputLogic parameter value with parameter id {0} not possible";

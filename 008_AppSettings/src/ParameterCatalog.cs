@@ -21,20 +21,20 @@ namespace App.Settings
             // lists as given, so changing the order may change what they reference.
             List<IOperand> ramp1Parameters = new List<IOperand>
             {
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp1Parameter1),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp1Parameter4),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp1Parameter5),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp1Parameter2),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp1Parameter3)
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp1Speed),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp1DecTimeMin),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp1DecTimeMax),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp1AccTimeMin),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp1AccTimeMax)
             };
 
             List<IOperand> ramp2Parameters = new List<IOperand>
             {
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp2Parameter1),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp2Parameter4),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp2Parameter5),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp2Parameter2),
-                new SafetyParameterReference(ParameterKind.Safety, ParameterId2.Ramp2Parameter3)
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp2Speed),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp2DecTimeMin),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp2DecTimeMax),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp2AccTimeMin),
+                new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSfRamp2AccTimeMax)
             };
 
             EncoderSelectParameter encoderSelect = new EncoderSelectParameter();

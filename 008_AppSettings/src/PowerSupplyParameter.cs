@@ -13,14 +13,14 @@ namespace App.Settings
     private readonly IList<ChoiceOptionBase> m_optionList;
 
     public PowerSupplyParameter(IEnumerable<ICondition> conditions)
-      : base(ParameterId2.EncPowerSupplySelect, SafetyGroupNames.Encoder, conditions)
+      : base(ParameterId2.ConfigurationParameterEncPowerSupply, SafetyGroupNames.Encoder, conditions)
     {
       var options = new List<ChoiceOptionBase>();
-      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply0V, Convert.ToInt32(EncPowerSupplySelect.Supply0V), null));
-      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply5V, Convert.ToInt32(EncPowerSupplySelect.Supply5V), null));
-      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply12V, Convert.ToInt32(EncPowerSupplySelect.Supply12V), null));
-      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply15V, Convert.ToInt32(EncPowerSupplySelect.Supply15V), null));
-      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply24V, Convert.ToInt32(EncPowerSupplySelect.Supply24V), null));
+      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply0V, Convert.ToInt32(EncPowerSupplySelect.V0), null));
+      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply5V, Convert.ToInt32(EncPowerSupplySelect.V5), null));
+      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply12V, Convert.ToInt32(EncPowerSupplySelect.V12), null));
+      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply15V, Convert.ToInt32(EncPowerSupplySelect.V15), null));
+      options.Add(new ChoiceOption(SafetyOptionValues.EncPowerSupply24V, Convert.ToInt32(EncPowerSupplySelect.V24), null));
       // The first option, Supply0V, serves as the selected option.
       m_selectedOption = options[0];
       m_optionList = options;

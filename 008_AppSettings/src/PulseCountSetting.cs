@@ -12,7 +12,7 @@ namespace App.Settings
 	public class PulseCountSetting : DoubleParameter
 	{
 		public PulseCountSetting(IEnumerable<ICondition> conditions = null)
-			: base(ParameterId2.SdcTdUp, 20.0, 65535.0, 1000.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitMillisecond), conditions)
+			: base(ParameterId2.ConfigurationParameterSfSlsTd1, 20.0, 65535.0, 1000.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitMillisecond), conditions)
 		{
 		}
 

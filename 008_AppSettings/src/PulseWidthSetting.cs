@@ -10,7 +10,7 @@ namespace App.Settings
 	public class PulseWidthSetting : DoubleParameter
 	{
 		public PulseWidthSetting()
-			: base(ParameterId2.SpeedChangeRate, 0.0, 65535.0, 20.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitMillisecond))
+			: base(ParameterId2.ConfigurationParameterSfSlsTd2, 0.0, 65535.0, 20.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitMillisecond))
 		{
 		}
 

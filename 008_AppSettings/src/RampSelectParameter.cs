@@ -16,12 +16,12 @@ namespace App.Settings
         {
             var optionList = new List<ChoiceOptionBase>();
             // The option that selects another ramp has no condition, so it is always offered.
-            optionList.Add(new ChoiceOption(SafetyOptionValues.GlobalPlc, (int)Ss1AndSs2RampSelectEnum.SelectOtherRamp, null));
+            optionList.Add(new ChoiceOption(SafetyOptionValues.GlobalPlc, (int)Ss1AndSs2RampSelectEnum.Plc, null));
             var ramp1Condition = CreateRamp1Condition();
             // Ramp 1 is offered only while its condition on Ramp1Enabled holds.
-            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp1, (int)Ss1AndSs2RampSelectEnum.SelectRamp4, new[] { ramp1Condition }));
+            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp1, (int)Ss1AndSs2RampSelectEnum.Ramp1, new[] { ramp1Condition }));
             var ramp2Condition = CreateRamp2Condition();
-            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp2, (int)Ss1AndSs2RampSelectEnum.SelectRamp5, new[] { ramp2Condition }));
+            optionList.Add(new ChoiceOption(SafetyOptionValues.RampRamp2, (int)Ss1AndSs2RampSelectEnum.Ramp2, new[] { ramp2Condition }));
             options = optionList;
             // Index 1 is the Ramp 1 option, so this fixed selection depends on the order in which
             // the options are added above.
@@ -42,10 +42,10 @@ namespace App.Settings
             // constructor throws on write.
             switch (ParameterId)
             {
-                case ParameterId2.Ss1RampSelect:
+                case ParameterId2.ConfigurationParameterSfSs1RampSelect:
                     context.Ss1RampSelect = (Ss1AndSs2RampSelectEnum)value;
                     return;
-                case ParameterId2.Ss2RampSelect:
+                case ParameterId2.ConfigurationParameterSfSs2RampSelect:
                     context.Ss2RampSelect = (Ss1AndSs2RampSelectEnum)value;
                     return;
                 default:
@@ -58,9 +58,9 @@ namespace App.Settings
             // directions.
             switch (ParameterId)
             {
-                case ParameterId2.Ss1RampSelect:
+                case ParameterId2.ConfigurationParameterSfSs1RampSelect:
                     return System.Convert.ToInt32(context.Ss1RampSelect);
-                case ParameterId2.Ss2RampSelect:
+                case ParameterId2.ConfigurationParameterSfSs2RampSelect:
                     return System.Convert.ToInt32(context.Ss2RampSelect);
                 default:
                     throw new NotImplementedException(string.Format("Reading not implemented for RampSelect with parameter id {0}", ParameterId));
@@ -78,11 +78,11 @@ namespace App.Settings
         /// </summary>
         private ICondition CreateRamp1Condition()
         {
-            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Ramp1Enabled), 0);
+            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.Ramp1Enabled), 0);
         }
         private ICondition CreateRamp2Condition()
         {
-            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyFunction, ParameterId2.Ramp2Enabled), 0);
+            return new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Sqs, ParameterId2.Ramp2Enabled), 0);
         }
     }
 }

@@ -22,7 +22,7 @@ namespace App.Settings
 		/// Every setting shares the sqsType selector passed in. Images, settings and checks are all
 		/// keyed off its values: Sto, Ss1 and Ss2Sos.
 		/// </summary>
-		public SqsIconBlock( SqsTypeSetting sqsType ) : base( "SQS-icon.svg" , false , ParameterKind.SafetyFunction , false )
+		public SqsIconBlock( SqsTypeSetting sqsType ) : base( "SQS-icon.svg" , false , ParameterKind.Sqs , false )
 		{
 			List<ICondition> monitoringConditions = new List<ICondition>();
 			List<ICondition> rampConditions = new List<ICondition>();
@@ -31,11 +31,11 @@ namespace App.Settings
 			// This one condition instance is added to the monitoring, threshold, ramp, gain and
 			// delay lists. Each setting built from those lists is tied to the Sto value of
 			// sqsType.
-			SafetyFunctionCondition stoCondition = new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Sto ) );
+			SafetyFunctionCondition stoCondition = new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSto ) );
 
 			// This condition is added only to gainConditions. That makes gain the only setting
 			// also tied to the Ss1 value.
-			SafetyFunctionCondition ss1Condition = new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss1 ) );
+			SafetyFunctionCondition ss1Condition = new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs1 ) );
 			monitoringConditions.Add( stoCondition );
 			MonitoringModeSetting monitoringMode = new MonitoringModeSetting( monitoringConditions );
 
@@ -51,8 +51,8 @@ namespace App.Settings
 			UInt16TimeParameter timeParameter = new UInt16TimeParameter( rampConditions );
 			// Both ramp parameters share rampConditions but take different initial values: 0 for
 			// the deceleration time, and 0.1 for the tolerance below.
-			SqsRampDecTimeParameter rampDecTime = new SqsRampDecTimeParameter( ParameterId2.SqsRampDecTime , 0 , rampConditions );
-			SqsRampDecTimeParameter rampDecTolerance = new SqsRampDecTimeParameter( ParameterId2.SqsRampDecTolerance , 0.1 , rampConditions );
+			SqsRampDecTimeParameter rampDecTime = new SqsRampDecTimeParameter( ParameterId2.ConfigurationParameterSfSqsRampDecTimeMax , 0 , rampConditions );
+			SqsRampDecTimeParameter rampDecTolerance = new SqsRampDecTimeParameter( ParameterId2.ConfigurationParameterSfSqsRampDecTimeMin , 0.1 , rampConditions );
 			GainSetting2 gain = new GainSetting2( gainConditions );
 			List<ConfigItem> variants = new List<ConfigItem> ();
 			variants.Add( new AcknowledgeModeParameter( (ParameterId2)32 , SafetyGroupNames.SqsGroup , "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE" ) );
@@ -94,44 +94,44 @@ namespace App.Settings
 			// is placed on it.
 			images.Add( new ConditionalImage( "STO_SBC_1.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Sto ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSto ) )
 			} , null ) );
 			// Each remaining picture requires both terms: an sqsType value and a monitoring mode.
 			// Together they cover every pairing of Ss1 and Ss2Sos with the three modes.
 			images.Add ( new ConditionalImage( "SQS_SS1_1.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss1 ) ) ,
-				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeControlled ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs1 ) ) ,
+				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.Time ) )
 			} , ss1TimePositions ) );
 			images.Add( new ConditionalImage( "SQS_SS1_2.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss1 ) ) ,
-				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.SpeedMonitored ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs1 ) ) ,
+				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeed ) )
 			} , ss1SpeedPositions ) );
 			images.Add ( new ConditionalImage( "SQS_SS1_3.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss1 ) ) ,
-				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.RampMonitored ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs1 ) ) ,
+				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeedRamp ) )
 			} , ss1RampPositions ) );
 			images.Add ( new ConditionalImage( "SQS_SS2_SOS_1.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss2Sos ) ) ,
-				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeControlled ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs2 ) ) ,
+				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.Time ) )
 			} , ss2TimePositions ) );
 			images.Add( new ConditionalImage( "SQS_SS2_SOS_2.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss2Sos ) ) ,
-				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.SpeedMonitored ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs2 ) ) ,
+				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeed ) )
 			} , ss2SpeedPositions ) );
 			images.Add( new ConditionalImage( "SQS_SS2_SOS_3.svg" , new List<ConditionTerm>
 			{
-				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Ss2Sos ) ) ,
-				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.RampMonitored ) )
+				new ParameterCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs2 ) ) ,
+				new ParameterCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeedRamp ) )
 			} , ss2RampPositions ) );
 			List<DependentParameterCondition> dependencies = new List<DependentParameterCondition>();
 			// Links the encoder type parameter to sqsType and the Ss2Sos value.
-			SafetyParameterReference encoderReference = new SafetyParameterReference( ParameterKind.Encoder , ParameterId2.EncoderType );
-			dependencies.Add( new DependentParameterCondition( new List<IOperand> { encoderReference } , sqsType , Convert.ToInt32 ( SqsTypeValue.Ss2Sos ) ) );
+			SafetyParameterReference encoderReference = new SafetyParameterReference( ParameterKind.General_Parameters , ParameterId2.ConfigurationParameterSupportedEncoder );
+			dependencies.Add( new DependentParameterCondition( new List<IOperand> { encoderReference } , sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs2 ) ) );
 			_images = images;
 			_variants = variants;
 			// Checks are built after the settings because they take references to these exact
@@ -163,32 +163,32 @@ namespace App.Settings
 			// Delay is scaled by 1000 before the comparison. With a delay of 2 and a counter of
 			// 2500, the expression evaluates 2500 > 2000, which is true. This rule is tied to the
 			// time-controlled and speed-monitored modes.
-			ValidationRule counterRule = new ValidationRule ( string.Format ( "getParameterValue('{0}') > getParameterValue('{1}')*1000" , ParameterId2.SqsCounterTime , ParameterId2.SqsDelayTime ) , PlausibilityMessageKeys.SrsSf00344 , new List<ICondition>
+			ValidationRule counterRule = new ValidationRule ( string.Format ( "getParameterValue('{0}') > getParameterValue('{1}')*1000" , ParameterId2.ConfigurationParameterSfSqsTd1 , ParameterId2.ConfigurationParameterSfSqsT1 ) , PlausibilityMessageKeys.SrsSf00344 , new List<ICondition>
 			{
-				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeControlled ) ) ,
-				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.SpeedMonitored ) )
+				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.Time ) ) ,
+				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeed ) )
 			} , delayOperand , counterOperand );
 			// Uses the same scaling as the counter rule, applied to the threshold. This rule is
 			// tied to the time-controlled and ramp-monitored modes.
-			ValidationRule thresholdRule = new ValidationRule ( string.Format ( "getParameterValue('{0}') > getParameterValue('{1}')*1000" , ParameterId2.SqsThresholdTime , ParameterId2.SqsDelayTime ) , PlausibilityMessageKeys.SrsSf00345 , new List<ICondition>
+			ValidationRule thresholdRule = new ValidationRule ( string.Format ( "getParameterValue('{0}') > getParameterValue('{1}')*1000" , ParameterId2.ConfigurationParameterSfSqsTd2 , ParameterId2.ConfigurationParameterSfSqsT1 ) , PlausibilityMessageKeys.SrsSf00345 , new List<ICondition>
 			{
-				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeControlled ) ) ,
-				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.RampMonitored ) )
+				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.Time ) ) ,
+				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeedRamp ) )
 			} , thresholdOperand , delayOperand );
 			// The expression is true only when both the deceleration time and the tolerance are
 			// exactly 0. Because the tolerance starts at 0.1, the initial values leave it false.
-			ValidationRule rampRule = new ValidationRule ( string.Format ( "getParameterValue('{0}') == 0 && getParameterValue('{1}') == 0" , ParameterId2.SqsRampDecTolerance , ParameterId2.SqsRampDecTime ) , PlausibilityMessageKeys.SrsSf00346 , new List<ICondition>
+			ValidationRule rampRule = new ValidationRule ( string.Format ( "getParameterValue('{0}') == 0 && getParameterValue('{1}') == 0" , ParameterId2.ConfigurationParameterSfSqsRampDecTimeMin , ParameterId2.ConfigurationParameterSfSqsRampDecTimeMax ) , PlausibilityMessageKeys.SrsSf00346 , new List<ICondition>
 			{
-				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeControlled ) ) ,
-				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.SpeedMonitored ) ) ,
-				new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Sto ) )
+				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.Time ) ) ,
+				new SafetyFunctionCondition( monitoringMode , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeed ) ) ,
+				new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSto ) )
 			} , rampDecTimeOperand , rampDecToleranceOperand );
 			// Placeholder {0} is used twice, for the speed and ramp values. The grouping (mode
 			// speed or ramp, or type Ss2Sos) AND encoder select None keeps the OR terms together
 			// before the AND.
-			ValidationRule encoderRule = new ValidationRule ( string.Format ( "(getParameterValue('{0}') == {1} || getParameterValue('{0}') == {2}  || getParameterValue('{3}') == {4} ) && (getParameterValue('{5}') == {6})" , ParameterId2.SqsMonitoring , Convert.ToInt32 ( MonitoringValue.SpeedMonitored ) , Convert.ToInt32 ( MonitoringValue.RampMonitored ) , ParameterId2.SqsType , Convert.ToInt32 ( SqsTypeValue.Ss2Sos ) , ParameterId2.SupportedEncoderSelect , Convert.ToInt32 ( SupportedEncoderSelect.None ) ) , PlausibilityMessageKeys.SrsSf00347 , new List<ICondition>
+			ValidationRule encoderRule = new ValidationRule ( string.Format ( "(getParameterValue('{0}') == {1} || getParameterValue('{0}') == {2}  || getParameterValue('{3}') == {4} ) && (getParameterValue('{5}') == {6})" , ParameterId2.ConfigurationParameterSfSqsMonitoring , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeed ) , Convert.ToInt32 ( MonitoringValue.TimeZeroSpeedRamp ) , ParameterId2.ConfigurationParameterSfSqsType , Convert.ToInt32 ( SqsTypeValue.SqsSs2 ) , ParameterId2.ConfigurationParameterSupportedEncoder , Convert.ToInt32 ( SupportedEncoderSelect.NoEncoder ) ) , PlausibilityMessageKeys.SrsSf00347 , new List<ICondition>
 			{
-				new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.Sto ) )
+				new SafetyFunctionCondition( sqsType , Convert.ToInt32 ( SqsTypeValue.SqsSto ) )
 			} );
 			// Checks are returned in this order: counter, threshold, ramp, encoder.
 			checks.Add ( counterRule );

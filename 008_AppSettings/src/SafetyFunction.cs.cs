@@ -24,8 +24,8 @@ namespace App.Settings
       // InvalidOperationException.
       switch (parameterId)
       {
-        case ParameterId2.Ss1ReachedA:
-        case ParameterId2.Ss1ReachedB:
+        case ParameterId2.Group1Ss1Reached:
+        case ParameterId2.Group5Ss1Reached:
           break;
 
         default:
@@ -39,10 +39,10 @@ namespace App.Settings
     {
       switch (ParameterId)
       {
-        case ParameterId2.Ss1ReachedA:
+        case ParameterId2.Group1Ss1Reached:
           WriteGroup1(context, value); 
           break;
-        case ParameterId2.Ss1ReachedB:
+        case ParameterId2.Group5Ss1Reached:
           WriteGroup5(context, value); 
           break;
 
@@ -59,8 +59,8 @@ namespace App.Settings
       {
         // Reading only tests membership of the member in the group, so the result is false when
         // the member is absent.
-        case ParameterId2.Ss1ReachedA: return context.OutGroup1.Contains(OutputSignal.Ss1Reached);
-        case ParameterId2.Ss1ReachedB: return context.OutGroup5.Contains(OutputSignal.Ss1Reached);
+        case ParameterId2.Group1Ss1Reached: return context.OutGroup1.Contains(OutputSignal.Ss1Reached);
+        case ParameterId2.Group5Ss1Reached: return context.OutGroup5.Contains(OutputSignal.Ss1Reached);
         
         default: throw new InvalidOperationException(string.Format("Reading Ss1Reached value with parameter id {0} not possible", ParameterId));
       }
@@ -109,8 +109,8 @@ namespace App.Settings
     {
       switch (parameterId)
       {
-        case ParameterId2.Ss2ActivityA:
-        case ParameterId2.Ss2ActivityB:
+        case ParameterId2.Group3Ss2Activity:
+        case ParameterId2.Group7Ss2Activity:
           break;
 
         default:
@@ -124,10 +124,10 @@ namespace App.Settings
     {
       switch (ParameterId)
       {
-        case ParameterId2.Ss2ActivityA:
+        case ParameterId2.Group3Ss2Activity:
           WriteGroup3(context, value); 
           break;
-        case ParameterId2.Ss2ActivityB: 
+        case ParameterId2.Group7Ss2Activity: 
           WriteGroup7(context, value); 
           break;
         
@@ -142,8 +142,8 @@ namespace App.Settings
       {
         // Groups 3 and 7 hold ActivityFlag members, unlike groups 1 and 5, which hold OutputSignal
         // members.
-        case ParameterId2.Ss2ActivityA: return context.OutGroup3.Contains(ActivityFlag.Ss2Active);
-        case ParameterId2.Ss2ActivityB: return context.OutGroup7.Contains(ActivityFlag.Ss2Active);
+        case ParameterId2.Group3Ss2Activity: return context.OutGroup3.Contains(ActivityFlag.Ss2Active);
+        case ParameterId2.Group7Ss2Activity: return context.OutGroup7.Contains(ActivityFlag.Ss2Active);
         
         default: throw new InvalidOperationException(string.Format("Reading Ss2Activity parameter value with Id {0} not possible", ParameterId));
       }
@@ -189,8 +189,8 @@ namespace App.Settings
     {
       switch (parameterId)
       {
-        case ParameterId2.Ss2ReachedA:
-        case ParameterId2.Ss2ReachedB:
+        case ParameterId2.Group1Ss2Reached:
+        case ParameterId2.Group5Ss2Reached:
           break;
 
         default: throw new InvalidOperationException(string.Format("Constructing Ss2Reached with parameter id {0} not allowed", parameterId));
@@ -203,11 +203,11 @@ namespace App.Settings
     {
       switch (ParameterId)
       {
-        case ParameterId2.Ss2ReachedA:
+        case ParameterId2.Group1Ss2Reached:
           WriteGroup1(context, value); 
           break;
 
-        case ParameterId2.Ss2ReachedB: 
+        case ParameterId2.Group5Ss2Reached: 
           WriteGroup5(context, value); 
           break;
         
@@ -220,8 +220,8 @@ namespace App.Settings
     {
       switch (ParameterId)
       {
-        case ParameterId2.Ss2ReachedA: return context.OutGroup1.Contains(OutputSignal.Ss2Reached);
-        case ParameterId2.Ss2ReachedB: return context.OutGroup5.Contains(OutputSignal.Ss2Reached);
+        case ParameterId2.Group1Ss2Reached: return context.OutGroup1.Contains(OutputSignal.Ss2Reached);
+        case ParameterId2.Group5Ss2Reached: return context.OutGroup5.Contains(OutputSignal.Ss2Reached);
         
         default: throw new InvalidOperationException(string.Format("Reading Ss2Reached value with parameter id {0} not possible", ParameterId));
       }
@@ -265,8 +265,8 @@ namespace App.Settings
     {
       switch (parameterId)
       {
-        case ParameterId2.SsmAboveMaxLimitA:
-        case ParameterId2.SsmAboveMaxLimitB:
+        case ParameterId2.Group2SsmAboveMaxLimitReached:
+        case ParameterId2.Group6SsmAboveMaxLimitReached:
           break;
 
         default: throw new InvalidOperationException(string.Format("Constructing SsmAboveMaxLimit with parameter id {0} not allowed", parameterId));
@@ -279,13 +279,13 @@ namespace App.Settings
     {
       switch (ParameterId)
       {
-        case ParameterId2.SsmAboveMaxLimitA:
+        case ParameterId2.Group2SsmAboveMaxLimitReached:
           // Group 2 serves channel A. WriteGroup6 below serves channel B, even though it is
           // declared first.
           WriteGroup2(context, value); 
           break;
         
-        case ParameterId2.SsmAboveMaxLimitB:
+        case ParameterId2.Group6SsmAboveMaxLimitReached:
           WriteGroup6(context, value); 
           break;
         
@@ -300,8 +300,8 @@ namespace App.Settings
       {
         // Membership of AboveMaxLimit in the group is the whole stored value. No other member of
         // the group is consulted.
-        case ParameterId2.SsmAboveMaxLimitA: return context.OutGroup2.Contains(LimitMember.AboveMaxLimit);
-        case ParameterId2.SsmAboveMaxLimitB: return context.OutGroup6.Contains(LimitMember.AboveMaxLimit);
+        case ParameterId2.Group2SsmAboveMaxLimitReached: return context.OutGroup2.Contains(LimitMember.AboveMaxLimit);
+        case ParameterId2.Group6SsmAboveMaxLimitReached: return context.OutGroup6.Contains(LimitMember.AboveMaxLimit);
 
         default: throw new InvalidOperationException(string.Format("Reading SsmAboveMaxLimit parameter value with {0} id is not possible", ParameterId));
       }
@@ -345,8 +345,8 @@ namespace App.Settings
     {
       switch (parameterId)
       {
-        case ParameterId2.SsmActivityA:
-        case ParameterId2.SsmActivityB:
+        case ParameterId2.Group3SsmActivity:
+        case ParameterId2.Group7SsmActivity:
           break;
 
         default:
@@ -360,11 +360,11 @@ namespace App.Settings
     {
       switch (ParameterId)
       {
-        case ParameterId2.SsmActivityA:
+        case ParameterId2.Group3SsmActivity:
           WriteGroup3(context, value); 
           break;
         
-        case ParameterId2.SsmActivityB: 
+        case ParameterId2.Group7SsmActivity: 
           WriteGroup7(context, value); 
           break;
         
@@ -378,8 +378,8 @@ namespace App.Settings
       switch (ParameterId)
       {
         // False is returned whenever SsmActive is absent, including when the group is empty.
-        case ParameterId2.SsmActivityA: return context.OutGroup3.Contains(ActivityFlag.SsmActive);
-        case ParameterId2.SsmActivityB: return context.OutGroup7.Contains(ActivityFlag.SsmActive);
+        case ParameterId2.Group3SsmActivity: return context.OutGroup3.Contains(ActivityFlag.SsmActive);
+        case ParameterId2.Group7SsmActivity: return context.OutGroup7.Contains(ActivityFlag.SsmActive);
         
         default: throw new InvalidOperationException(string.Format("Reading SsmActivity parameter value with Id {0} not possible", ParameterId));
       }

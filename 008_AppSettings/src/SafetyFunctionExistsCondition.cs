@@ -8,7 +8,7 @@ namespace App.Settings{
     public class SafetyFunctionExistsCondition : SafetyFunctionCondition
 	{
 		internal SafetyFunctionExistsCondition(ParameterKind functionId, bool exists)
-            : base(new SafetyParameterReference(functionId, ParameterId2.Exists), System.Convert.ToInt32(exists))
+            : base(new SafetyParameterReference(functionId, ParameterId2.__EXISTS__), System.Convert.ToInt32(exists))
         {
             // An Unknown function has no meaningful Exists parameter, so it is rejected; the base
             // constructor has already run by this point.

@@ -8,7 +8,7 @@ namespace App.Settings
     /// </summary>
     public class SafetyStateParameter : BoolParameter
     {
-        public SafetyStateParameter(IEnumerable<ICondition> conditions) : base(ParameterId2.SsmActive, SafetyGroupNames.SsmGroup, false, conditions)
+        public SafetyStateParameter(IEnumerable<ICondition> conditions) : base(ParameterId2.SsmAlwaysActive, SafetyGroupNames.SsmGroup, false, conditions)
         {
         }
         protected override void WriteBool(ActivityContext context, bool value)

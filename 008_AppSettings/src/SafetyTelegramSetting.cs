@@ -12,11 +12,11 @@ namespace App.Settings
         private readonly ChoiceOptionBase _list;
         private readonly IList<ChoiceOptionBase> _vListAttributes;
         public SafetyTelegramSetting(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.UsedSafetyTelegram, SafetyGroupNames.Profisafe, conditions)
+            : base(ParameterId2.ConfigurationParameterUsedSafetyTelegram, SafetyGroupNames.Profisafe, conditions)
         {
-            var SafetyTelegram30 = new ChoiceOption(SafetyOptionValues.Telegram30, Convert.ToInt32(UsedSafetyTelegramSelect.Telegram30), null);
-            var SafetyTelegram31 = new ChoiceOption(SafetyOptionValues.Telegram31, Convert.ToInt32(UsedSafetyTelegramSelect.Telegram31), null);
-            var SafetyTelegram58000 = new ChoiceOption(SafetyOptionValues.Telegram58000, Convert.ToInt32(UsedSafetyTelegramSelect.Telegram58000), null);
+            var SafetyTelegram30 = new ChoiceOption(SafetyOptionValues.Telegram30, Convert.ToInt32(UsedSafetyTelegramSelect.Value30), null);
+            var SafetyTelegram31 = new ChoiceOption(SafetyOptionValues.Telegram31, Convert.ToInt32(UsedSafetyTelegramSelect.Value31), null);
+            var SafetyTelegram58000 = new ChoiceOption(SafetyOptionValues.Telegram58000, Convert.ToInt32(UsedSafetyTelegramSelect.Value58000), null);
 
             // The default below is picked by index, so the order of these entries matters.
             var listAttributes = new List<ChoiceOptionBase>();

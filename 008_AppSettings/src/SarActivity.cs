@@ -15,8 +15,8 @@ namespace App.Settings
         {
             // Only the two SAR activity ids are accepted, which keeps WriteBool and ReadBool on a
             // known output group.
-            if (parameterId != ParameterId2.TwoSensorsSarActivity &&
-                        parameterId != ParameterId2.ThreeSensorsSarActivity)
+            if (parameterId != ParameterId2.Group3SarActivity &&
+                        parameterId != ParameterId2.Group7SarActivity)
             {
                 string errorMessage = "Constructing SarActivity with parameter id {0} not allowed";
                 throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, errorMessage, parameterId));
@@ -32,10 +32,10 @@ namespace App.Settings
             ParameterId2 t = ParameterId;
             switch (t)
             {
-                case ParameterId2.TwoSensorsSarActivity:
+                case ParameterId2.Group3SarActivity:
                     SetSarActive2Sensors(block, value);
                     break;
-                case ParameterId2.ThreeSensorsSarActivity:
+                case ParameterId2.Group7SarActivity:
                     SetSarActive3Sensors(block, value);
                     break;
                 // Unreachable for instances built through the constructor, which limits the id to
@@ -54,9 +54,9 @@ namespace App.Settings
             var id = this.ParameterId;
             switch (id)
             {
-                case ParameterId2.TwoSensorsSarActivity:
+                case ParameterId2.Group3SarActivity:
                     return block.OutGroup3.Contains(ActivityFlag.SarActivityOutput);
-                case ParameterId2.ThreeSensorsSarActivity:
+                case ParameterId2.Group7SarActivity:
                     return block.OutGroup7.Contains(ActivityFlag.SarActivityOutput);
                 default:
                     string errorMessage = "Reading SarActivity parameter value with Id {0} not possible";

@@ -15,8 +15,8 @@ namespace App.Settings
         {
             // Only the two SAR reached ids are accepted, which keeps WriteBool and ReadBool on a
             // known output group.
-            if (parameterId != ParameterId2.TwoSensorsSarReached &&
-                        parameterId != ParameterId2.ThreeSensorsSarReached)
+            if (parameterId != ParameterId2.Group2SarReached &&
+                        parameterId != ParameterId2.Group6SarReached)
             {
                 string errorMessage = "Constructing SarReached with parameter id {0} not allowed";
                 throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, errorMessage, parameterId));
@@ -32,10 +32,10 @@ namespace App.Settings
             ParameterId2 t = ParameterId;
             switch (t)
             {
-                case ParameterId2.TwoSensorsSarReached:
+                case ParameterId2.Group2SarReached:
                     SetTwoSensorsSarReached(block, value);
                     break;
-                case ParameterId2.ThreeSensorsSarReached:
+                case ParameterId2.Group6SarReached:
                     SetThreeSensorsSarReached(block, value);
                     break;
                 // Unreachable for instances built through the constructor, which limits the id to
@@ -55,9 +55,9 @@ namespace App.Settings
             var id = this.ParameterId;
             switch (id)
             {
-                case ParameterId2.TwoSensorsSarReached:
+                case ParameterId2.Group2SarReached:
                     return block.OutGroup2.Contains(LimitMember.SarReached12);
-                case ParameterId2.ThreeSensorsSarReached:
+                case ParameterId2.Group6SarReached:
                     return block.OutGroup6.Contains(LimitMember.SarReached12);
                 default:
                     string errorMessage = "Reading SarReached parameter value with {0} id is not possible";

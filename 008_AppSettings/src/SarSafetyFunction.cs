@@ -98,7 +98,7 @@ namespace App.Settings
             checkList.Add(new ValidationRule(string.Format("getParameterValue('{0}') == 0 && getParameterValue('{1}') == 0", (ParameterId2)84, (ParameterId2)85), PlausibilityMessageKeys.SrsSf00605, new IOperand[] { pulseTimeReference, secondPulseTimeReference }));
             // Flags the function when parameter 25 holds the "no encoder" selection, because this
             // function needs an encoder.
-            checkList.Add(new ValidationRule(string.Format("getParameterValue('{0}') == {1}", (ParameterId2)25, Convert.ToInt32(Safe.Core.Container.SupportedEncoderSelect.None)), PlausibilityMessageKeys.ReqEncoder, new IOperand[0]));
+            checkList.Add(new ValidationRule(string.Format("getParameterValue('{0}') == {1}", (ParameterId2)25, Convert.ToInt32(Safe.Core.Container.SupportedEncoderSelect.NoEncoder)), PlausibilityMessageKeys.ReqEncoder, new IOperand[0]));
             // Flags the case where function kind 14 is not included and none of inputs 116 to 119
             // is set to the Sar input value. Placeholder {5} fills in that value for every input
             // comparison.

@@ -21,17 +21,17 @@ namespace App.Settings
             if (value)
             {
                 // The Contains check keeps the list from holding SafeBrakeControl twice.
-                if (!activeFunctions.Contains(ActiveSafetyFunctions.SafeBrakeControl))
+                if (!activeFunctions.Contains(ActiveSafetyFunctions.Sbc))
                 {
-                    activeFunctions.Add(ActiveSafetyFunctions.SafeBrakeControl);
+                    activeFunctions.Add(ActiveSafetyFunctions.Sbc);
                 }
             }
             else
             {
-                if (activeFunctions.Contains(ActiveSafetyFunctions.SafeBrakeControl))
+                if (activeFunctions.Contains(ActiveSafetyFunctions.Sbc))
                 {
                     // Remove deletes only the first occurrence of SafeBrakeControl.
-                    activeFunctions.Remove(ActiveSafetyFunctions.SafeBrakeControl);
+                    activeFunctions.Remove(ActiveSafetyFunctions.Sbc);
                 }
             }
             // Other active functions are kept, and their order is preserved.
@@ -40,7 +40,7 @@ namespace App.Settings
         protected override bool ReadBool(ActivityContext context)
         {
             IList<ActiveSafetyFunctions> activeFunctions = new List<ActiveSafetyFunctions>(context.ActiveFunctions);
-            return activeFunctions.Contains(ActiveSafetyFunctions.SafeBrakeControl);
+            return activeFunctions.Contains(ActiveSafetyFunctions.Sbc);
         }
     }
 }

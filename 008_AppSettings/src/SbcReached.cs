@@ -15,8 +15,8 @@ namespace App.Settings
         {
             // Only the two SBC reached ids are accepted, which keeps WriteBool and ReadBool on a
             // known output group.
-            if (parameterId != ParameterId2.TwoSensorsSbcReached &&
-                        parameterId != ParameterId2.ThreeSensorsSbcReached)
+            if (parameterId != ParameterId2.Group1SbcReached &&
+                        parameterId != ParameterId2.Group5SbcReached)
             {
                 string errorMessage = "Constructing SbcReached with parameter id {0} not allowed";
                 throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, errorMessage, parameterId));
@@ -32,10 +32,10 @@ namespace App.Settings
             var id = this.ParameterId;
             switch (id)
             {
-                case ParameterId2.TwoSensorsSbcReached:
+                case ParameterId2.Group1SbcReached:
                     SetTwoSensorsSbcReached(block, newValue);
                     break;
-                case ParameterId2.ThreeSensorsSbcReached:
+                case ParameterId2.Group5SbcReached:
                     SetThreeSensorsSbcReached(block, newValue);
                     break;
                 // Unreachable for instances built through the constructor, which limits the id to
@@ -55,9 +55,9 @@ namespace App.Settings
             var id = this.ParameterId;
             switch (id)
             {
-                case ParameterId2.TwoSensorsSbcReached:
+                case ParameterId2.Group1SbcReached:
                     return block.OutGroup1.Contains(OutputSignal.SbcReached);
-                case ParameterId2.ThreeSensorsSbcReached:
+                case ParameterId2.Group5SbcReached:
                     return block.OutGroup5.Contains(OutputSignal.SbcReached);
                 default:
                     string errorMessage = "Reading SbcReached value with parameter id {0} not possible";

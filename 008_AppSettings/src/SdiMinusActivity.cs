@@ -16,8 +16,8 @@ namespace App.Settings
         {
             // Only the two SDI minus activity ids are accepted, which keeps WriteBool and ReadBool
             // on a known output group.
-            if (parameterId != ParameterId2.TwoSensorsSdiMinusActivity &&
-                        parameterId != ParameterId2.ThreeSensorsSdiMinusActivity)
+            if (parameterId != ParameterId2.Group3SdiMinusActivity &&
+                        parameterId != ParameterId2.Group7SdiMinusActivity)
             {
                 string errorMessage = "Constructing SdiMinusActivity with parameter id {0} not allowed";
                 throw new InvalidOperationException(string.Format(System.Globalization.CultureInfo.InvariantCulture, errorMessage, parameterId));
@@ -33,10 +33,10 @@ namespace App.Settings
             ParameterId2 t = ParameterId;
             switch (t)
             {
-                case ParameterId2.TwoSensorsSdiMinusActivity:
+                case ParameterId2.Group3SdiMinusActivity:
                     SetSdiMinusActiveTwoSensors(block, value);
                     break;
-                case ParameterId2.ThreeSensorsSdiMinusActivity:
+                case ParameterId2.Group7SdiMinusActivity:
                     SetSdiMinusActiveThreeSensors(block, value);
                     break;
                 // Unreachable for instances built through the constructor, which limits the id to
@@ -56,9 +56,9 @@ namespace App.Settings
             var id = this.ParameterId;
             switch (id)
             {
-                case ParameterId2.TwoSensorsSdiMinusActivity:
+                case ParameterId2.Group3SdiMinusActivity:
                     return block.OutGroup3.Contains(ActivityFlag.SdiMinusActivityOutput);
-                case ParameterId2.ThreeSensorsSdiMinusActivity:
+                case ParameterId2.Group7SdiMinusActivity:
                     return block.OutGroup7.Contains(ActivityFlag.SdiMinusActivityOutput);
                 default:
                     string errorMessage = "Reading SdiMinusActivity parameter value with Id {0} not possible";

@@ -21,8 +21,8 @@ namespace App.Settings
         {
             switch (parameterId)
             {
-                case ParameterId2.SdiMinusReachedA:
-                case ParameterId2.SdiMinusReachedB:
+                case ParameterId2.Group2SdiMinusReached:
+                case ParameterId2.Group6SdiMinusReached:
                     break;
                 default:
                     throw new System.InvalidOperationException(String.Format("Constructing SdiMinusReached with parameter id {0} not allowed", parameterId));
@@ -37,10 +37,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SdiMinusReachedA:
+                case ParameterId2.Group2SdiMinusReached:
                     SetOutGroup2(context, value);
                     return;
-                case ParameterId2.SdiMinusReachedB:
+                case ParameterId2.Group6SdiMinusReached:
                     SetOutGroup6(context, value);
                     return;
                 default:
@@ -58,9 +58,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SdiMinusReachedA: 
+                case ParameterId2.Group2SdiMinusReached: 
                     return context.OutGroup2.Contains(LimitMember.SDI_PLUS_MINUS_REACHED);
-                case ParameterId2.SdiMinusReachedB: 
+                case ParameterId2.Group6SdiMinusReached: 
                     return context.OutGroup6.Contains(LimitMember.SDI_PLUS_MINUS_REACHED);
                 default: 
                     throw new System.InvalidOperationException(String.Format("Reading SdiMinusReached parameter value with {0} id is not possible", ParameterId));

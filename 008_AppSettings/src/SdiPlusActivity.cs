@@ -21,8 +21,8 @@ namespace App.Settings
         {
             switch (parameterId)
             {
-                case ParameterId2.SdiPlusActivityA:
-                case ParameterId2.SdiPlusActivityB:
+                case ParameterId2.Group3SdiPlusActivity:
+                case ParameterId2.Group7SdiPlusActivity:
                     break;
                 default:
                     throw new System.InvalidOperationException(String.Format("Constructing SdiPlusActivity with parameter id {0} not allowed", parameterId));
@@ -37,10 +37,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SdiPlusActivityA: 
+                case ParameterId2.Group3SdiPlusActivity: 
                     SetOutGroup3(context, value);
                     return;
-                case ParameterId2.SdiPlusActivityB: 
+                case ParameterId2.Group7SdiPlusActivity: 
                     SetOutGroup7(context, value);
                     return;
                 // Cannot be reached with an id the constructor accepted, unless ParameterId is
@@ -58,9 +58,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SdiPlusActivityA: 
+                case ParameterId2.Group3SdiPlusActivity: 
                     return context.OutGroup3.Contains(ActivityFlag.SDI_PLUS_ACTIVITY);
-                case ParameterId2.SdiPlusActivityB: 
+                case ParameterId2.Group7SdiPlusActivity: 
                     return context.OutGroup7.Contains(ActivityFlag.SDI_PLUS_ACTIVITY);
                 default: 
                     throw new System.InvalidOperationException(String.Format("Reading SdiPlusActivity parameter value with Id {0} not possible", ParameterId));

@@ -21,8 +21,8 @@ namespace App.Settings
         {
             switch (parameterId)
             {
-                case ParameterId2.SdiPlusReachedA:
-                case ParameterId2.SdiPlusReachedB:
+                case ParameterId2.Group2SdiPlusReached:
+                case ParameterId2.Group6SdiPlusReached:
                     break;
                 default:
                     throw new System.InvalidOperationException(String.Format("Constructing SdiPlusReached with parameter id {0} not allowed", parameterId));
@@ -37,10 +37,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SdiPlusReachedA:
+                case ParameterId2.Group2SdiPlusReached:
                     SetOutGroup2(context, value);
                     return;
-                case ParameterId2.SdiPlusReachedB:
+                case ParameterId2.Group6SdiPlusReached:
                     SetOutGroup6(context, value);
                     return;
                 default: 
@@ -56,9 +56,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SdiPlusReachedA: 
+                case ParameterId2.Group2SdiPlusReached: 
                     return context.OutGroup2.Contains(LimitMember.SDI_PLUS_REACHED);
-                case ParameterId2.SdiPlusReachedB: 
+                case ParameterId2.Group6SdiPlusReached: 
                     return context.OutGroup6.Contains(LimitMember.SDI_PLUS_REACHED);
                 default: 
                     throw new System.InvalidOperationException(String.Format("Reading SdiPlusReached parameter value with {0} id is not possible", ParameterId));

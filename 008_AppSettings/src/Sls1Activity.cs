@@ -21,8 +21,8 @@ namespace App.Settings
         {
             switch (parameterId)
             {
-                case ParameterId2.Sls1ActivityA:
-                case ParameterId2.Sls1ActivityB:
+                case ParameterId2.Group3Sls1Activity:
+                case ParameterId2.Group7Sls1Activity:
                     break;
                 default:
                     throw new System.InvalidOperationException(String.Format("Constructing Sls1Activity with parameter id {0} not allowed", parameterId));
@@ -37,10 +37,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.Sls1ActivityA: 
+                case ParameterId2.Group3Sls1Activity: 
                     SetOutGroup3(context, value);
                     return;
-                case ParameterId2.Sls1ActivityB: 
+                case ParameterId2.Group7Sls1Activity: 
                     SetOutGroup7(context, value);
                     return;
                 default: 
@@ -56,9 +56,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.Sls1ActivityA: 
+                case ParameterId2.Group3Sls1Activity: 
                     return context.OutGroup3.Contains(ActivityFlag.SLS_1_ACTIVITY);
-                case ParameterId2.Sls1ActivityB: 
+                case ParameterId2.Group7Sls1Activity: 
                     return context.OutGroup7.Contains(ActivityFlag.SLS_1_ACTIVITY);
                 default: 
                     throw new System.InvalidOperationException(String.Format("Reading Sls1Activity parameter value with Id {0} not possible", ParameterId));

@@ -21,8 +21,8 @@ namespace App.Settings
         {
             switch (parameterId)
             {
-                case ParameterId2.Sls1ReachedA:
-                case ParameterId2.Sls1ReachedB:
+                case ParameterId2.Group2Sls1Reached:
+                case ParameterId2.Group6Sls1Reached:
                     break;
                 default:
                     throw new System.InvalidOperationException(String.Format("Constructing Sls1Reached with parameter id {0} not allowed", parameterId));
@@ -37,10 +37,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.Sls1ReachedA:
+                case ParameterId2.Group2Sls1Reached:
                     SetOutGroup2(context, value);
                     return;
-                case ParameterId2.Sls1ReachedB:
+                case ParameterId2.Group6Sls1Reached:
                     SetOutGroup6(context, value);
                     return;
                 default: 
@@ -55,9 +55,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.Sls1ReachedA: 
+                case ParameterId2.Group2Sls1Reached: 
                     return context.OutGroup2.Contains(LimitMember.SLS_1_REACHED);
-                case ParameterId2.Sls1ReachedB: 
+                case ParameterId2.Group6Sls1Reached: 
                     return context.OutGroup6.Contains(LimitMember.SLS_1_REACHED);
                 default: 
                     throw new System.InvalidOperationException(String.Format("Reading Sls1Reached parameter value with {0} id is not possible", ParameterId));

@@ -28,7 +28,7 @@ namespace App.Settings
 			var rampSelect = new SsrAndSlsRampSelectSetting();
 			// This condition is true only when the ramp select is Configuration. pulseCount
 			// receives it, so pulseCount is tied to that single mode.
-			rampSelectConditions.Add(new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration)));
+			rampSelectConditions.Add(new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None)));
 
 			var timeout = new TimeoutSetting2();
 			var pulseCount = new PulseCountSetting(rampSelectConditions);
@@ -40,7 +40,7 @@ namespace App.Settings
 
 			var variants = new List<ConfigItem>
             {
-                new AcknowledgeModeParameter(ParameterId2.ConfigurationParametersFackknowledgeMode, SafetyGroupNames.SlsGroup, "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE"),
+                new AcknowledgeModeParameter(ParameterId2.ConfigurationParameterSfAcknowledgeModeSls, SafetyGroupNames.SlsGroup, "CONFIGURATIONPARAMETERSFACKNOWLEDGEMODE"),
                 rampSelect,
                 timeout,
                 pulseCount,
@@ -79,8 +79,8 @@ namespace App.Settings
 			// same pairing.
 			var dependencies = new List<DependentParameterCondition>
             {
-                new DependentParameterCondition(ssrComponents, rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.ConfigurationAndDatabaseValues)),
-                new DependentParameterCondition(slsComponents, rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.DatabaseValues))
+                new DependentParameterCondition(ssrComponents, rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp1)),
+                new DependentParameterCondition(slsComponents, rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp2))
             };
 
 			// Exactly one image matches each ramp-select value. The two database-backed modes
@@ -89,15 +89,15 @@ namespace App.Settings
             {
                 new ConditionalImage("SLS_1.svg", new List<ConditionTerm>
                     {
-                        new ParameterCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration))
+                        new ParameterCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None))
                     }, singleConfigurationPositions),
                 new ConditionalImage("SLS_2.svg", new List<ConditionTerm>
                     {
-                        new ParameterCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.ConfigurationAndDatabaseValues))
+                        new ParameterCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp1))
                     }, twoConfigurationsPositions),
                 new ConditionalImage("SLS_2.svg", new List<ConditionTerm>
                     {
-                        new ParameterCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.DatabaseValues))
+                        new ParameterCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp2))
                     }, twoConfigurationsPositions)
             };
 
@@ -147,18 +147,18 @@ namespace App.Settings
 			// any runtime above 2000 triggers it. It runs only in Configuration mode.
 			var safetyLogicRuntimeInTogetherWithSSXCAMIs0 = new ValidationRule(
 																	string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000",
-																		ParameterId2.SafetyLogicRuntimeInTogetherWithSSXCAM, ParameterId2.SafetyMonitoringPeriod),
+																		ParameterId2.ConfigurationParameterSfSlsTd1, ParameterId2.ConfigurationParameterSfSlsT1),
 																	PlausibilityMessageKeys.SrsSf00480,
 																	new List<SafetyFunctionCondition>
 																	{
-																		new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration))
+																		new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None))
 																	},
 																	new IOperand[] { pulseCountReference, timeoutReference });
 
 			// No condition list is given, so this check applies in every ramp mode.
 			var safetyLogicRuntimeInTogetherWithNCIs0 = new ValidationRule(
 																string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000",
-																	ParameterId2.SafetyLogicRuntimeInTogetherWithNC, ParameterId2.SafetyMonitoringPeriod),
+																	ParameterId2.ConfigurationParameterSfSlsTd2, ParameterId2.ConfigurationParameterSfSlsT1),
 																PlausibilityMessageKeys.SrsSf00481,
 																new IOperand[] { pulseWidthReference, timeoutReference });
 
@@ -170,8 +170,8 @@ namespace App.Settings
 															PlausibilityMessageKeys.SrsSf00482,
 															new List<SafetyFunctionCondition>
 															{
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration)),
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.DatabaseValues))
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None)),
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp2))
 															},
 															new IOperand[] { rampSelectReference });
 
@@ -183,8 +183,8 @@ namespace App.Settings
 															PlausibilityMessageKeys.SrsSf00483,
 															new List<SafetyFunctionCondition>
 															{
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration)),
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.ConfigurationAndDatabaseValues))
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None)),
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp1))
 															},
 															new IOperand[] { rampSelectReference });
 
@@ -192,11 +192,11 @@ namespace App.Settings
 			// period is flagged here for Configuration mode.
 			var safetyMonitoringPeriodIs0 = new ValidationRule(
 															string.Format("getParameterValue('{0}') == 0",
-																ParameterId2.SafetyMonitoringPeriod),
+																ParameterId2.ConfigurationParameterSfSlsT1),
 															PlausibilityMessageKeys.SrsSf00484,
 															new List<SafetyFunctionCondition>
 															{
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration))
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None))
 															},
 															new IOperand[] { timeoutReference, rampSelectReference });
 
@@ -206,13 +206,13 @@ namespace App.Settings
 			// none to Sls2. If all four inputs map to neither value, it stays quiet.
 			var sMModeSLS2IsNotAllowed = new ValidationRule(
 														string.Format("       isFunctionIncluded('{6}') && (((getParameterValue('{0}') != {4} && getParameterValue('{1}') != {4} && getParameterValue('{2}') != {4} && getParameterValue('{3}') != {4}) &&   (getParameterValue('{0}') == {5} || getParameterValue('{1}') == {5} || getParameterValue('{2}') == {5} || getParameterValue('{3}') == {5})) ||  ((getParameterValue('{0}') != {5} && getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5}) &&   (getParameterValue('{0}') == {4} || getParameterValue('{1}') == {4} || getParameterValue('{2}') == {4} || getParameterValue('{3}') == {4})))",
-														ParameterId2.Sls1, ParameterId2.Sls2, ParameterId2.Sls3, ParameterId2.Sls4,
-														Convert.ToInt32(DigitalInputValue.Sls1), Convert.ToInt32(DigitalInputValue.Sls2), ParameterKind.SafetyLogic),
+														ParameterId2.DigitalInput1, ParameterId2.DigitalInput2, ParameterId2.DigitalInput3, ParameterId2.DigitalInput4,
+														Convert.ToInt32(DigitalInputValue.Sls1), Convert.ToInt32(DigitalInputValue.Sls2), ParameterKind.FieldBus),
 														PlausibilityMessageKeys.SrsSf00485,
 														new List<SafetyFunctionCondition>
 														{
-															new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyLogic, ParameterId2.UsedSafetyTelegramSelect),
-																Convert.ToInt32(Container.UsedSafetyTelegramSelect.Telegram30))
+															new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.FieldBus, ParameterId2.ConfigurationParameterUsedSafetyTelegram),
+																Convert.ToInt32(Container.UsedSafetyTelegramSelect.Value30))
 														},
 														new IOperand[0]);
 
@@ -220,7 +220,7 @@ namespace App.Settings
 			// to NoEncoder.
 			var databaseValuesModeIsNotPossible = new ValidationRule(
 															string.Format("getParameterValue('{0}') == {1}",
-																ParameterId2.SafetyConfiguration, Convert.ToInt32(Container.SupportedEncoderSelect.NoEncoder)),
+																ParameterId2.ConfigurationParameterSupportedEncoder, Convert.ToInt32(Container.SupportedEncoderSelect.NoEncoder)),
 															PlausibilityMessageKeys.ReqEncoder,
 															new IOperand[0]);
 
@@ -228,11 +228,11 @@ namespace App.Settings
 			// to Sls1.
 			var sMSLS1IsActive = new ValidationRule(
 															string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5} && getParameterValue('{4}') != {5})",
-																ParameterKind.SafetyLogic,
-																ParameterId2.Sls1,
-																ParameterId2.Sls2,
-																ParameterId2.Sls3,
-																ParameterId2.Sls4,
+																ParameterKind.FieldBus,
+																ParameterId2.DigitalInput1,
+																ParameterId2.DigitalInput2,
+																ParameterId2.DigitalInput3,
+																ParameterId2.DigitalInput4,
 																Convert.ToInt32(DigitalInputValue.Sls1)),
 															PlausibilityMessageKeys.SrsSf00488,
 															new IOperand[0]);
@@ -241,19 +241,19 @@ namespace App.Settings
 			// safety-logic function is included.
 			var usedSafetyTelegramSelect = new ValidationRule(
 															string.Format("isFunctionIncluded('{0}') && (getParameterValue('{1}') == {5} || getParameterValue('{2}') == {5} || getParameterValue('{3}') == {5} || getParameterValue('{4}') == {5})",
-																ParameterKind.SafetyLogic,
-																ParameterId2.Sls1,
-																ParameterId2.Sls2,
-																ParameterId2.Sls3,
-																ParameterId2.Sls4,
+																ParameterKind.FieldBus,
+																ParameterId2.DigitalInput1,
+																ParameterId2.DigitalInput2,
+																ParameterId2.DigitalInput3,
+																ParameterId2.DigitalInput4,
 																Convert.ToInt32(DigitalInputValue.Sls2)),
 															PlausibilityMessageKeys.SrsSf00489,
 															new List<SafetyFunctionCondition>
 															{
-																new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyLogic, ParameterId2.UsedSafetyTelegramSelect),
-																	Convert.ToInt32(Container.UsedSafetyTelegramSelect.Telegram31)),
-																new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SafetyLogic, ParameterId2.UsedSafetyTelegramSelect),
-																	Convert.ToInt32(Container.UsedSafetyTelegramSelect.Telegram58000))
+																new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.FieldBus, ParameterId2.ConfigurationParameterUsedSafetyTelegram),
+																	Convert.ToInt32(Container.UsedSafetyTelegramSelect.Value31)),
+																new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.FieldBus, ParameterId2.ConfigurationParameterUsedSafetyTelegram),
+																	Convert.ToInt32(Container.UsedSafetyTelegramSelect.Value58000))
 															},
 															new IOperand[0]);
 
@@ -262,12 +262,12 @@ namespace App.Settings
 			// matching every runtime.
 			var paramReadBackBelowConfiguredParamChk = new ValidationRule(
 															string.Format("getParameterValue('{0}') >=  getParameterValue('{1}')*1000 && getParameterValue('{1}') > 0",
-																ParameterId2.SafetyLogicRuntimeInTogetherWithSSXCAM, ParameterId2.ShutdownPathForSLS1Value),
+																ParameterId2.ConfigurationParameterSfSlsTd1, ParameterId2.ShutdownPathForSLS1Value),
 															PlausibilityMessageKeys.SrsSf00741,
 															new List<SafetyFunctionCondition>
 															{
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration)),
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.DatabaseValues))
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None)),
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp2))
 															},
 															new IOperand[] { pulseCountReference });
 
@@ -275,12 +275,12 @@ namespace App.Settings
 			// applies.
 			var paramReadBackBelowConfiguredParamChk2 = new ValidationRule(
 															string.Format("getParameterValue('{0}') >=  getParameterValue('{1}')*1000 && getParameterValue('{1}') > 0",
-																ParameterId2.SafetyLogicRuntimeInTogetherWithSSXCAM, ParameterId2.ShutdownPathForSLS2Value),
+																ParameterId2.ConfigurationParameterSfSlsTd1, ParameterId2.ShutdownPathForSLS2Value),
 															PlausibilityMessageKeys.SrsSf00742,
 															new List<SafetyFunctionCondition>
 															{
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Configuration)),
-																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.ConfigurationAndDatabaseValues))
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.None)),
+																new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.SsrAndSlsRampSelectValue.Ramp1))
 															},
 															new IOperand[] { pulseCountReference });
 

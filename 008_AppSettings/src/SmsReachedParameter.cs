@@ -17,8 +17,8 @@ namespace App.Settings
             // WriteBool and ReadBool can route.
             switch (parameterId)
             {
-                case ParameterId2.SMS_UBOV_IN2OUT2:
-                case ParameterId2.SMS_USNV_IN6OUT2:
+                case ParameterId2.Group2SmsReached:
+                case ParameterId2.Group6SmsReached:
                     break;
                 default:
                     throw new System.InvalidOperationException(string.Format("Constructing SmsReached with parameter id {0} not allowed", parameterId));
@@ -33,10 +33,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SMS_UBOV_IN2OUT2:
+                case ParameterId2.Group2SmsReached:
                     WriteSms(riGramaInput, value);
                     return;
-                case ParameterId2.SMS_USNV_IN6OUT2:
+                case ParameterId2.Group6SmsReached:
                     WriteSms24(riGramaInput, value);
                     return;
                 default:
@@ -48,9 +48,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SMS_UBOV_IN2OUT2:
+                case ParameterId2.Group2SmsReached:
                     return ReadSms(riGramaInput);
-                case ParameterId2.SMS_USNV_IN6OUT2:
+                case ParameterId2.Group6SmsReached:
                     return ReadSms24(riGramaInput);
                 default:
                     throw new System.InvalidOperationException(string.Format("Reading SmsReached parameter value with {0} id is not possible", ParameterId));

@@ -123,49 +123,49 @@ namespace App.Settings
             // list is passed only to the equal-limits rule below.
             var encoders = new List<SafetyFunctionCondition>
             {
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 64)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 64)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 196)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 196)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 2)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 2)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 66)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 66)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 0)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 0)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode),
+                        .ConfigurationParameterSupportedEncoder),
                     Convert.ToInt32((SupportedEncoderSelect) 8)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 1)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 1)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 17)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 17)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 145)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 145)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 129)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 129)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 128)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 128)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 4)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 4)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 68)),
-                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.SpeedEncoder1,
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 68)),
+                new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters,
                     ParameterId2
-                        .SpeedEncoderMode), Convert.ToInt32((SupportedEncoderSelect) 132))
+                        .ConfigurationParameterSupportedEncoder), Convert.ToInt32((SupportedEncoderSelect) 132))
             };
 
             // Compares absolute values, so limits of 5 and -5 count as equal here. This rule is

@@ -16,8 +16,8 @@ namespace App.Settings
             // ReadBool are only reached if ParameterId changes after construction.
             switch (parameterId)
             {
-                case ParameterId2.SOS_UBOV_IN2OUT2:
-                case ParameterId2.SOS_USNV_IN6OUT2:
+                case ParameterId2.Group1SosReached:
+                case ParameterId2.Group5SosReached:
                     break;
                 default:
                     throw new System.InvalidOperationException(string.Format("Constructing SosReached with parameter id {0} not allowed", parameterId));
@@ -31,10 +31,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SOS_UBOV_IN2OUT2:
+                case ParameterId2.Group1SosReached:
                     WriteSos(riGramaInput, value);
                     return;
-                case ParameterId2.SOS_USNV_IN6OUT2:
+                case ParameterId2.Group5SosReached:
                     WriteSos24(riGramaInput, value);
                     return;
                 default:
@@ -46,9 +46,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SOS_UBOV_IN2OUT2:
+                case ParameterId2.Group1SosReached:
                     return ReadSos(riGramaInput);
-                case ParameterId2.SOS_USNV_IN6OUT2:
+                case ParameterId2.Group5SosReached:
                     return ReadSos24(riGramaInput);
                 default:
                     throw new System.InvalidOperationException(string.Format("Reading SosReached value with parameter id {0} not possible", ParameterId));

@@ -16,8 +16,8 @@ namespace App.Settings
             // read or write.
             switch (parameterId)
             {
-                case ParameterId2.SQS_UBOV_IN3OUT:
-                case ParameterId2.SQS_USNV_IN7OUT:
+                case ParameterId2.Group3SqsActivity:
+                case ParameterId2.Group7SqsActivity:
                     break;
                 default:
                     throw new System.InvalidOperationException(string.Format("Constructing SqsActivity with parameter id {0} not allowed", parameterId));
@@ -31,10 +31,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SQS_UBOV_IN3OUT:
+                case ParameterId2.Group3SqsActivity:
                     WriteSqs(riGramaInput, value);
                     return;
-                case ParameterId2.SQS_USNV_IN7OUT:
+                case ParameterId2.Group7SqsActivity:
                     WriteSqs24(riGramaInput, value);
                     return;
                 default:
@@ -46,9 +46,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SQS_UBOV_IN3OUT:
+                case ParameterId2.Group3SqsActivity:
                     return ReadSqs(riGramaInput);
-                case ParameterId2.SQS_USNV_IN7OUT:
+                case ParameterId2.Group7SqsActivity:
                     return ReadSqs24(riGramaInput);
                 default:
                     throw new System.InvalidOperationException(string.Format("Reading SqsActivity parameter value with Id {0} not possible", ParameterId));

@@ -16,8 +16,8 @@ namespace App.Settings
             // Any other id throws, which keeps construction and the routing switches in agreement.
             switch (parameterId)
             {
-                case ParameterId2.SQS_UBOV_IN3OUT2:
-                case ParameterId2.SQS_USNV_IN7OUT2:
+                case ParameterId2.Group1SqsReached:
+                case ParameterId2.Group5SqsReached:
                     break;
                 default:
                     throw new System.InvalidOperationException(string.Format("Constructing SqsReached with parameter id {0} not allowed", parameterId));
@@ -31,10 +31,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SQS_UBOV_IN3OUT2:
+                case ParameterId2.Group1SqsReached:
                     WriteSqs(riGramaInput, value);
                     return;
-                case ParameterId2.SQS_USNV_IN7OUT2:
+                case ParameterId2.Group5SqsReached:
                     WriteSqs24(riGramaInput, value);
                     return;
                 default:
@@ -46,9 +46,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SQS_UBOV_IN3OUT2:
+                case ParameterId2.Group1SqsReached:
                     return ReadSqs(riGramaInput);
-                case ParameterId2.SQS_USNV_IN7OUT2:
+                case ParameterId2.Group5SqsReached:
                     return ReadSqs24(riGramaInput);
                 default:
                     throw new System.InvalidOperationException(string.Format("Reading SqsReached value with parameter id {0} not possible", ParameterId));

@@ -23,12 +23,12 @@ namespace App.Settings
 		private readonly IList<ChoiceOptionBase> optionList;
 
 		public SqsTypeSetting()
-			: base(ParameterId2.SqsType, SafetyGroupNames.SqsGroup)
+			: base(ParameterId2.ConfigurationParameterSfSqsType, SafetyGroupNames.SqsGroup)
 		{
 			IList<ChoiceOptionBase> list = new List<ChoiceOptionBase>();
-			list.Add(new ChoiceOption(SafetyOptionValues.SqsTypeSto, Convert.ToInt32(SqsTypeValue.Sto)));
-			list.Add(new ChoiceOption(SafetyOptionValues.SqsTypeSs1, Convert.ToInt32(SqsTypeValue.Ss1)));
-			list.Add(new ChoiceOption(SafetyOptionValues.SqsTypeSs2, Convert.ToInt32(SqsTypeValue.Ss2)));
+			list.Add(new ChoiceOption(SafetyOptionValues.SqsTypeSto, Convert.ToInt32(SqsTypeValue.SqsSto)));
+			list.Add(new ChoiceOption(SafetyOptionValues.SqsTypeSs1, Convert.ToInt32(SqsTypeValue.SqsSs1)));
+			list.Add(new ChoiceOption(SafetyOptionValues.SqsTypeSs2, Convert.ToInt32(SqsTypeValue.SqsSs2)));
 			// Sto, the first option, is the selected option given to the base class.
 			this.selectedOption = list[0];
 			this.optionList = list;

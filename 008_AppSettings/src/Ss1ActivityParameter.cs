@@ -17,8 +17,8 @@ namespace App.Settings
             // constructed instance.
             switch (parameterId)
             {
-                case ParameterId2.SS1_UBOV_IN1OUT:
-                case ParameterId2.SS1_USNV_IN5OUT:
+                case ParameterId2.Group3Ss1Activity:
+                case ParameterId2.Group7Ss1Activity:
                     break;
                 default:
                     throw new System.InvalidOperationException(string.Format("Constructing Ss1Activity with parameter id {0} not allowed", parameterId));
@@ -32,10 +32,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SS1_UBOV_IN1OUT:
+                case ParameterId2.Group3Ss1Activity:
                     WriteSs1(riGramaInput, value);
                     return;
-                case ParameterId2.SS1_USNV_IN5OUT:
+                case ParameterId2.Group7Ss1Activity:
                     WriteSs124(riGramaInput, value);
                     return;
                 default:
@@ -47,9 +47,9 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.SS1_UBOV_IN1OUT:
+                case ParameterId2.Group3Ss1Activity:
                     return ReadSs1(riGramaInput);
-                case ParameterId2.SS1_USNV_IN5OUT:
+                case ParameterId2.Group7Ss1Activity:
                     return ReadSs124(riGramaInput);
                 default:
                     throw new System.InvalidOperationException(string.Format("Reading Ss1Activity parameter value with Id {0} not possible", ParameterId));

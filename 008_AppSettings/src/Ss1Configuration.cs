@@ -73,11 +73,11 @@ namespace App.Settings
             monitoringConditions.Add(
                 new SafetyFunctionCondition(
                     monitoringState,
-                    Convert.ToInt32(Container.MonitoringValue.None)));
+                    Convert.ToInt32(Container.MonitoringValue.Time)));
             monitoringConditions.Add(
                 new SafetyFunctionCondition(
                     monitoringState,
-                    Convert.ToInt32(Container.MonitoringValue.Ramp)));
+                    Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             // The ramp select inherits the None and Ramp monitoring conditions. The input
             // conditions added after them pair each of the four inputs with the output for the
             // Ss1Ramp value. These are copies taken at this point, so later changes to
@@ -108,9 +108,9 @@ namespace App.Settings
             offsetConditions.Add(
                 new SafetyFunctionCondition(
                     monitoringState,
-                    Convert.ToInt32(Container.MonitoringValue.None)));
+                    Convert.ToInt32(Container.MonitoringValue.Time)));
             var rampSelect = new RampSelectParameter(
-                ParameterId2.Ss1RampSelect, SafetyGroupNames.Ss1Group, rampSelectConditions);
+                ParameterId2.ConfigurationParameterSfSs1RampSelect, SafetyGroupNames.Ss1Group, rampSelectConditions);
             var latency = new LatencySetting();
             // The threshold and the ramp-select conditions share the same None and Ramp monitoring
             // entries.
@@ -160,21 +160,21 @@ namespace App.Settings
             firstImageConditions.Add(
                 new ParameterCondition(
                     monitoringState,
-                    Convert.ToInt32(Container.MonitoringValue.None)));
+                    Convert.ToInt32(Container.MonitoringValue.Time)));
             images.Add(
                 new ConditionalImage("SS1_1.svg", firstImageConditions, firstImagePositions));
             var secondImageConditions = new List<ConditionTerm>();
             secondImageConditions.Add(
                 new ParameterCondition(
                     monitoringState,
-                    Convert.ToInt32(Container.MonitoringValue.Ramp)));
+                    Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             images.Add(
                 new ConditionalImage("SS1_2.svg", secondImageConditions, secondImagePositions));
             var thirdImageConditions = new List<ConditionTerm>();
             thirdImageConditions.Add(
                 new ParameterCondition(
                     monitoringState,
-                    Convert.ToInt32(Container.MonitoringValue.Deceleration)));
+                    Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeedRamp)));
             images.Add(
                 new ConditionalImage("SS1_3.svg", thirdImageConditions, thirdImagePositions));
             // functionConditions is never assigned, so FunctionConditions always returns null.
@@ -237,42 +237,42 @@ namespace App.Settings
             // monitoringStateReference is used only by the encoder rule.
             var monitoringStateReference = new SafetyParameterReference(monitoringState);
             var rampSelectRuleConditions = new List<SafetyFunctionCondition>();
-            rampSelectRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)));
-            rampSelectRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Ramp)));
+            rampSelectRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)));
+            rampSelectRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             var rules = new List<ICheck>();
             var thresholdRuleConditions = new List<SafetyFunctionCondition>();
-            thresholdRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)));
-            thresholdRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Ramp)));
+            thresholdRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)));
+            thresholdRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             // Only when monitoring is None or Ramp. The latency is multiplied by 1000 before the
             // comparison, so a latency of 2 needs a threshold above 2000. The threshold and
             // latency references tie the message to both fields.
             var thresholdRule = new ValidationRule(
-                string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000", ParameterId2.Ss1Threshold, ParameterId2.Ss1Latency), PlausibilityMessageKeys.SrsSf00154, thresholdRuleConditions, thresholdReference, latencyReference);
+                string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000", ParameterId2.ConfigurationParameterSfSs1Td1, ParameterId2.ConfigurationParameterSfSs1T1), PlausibilityMessageKeys.SrsSf00154, thresholdRuleConditions, thresholdReference, latencyReference);
             var offsetRuleConditions = new List<SafetyFunctionCondition>();
-            offsetRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)));
-            offsetRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Deceleration)));
+            offsetRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)));
+            offsetRuleConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeedRamp)));
             // Unlike the threshold rule, this one applies only when monitoring is None or
             // Deceleration. These are the modes whose diagrams show the offset. The same factor of
             // 1000 applies: a latency of 3 needs an offset above 3000.
             var offsetRule = new ValidationRule(
-                string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000", ParameterId2.Ss1Offset, ParameterId2.Ss1Latency), PlausibilityMessageKeys.SrsSf00155, offsetRuleConditions, offsetReference, latencyReference);
+                string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000", ParameterId2.ConfigurationParameterSfSs1Td2, ParameterId2.ConfigurationParameterSfSs1T1), PlausibilityMessageKeys.SrsSf00155, offsetRuleConditions, offsetReference, latencyReference);
 
             // The encoder selection must equal None, and this applies only when monitoring is
             // None. The rule references both the encoder and the monitoring-state parameter.
             var encoderRule = new ValidationRule(
-                string.Format("getParameterValue('{0}') == {1}", ParameterId2.EncoderSelect, Convert.ToInt32(Container.SupportedEncoderSelect.None)), PlausibilityMessageKeys.SrsSf00158, new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)), new SafetyParameterReference(ParameterKind.Encoder, ParameterId2.EncoderSelect), monitoringStateReference);
+                string.Format("getParameterValue('{0}') == {1}", ParameterId2.ConfigurationParameterSupportedEncoder, Convert.ToInt32(Container.SupportedEncoderSelect.NoEncoder)), PlausibilityMessageKeys.SrsSf00158, new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)), new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSupportedEncoder), monitoringStateReference);
             // The expression takes six arguments. {5} is reused in four comparisons and holds the
             // Ss1 input value. It does not hold Ss1Ramp. The rule has no monitoring-state
             // conditions, so it is built for every mode.
             var digitalInputRule = new ValidationRule(
-                string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5} && getParameterValue('{4}') != {5})", ParameterKind.SafeFieldbus, ParameterId2.DigitalInput1, ParameterId2.DigitalInput2, ParameterId2.DigitalInput3, ParameterId2.DigitalInput4, Convert.ToInt32(Safe.Adapter.SafetyFunction.Enums.DigitalInputValue.Ss1)), PlausibilityMessageKeys.SrsSf00159, new SafetyParameterReference(ParameterKind.DigitalInputs, ParameterId2.DigitalInput1));
+                string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5} && getParameterValue('{4}') != {5})", ParameterKind.FieldBus, ParameterId2.DigitalInput1, ParameterId2.DigitalInput2, ParameterId2.DigitalInput3, ParameterId2.DigitalInput4, Convert.ToInt32(Safe.Adapter.SafetyFunction.Enums.DigitalInputValue.Ss1)), PlausibilityMessageKeys.SrsSf00159, new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.DigitalInput1));
             // This rule has two groups of conditions. The first is monitoring None or Ramp. The
             // second is ramp select equal to Fieldbus.
             var fieldbusRampRule = new ValidationRule(
-                string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') == {2})", ParameterKind.SafeFieldbus, ParameterId2.Ss1RampSelect, Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Fieldbus)), PlausibilityMessageKeys.SrsSf00160, rampSelectRuleConditions, new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Fieldbus)));
+                string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') == {2})", ParameterKind.FieldBus, ParameterId2.ConfigurationParameterSfSs1RampSelect, Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Plc)), PlausibilityMessageKeys.SrsSf00160, rampSelectRuleConditions, new SafetyFunctionCondition(rampSelect, Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Plc)));
             var firstRampTimeConditions = new List<SafetyFunctionCondition>();
-            firstRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)));
-            firstRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Ramp)));
+            firstRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)));
+            firstRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             // Three terms are joined by &&. The threshold must be at least Ramp1Time*1000, and
             // Ramp1Time must be above zero. Ramp 1 must also be in play: either the ramp select is
             // Fieldbus or Ramp1, or any of the four digital inputs is set to Ss1Ramp. Placeholder
@@ -280,10 +280,10 @@ namespace App.Settings
             var firstRampTimeRule = new ValidationRule(
                 string.Format(
                     "(getParameterValue('{0}') >= getParameterValue('{1}')*1000) && (getParameterValue('{1}') > 0) && ((getParameterValue('{2}')=={3}||getParameterValue('{2}')=={9}) || (getParameterValue('{4}')=={8} || getParameterValue('{5}')=={8} || getParameterValue('{6}')=={8} || getParameterValue('{7}')=={8}))",
-                    ParameterId2.Ss1Threshold,
+                    ParameterId2.ConfigurationParameterSfSs1Td1,
                     ParameterId2.Ramp1Time,
-                    ParameterId2.Ss1RampSelect,
-                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Fieldbus), 
+                    ParameterId2.ConfigurationParameterSfSs1RampSelect,
+                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Plc), 
                     ParameterId2.DigitalInput1,
                     ParameterId2.DigitalInput2,
                     ParameterId2.DigitalInput3,
@@ -292,18 +292,18 @@ namespace App.Settings
                     Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Ramp1)), PlausibilityMessageKeys.SrsSf00733, firstRampTimeConditions);
 
             var secondRampTimeConditions = new List<SafetyFunctionCondition>();
-            secondRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)));
-            secondRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Ramp)));
+            secondRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)));
+            secondRampTimeConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             // This mirrors the first ramp-time rule with Ramp2Time and Ramp2 in place of Ramp1.
             // Any edit to one expression or its argument order must be made to the other too.
             // Otherwise the placeholder indices {8} and {9} stop matching.
             var secondRampTimeRule = new ValidationRule(
                 string.Format(
                     "(getParameterValue('{0}') >= getParameterValue('{1}')*1000) && (getParameterValue('{1}') > 0) && ((getParameterValue('{2}')=={3}||getParameterValue('{2}')=={9}) || (getParameterValue('{4}')=={8} || getParameterValue('{5}')=={8} || getParameterValue('{6}')=={8} || getParameterValue('{7}')=={8}))",
-                    ParameterId2.Ss1Threshold,
+                    ParameterId2.ConfigurationParameterSfSs1Td1,
                     ParameterId2.Ramp2Time,
-                    ParameterId2.Ss1RampSelect,
-                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Fieldbus),
+                    ParameterId2.ConfigurationParameterSfSs1RampSelect,
+                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Plc),
                     ParameterId2.DigitalInput1,
                     ParameterId2.DigitalInput2,
                     ParameterId2.DigitalInput3,
@@ -319,26 +319,26 @@ namespace App.Settings
                     "(getParameterValue('{0}') == 0) && (getParameterValue('{1}') == 0) && ((getParameterValue('{2}')=={3}||getParameterValue('{2}')=={9}) || (getParameterValue('{4}')=={8} || getParameterValue('{5}')=={8} || getParameterValue('{6}')=={8} || getParameterValue('{7}')=={8}))",
                     ParameterId2.Ramp1Deceleration,
                     ParameterId2.Ramp1Time,
-                    ParameterId2.Ss1RampSelect,
-                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Fieldbus),
+                    ParameterId2.ConfigurationParameterSfSs1RampSelect,
+                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Plc),
                     ParameterId2.DigitalInput1,
                     ParameterId2.DigitalInput2,
                     ParameterId2.DigitalInput3,
                     ParameterId2.DigitalInput4,
                     Convert.ToInt32(Safe.Adapter.SafetyFunction.Enums.DigitalInputValue.Ss1Ramp),
-                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Ramp1)), PlausibilityMessageKeys.SrsSf00156, new List<SafetyFunctionCondition>() { new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)),
-                        new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Ramp)) });
+                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Ramp1)), PlausibilityMessageKeys.SrsSf00156, new List<SafetyFunctionCondition>() { new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)),
+                        new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)) });
 
             var secondRampZeroConditions = new List<SafetyFunctionCondition>();
-            secondRampZeroConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.None)));
-            secondRampZeroConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Ramp)));
+            secondRampZeroConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)));
+            secondRampZeroConditions.Add(new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.TimeZeroSpeed)));
             var secondRampZeroRule = new ValidationRule(
                 string.Format(
                     "(getParameterValue('{0}') == 0) && (getParameterValue('{1}') == 0) && ((getParameterValue('{2}') == {3}||getParameterValue('{2}') == {9}) || (getParameterValue('{4}') == {8} || getParameterValue('{5}') == {8} || getParameterValue('{6}') == {8} || getParameterValue('{7}') == {8}))",
                     ParameterId2.Ramp2Deceleration,
                     ParameterId2.Ramp2Time,
-                    ParameterId2.Ss1RampSelect,
-                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Fieldbus),
+                    ParameterId2.ConfigurationParameterSfSs1RampSelect,
+                    Convert.ToInt32(Container.Ss1AndSs2RampSelectEnum.Plc),
                     ParameterId2.DigitalInput1,
                     ParameterId2.DigitalInput2,
                     ParameterId2.DigitalInput3,

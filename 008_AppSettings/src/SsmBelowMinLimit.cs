@@ -17,8 +17,8 @@ namespace App.Settings
 			// construction rather than on first read or write.
 			switch (parameterId)
 			{
-				case ParameterId2.SsmBelowMinLimit:
-				case ParameterId2.SsmBelowMinLimitBypassed:
+				case ParameterId2.Group2SsmBelowMinLimitReached:
+				case ParameterId2.Group6SsmBelowMinLimitReached:
 					break;
 				default:
 					throw new System.InvalidOperationException(string.Format("Constructing {0} with parameter id {1} not allowed", nameof(SsmBelowMinLimit), parameterId));
@@ -29,10 +29,10 @@ namespace App.Settings
 		{			
 			switch (ParameterId)
 			{
-				case ParameterId2.SsmBelowMinLimit:
+				case ParameterId2.Group2SsmBelowMinLimitReached:
 					SetSsmBelowMinLimit(appMessage, parameterValue);
 					break;
-				case ParameterId2.SsmBelowMinLimitBypassed:
+				case ParameterId2.Group6SsmBelowMinLimitReached:
 					SetSsmBelowMinLimitBypassed(appMessage, parameterValue);
 					break;
 				default:
@@ -46,10 +46,10 @@ namespace App.Settings
 		{
             switch (ParameterId)
             {
-				case ParameterId2.SsmBelowMinLimit:
+				case ParameterId2.Group2SsmBelowMinLimitReached:
 					return appMessage.OutGroup2.Contains(LimitMember.KEAssertSsmBelowMinLimit);
 				    
-                case ParameterId2.SsmBelowMinLimitBypassed:
+                case ParameterId2.Group6SsmBelowMinLimitReached:
 					return appMessage.OutGroup6.Contains(LimitMember.KEAssertSsmBelowMinLimit);
 					
                 default:

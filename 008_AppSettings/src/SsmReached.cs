@@ -17,8 +17,8 @@ namespace App.Settings
 			// them being set.
 			switch (parameterId)
 			{
-				case ParameterId2.SsmReached:
-				case ParameterId2.SsmReachedBypassed:
+				case ParameterId2.Group2SsmReached:
+				case ParameterId2.Group6SsmReached:
 					break;
 				default:
 					throw new System.InvalidOperationException(string.Format("Constructing {0} with parameter id {1} not allowed", nameof(SsmReached), parameterId));
@@ -29,10 +29,10 @@ namespace App.Settings
 		{			
 			switch (ParameterId)
 			{
-				case ParameterId2.SsmReached:
+				case ParameterId2.Group2SsmReached:
 					SetSsmReached(appMessage, parameterValue);
 					break;
-				case ParameterId2.SsmReachedBypassed:
+				case ParameterId2.Group6SsmReached:
 					SetSsmReachedBypassed(appMessage, parameterValue);
 					break;
 				default:
@@ -44,12 +44,12 @@ namespace App.Settings
 		{
 			switch (ParameterId)
 			{
-				case ParameterId2.SsmReached:
+				case ParameterId2.Group2SsmReached:
 					// The read reports only whether the member is present; it does not check the
 					// other group.
 					return appMessage.OutGroup2.Contains(LimitMember.KEAssertSsmReached);
 				
-				case ParameterId2.SsmReachedBypassed:
+				case ParameterId2.Group6SsmReached:
 					return appMessage.OutGroup6.Contains(LimitMember.KEAssertSsmReached);
 					
 				default:

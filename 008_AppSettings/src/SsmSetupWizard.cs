@@ -85,41 +85,41 @@ namespace App.Settings
 			var rules = new List<ICheck>();
             // The rule names MonitorMode and Status, but its operands are the default-on and
             // default-off parameters, which ties them to those ids.
-            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') == 0 && getParameterValue('{1}') == 0", ParameterId2.MonitorMode, ParameterId2.Status),
+            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') == 0 && getParameterValue('{1}') == 0", ParameterId2.ConfigurationParameterSfSsmMaxLimit, ParameterId2.ConfigurationParameterSfSsmMinLimit),
                 PlausibilityMessageKeys.SrsSf00651, new IOperand[] { defaultOnRef, defaultOffRef }));
 
             // Default-on must not exceed default-off, for example 5 and 10 is accepted.
-            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') <= getParameterValue('{1}')", ParameterId2.MonitorMode, ParameterId2.Status),
+            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') <= getParameterValue('{1}')", ParameterId2.ConfigurationParameterSfSsmMaxLimit, ParameterId2.ConfigurationParameterSfSsmMinLimit),
                 PlausibilityMessageKeys.SrsSf00653, new IOperand[] { defaultOnRef, defaultOffRef }));
 
-            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') == {1}", ParameterId2.IfmType, Convert.ToInt32(SupportedEncoderSelect.None)),
+            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') == {1}", ParameterId2.IfmType, Convert.ToInt32(SupportedEncoderSelect.NoEncoder)),
                 PlausibilityMessageKeys.ReqEncoder, new IOperand[0]));
 
             var preconditionList = new List<SafetyFunctionCondition>();
             preconditionList.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Ssm, ParameterId2.Di5Use), Convert.ToInt32(true)));
 			// Applies only when Di5Use is true: the digital-input function must not be included,
 			// and none of DI1 to DI4 may already be assigned to SSM.
-			rules.Add(new ValidationRule(string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5} && getParameterValue('{4}') != {5})", ParameterKind.DigitalInput, ParameterId2.Di1Function, ParameterId2.Di2Function, ParameterId2.Di3Function, ParameterId2.Di4Function, Convert.ToInt32(Safe.Adapter.SafetyFunction.Enums.DigitalInputValue.Ssm)), PlausibilityMessageKeys.SrsSf00655, preconditionList, new IOperand[0]));
+			rules.Add(new ValidationRule(string.Format("!isFunctionIncluded('{0}') && (getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5} && getParameterValue('{4}') != {5})", ParameterKind.Input_Output, ParameterId2.DigitalInput1, ParameterId2.DigitalInput2, ParameterId2.DigitalInput3, ParameterId2.DigitalInput4, Convert.ToInt32(Safe.Adapter.SafetyFunction.Enums.DigitalInputValue.Ssm)), PlausibilityMessageKeys.SrsSf00655, preconditionList, new IOperand[0]));
 
             // A fresh list is created instead of clearing the old one, because the previous rule
             // keeps a reference to its list.
             preconditionList = new List<SafetyFunctionCondition>();
-            preconditionList.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalInput, ParameterId2.SafetyTelegram), Convert.ToInt32(UsedSafetyTelegramSelect.Cip)));
-            preconditionList.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.DigitalInput, ParameterId2.SafetyTelegram), Convert.ToInt32(UsedSafetyTelegramSelect.RedundantDigital)));
+            preconditionList.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.ConfigurationParameterUsedSafetyTelegram), Convert.ToInt32(UsedSafetyTelegramSelect.Cip)));
+            preconditionList.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Input_Output, ParameterId2.ConfigurationParameterUsedSafetyTelegram), Convert.ToInt32(UsedSafetyTelegramSelect.RedundantDigital)));
             // These preconditions are shared by the two SrsSf00750 rules that follow, so changing
             // them affects both.
-            preconditionList.Add(new SafetyFunctionExistsCondition(ParameterKind.DigitalInput, false));
+            preconditionList.Add(new SafetyFunctionExistsCondition(ParameterKind.Input_Output, false));
 
-            rules.Add(new ValidationRule(string.Format("isFunctionIncluded('{0}') && getParameterValue('{1}') == {2}", ParameterKind.DigitalInput, ParameterId2.Di5Use, Convert.ToInt32(false)), PlausibilityMessageKeys.SrsSf00750Part1, preconditionList, new IOperand[] { confParRef }));
+            rules.Add(new ValidationRule(string.Format("isFunctionIncluded('{0}') && getParameterValue('{1}') == {2}", ParameterKind.Input_Output, ParameterId2.Di5Use, Convert.ToInt32(false)), PlausibilityMessageKeys.SrsSf00750Part1, preconditionList, new IOperand[] { confParRef }));
 
-            rules.Add(new ValidationRule(string.Format("isFunctionIncluded('{0}') && getParameterValue('{1}') > 0", ParameterKind.DigitalInput, ParameterId2.Status), PlausibilityMessageKeys.SrsSf00750Part2, preconditionList, new IOperand[] { defaultOffRef }));
+            rules.Add(new ValidationRule(string.Format("isFunctionIncluded('{0}') && getParameterValue('{1}') > 0", ParameterKind.Input_Output, ParameterId2.ConfigurationParameterSfSsmMinLimit), PlausibilityMessageKeys.SrsSf00750Part2, preconditionList, new IOperand[] { defaultOffRef }));
 
             // Reset again so the SrsSf00751 rule only depends on whether the digital-input
             // function exists.
             preconditionList = new List<SafetyFunctionCondition>();
-            preconditionList.Add(new SafetyFunctionExistsCondition(ParameterKind.DigitalInput, false));
+            preconditionList.Add(new SafetyFunctionExistsCondition(ParameterKind.Input_Output, false));
 
-            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') == {1}", ParameterId2.SafetyTelegram, Convert.ToInt32(UsedSafetyTelegramSelect.RedundantDigital)), PlausibilityMessageKeys.SrsSf00751, preconditionList, new IOperand[0]));
+            rules.Add(new ValidationRule(string.Format("getParameterValue('{0}') == {1}", ParameterId2.ConfigurationParameterUsedSafetyTelegram, Convert.ToInt32(UsedSafetyTelegramSelect.RedundantDigital)), PlausibilityMessageKeys.SrsSf00751, preconditionList, new IOperand[0]));
             return rules;
         }
     }

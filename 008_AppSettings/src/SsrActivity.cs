@@ -17,8 +17,8 @@ namespace App.Settings
 			// object exists.
 			switch (parameterId)
 			{
-				case ParameterId2.SsrActivity:
-				case ParameterId2.SsrActivityBypassed:
+				case ParameterId2.Group3SsrActivity:
+				case ParameterId2.Group7SsrActivity:
 					break;
 				default:
 					throw new System.InvalidOperationException(string.Format("Constructing {0} with parameter id {1} not allowed", nameof(SsrActivity), parameterId));
@@ -29,10 +29,10 @@ namespace App.Settings
 		{
 			switch (ParameterId)
 			{
-				case ParameterId2.SsrActivity:
+				case ParameterId2.Group3SsrActivity:
 					SetSsrActivity(appMessage, parameterValue);
 					break;
-				case ParameterId2.SsrActivityBypassed:
+				case ParameterId2.Group7SsrActivity:
 					SetSsrActivityBypassed(appMessage, parameterValue);
 					break;
 				default:
@@ -44,12 +44,12 @@ namespace App.Settings
 		{
 			switch (ParameterId)
 			{
-				case ParameterId2.SsrActivity:
+				case ParameterId2.Group3SsrActivity:
 					// Read and write must use the same group for each id, or a written value would
 					// not read back.
 					return appMessage.OutGroup3.Contains(ActivityFlag.KE_SSR_FM_ForceMovementDone);				
 
-				case ParameterId2.SsrActivityBypassed:
+				case ParameterId2.Group7SsrActivity:
 					return appMessage.OutGroup7.Contains(ActivityFlag.KE_SSR_FM_ForceMovementDone);
 					
 				default:

@@ -23,7 +23,7 @@ namespace App.Settings
 		private readonly IList<ChoiceOptionBase> optionList;
 
 		public SsrAndSlsRampSelectSetting()
-			: base(ParameterId2.SsrAndSlsRampSelect, SafetyGroupNames.SlsGroup)
+			: base(ParameterId2.ConfigurationParameterSfSlsRampSelect, SafetyGroupNames.SlsGroup)
 		{
 			IList<ChoiceOptionBase> list = new List<ChoiceOptionBase>();
 			list.Add(new ChoiceOption(SafetyOptionValues.GlobalNone, Convert.ToInt32(SsrAndSlsRampSelectValue.None)));

@@ -30,7 +30,7 @@ namespace App.Settings
             IList<IOperand> rampTwoOperands,
             Encoder encoder)
                 : base("SSR-icon.svg", false,
-                    ParameterKind.SsrRamp,
+                    ParameterKind.Ssr,
                     false)
         {
             var rampSelector =
@@ -145,7 +145,7 @@ namespace App.Settings
                         new ParameterCondition(
                             rampSelector,
                             Convert.ToInt32(
-                                Safe.Core.Container.SsrAndSlsRampSelectValue.One))
+                                Safe.Core.Container.SsrAndSlsRampSelectValue.Ramp1))
                     },
                     rampOnePositions));
             images.Add(
@@ -156,7 +156,7 @@ namespace App.Settings
                         new ParameterCondition(
                             rampSelector,
                             Convert.ToInt32(
-                                Safe.Core.Container.SsrAndSlsRampSelectValue.Two))
+                                Safe.Core.Container.SsrAndSlsRampSelectValue.Ramp2))
                     },
                     rampTwoPositions));
             // Each operand list from the caller is bound to one selector value. rampOneOperands go
@@ -169,12 +169,12 @@ namespace App.Settings
                         rampOneOperands,
                         rampSelector,
                         Convert.ToInt32(
-                            Safe.Core.Container.SsrAndSlsRampSelectValue.One)),
+                            Safe.Core.Container.SsrAndSlsRampSelectValue.Ramp1)),
                     new DependentParameterCondition(
                         rampTwoOperands,
                         rampSelector,
                         Convert.ToInt32(
-                            Safe.Core.Container.SsrAndSlsRampSelectValue.Two))
+                            Safe.Core.Container.SsrAndSlsRampSelectValue.Ramp2))
                 };
             functionDependencies =
                 dependencies;
@@ -324,7 +324,7 @@ namespace App.Settings
                         rampSelector,
                         Convert.ToInt32(
                             Safe.Core.Container.SsrAndSlsRampSelectValue
-                                .Two))
+                                .Ramp2))
                 };
             // This holds only when all four ramp one values are zero. One non-zero value makes the
             // expression false.
@@ -353,7 +353,7 @@ namespace App.Settings
                         rampSelector,
                         Convert.ToInt32(
                             Safe.Core.Container.SsrAndSlsRampSelectValue
-                                .One))
+                                .Ramp1))
                 };
             var safePositionsNotSelectedRule =
                 new ValidationRule(
@@ -398,9 +398,9 @@ namespace App.Settings
                 new ValidationRule(
                     string.Format(
                         "getParameterValue('{0}') == {1}",
-                        ParameterId2.EncoderSelect,
+                        ParameterId2.ConfigurationParameterSupportedEncoder,
                         Convert.ToInt32(
-                            Safe.Core.Container.SupportedEncoderSelect.None)),
+                            Safe.Core.Container.SupportedEncoderSelect.NoEncoder)),
                     PlausibilityMessageKeys.ReqEncoder,
                     new IOperand[0]);
             // The placeholder {5} is the digital input value for SSR, and it is reused for all
@@ -411,10 +411,10 @@ namespace App.Settings
                     string.Format(
                         "!isFunctionIncluded ('{0}') && (getParameterValue('{1}') != {5} && getParameterValue('{2}') != {5} && getParameterValue('{3}') != {5} && getParameterValue('{4}') != {5})",
                         ParameterKind.Ssr,
-                        ParameterId2.RampSelect,
-                        ParameterId2.ExternalDeviceMonitoring1,
-                        ParameterId2.ExternalDeviceMonitoring2,
-                        ParameterId2.SafeSpeedSourceDigitalInput,
+                        ParameterId2.DigitalInput1,
+                        ParameterId2.DigitalInput2,
+                        ParameterId2.DigitalInput3,
+                        ParameterId2.DigitalInput4,
                         Convert.ToInt32(
                             Safe.Adapter.SafetyFunction.Enums.DigitalInputValue.Ssr)),
                     PlausibilityMessageKeys.SrsSf00410,
@@ -431,7 +431,7 @@ namespace App.Settings
                         rampSelector,
                         Convert.ToInt32(
                             Safe.Core.Container.SsrAndSlsRampSelectValue
-                                .Two))
+                                .Ramp2))
                 };
             // The uprise time is scaled by 1000 and must also be positive. For example, an uprise
             // time of 0 makes the expression false whatever the off position is; an off position
@@ -457,7 +457,7 @@ namespace App.Settings
                         rampSelector,
                         Convert.ToInt32(
                             Safe.Core.Container.SsrAndSlsRampSelectValue
-                                .One))
+                                .Ramp1))
                 };
             // This has the same shape and message key as the ramp two uprise rule, but it uses the
             // safe position uprise time and the None and One conditions.
@@ -482,7 +482,7 @@ namespace App.Settings
                         rampSelector,
                         Convert.ToInt32(
                             Safe.Core.Container.SsrAndSlsRampSelectValue
-                                .Two))
+                                .Ramp2))
                 };
             // This has the same form as the uprise rules, applied to ramp position 1 under None
             // and Two.
@@ -507,7 +507,7 @@ namespace App.Settings
                         rampSelector,
                         Convert.ToInt32(
                             Safe.Core.Container.SsrAndSlsRampSelectValue
-                                .One))
+                                .Ramp1))
                 };
             // This shares a message key with the ramp position one rule. It differs only in the
             // parameter it compares and in its selector conditions, None and One.

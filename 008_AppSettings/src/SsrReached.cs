@@ -16,8 +16,8 @@ namespace App.Settings
 			// Construction fails for any id other than the two handled by Write and Read.
 			switch (parameterId)
 			{
-				case ParameterId2.SsrReached:
-				case ParameterId2.SsrReachedBypassed:
+				case ParameterId2.Group2SsrReached:
+				case ParameterId2.Group6SsrReached:
 					break;
 				default:
 					throw new System.InvalidOperationException(string.Format("Constructing {0} with parameter id {1} not allowed", nameof(SsrReached), parameterId));
@@ -28,10 +28,10 @@ namespace App.Settings
 		{			
 			switch (ParameterId)
 			{
-				case ParameterId2.SsrReached:
+				case ParameterId2.Group2SsrReached:
 					SetSsrReached(appMessage, parameterValue);
 					break;
-				case ParameterId2.SsrReachedBypassed:
+				case ParameterId2.Group6SsrReached:
 					SetSsrReachedBypassed(appMessage, parameterValue);
 					break;
 				default:
@@ -43,12 +43,12 @@ namespace App.Settings
 		{
 			switch (ParameterId)
 			{
-				case ParameterId2.SsrReached:
+				case ParameterId2.Group2SsrReached:
 					// True only when the member is in the group for this id; the other group is
 					// never consulted.
 					return appMessage.OutGroup2.Contains(LimitMember.KEAssertSsrReached);
 				
-				case ParameterId2.SsrReachedBypassed:
+				case ParameterId2.Group6SsrReached:
 					return appMessage.OutGroup6.Contains(LimitMember.KEAssertSsrReached);
 					
 				default:

@@ -17,8 +17,8 @@ namespace App.Settings
 			// when created.
 			switch (parameterId)
 			{
-				case ParameterId2.StoActivity:
-				case ParameterId2.StoActivityBypassed:
+				case ParameterId2.Group3StoActivity:
+				case ParameterId2.Group7StoActivity:
 					break;
 				default:
 					throw new System.InvalidOperationException(string.Format("Constructing {0} with parameter id {1} not allowed", nameof(StoActivity), parameterId));
@@ -29,10 +29,10 @@ namespace App.Settings
 		{
 			switch (ParameterId)
 			{
-				case ParameterId2.StoActivity:
+				case ParameterId2.Group3StoActivity:
 					SetStoActivity(appMessage, parameterValue);
 					break;
-				case ParameterId2.StoActivityBypassed:
+				case ParameterId2.Group7StoActivity:
 					SetStoActivityBypassed(appMessage, parameterValue);
 					break;
 				default:
@@ -46,10 +46,10 @@ namespace App.Settings
 			{
 				// Reads must use the same group the setter writes for this id, or a written value
 				// would not read back.
-				case ParameterId2.StoActivity:
+				case ParameterId2.Group3StoActivity:
 					return appMessage.OutGroup3.Contains(ActivityFlag.KE_STO);				
 
-				case ParameterId2.StoActivityBypassed:
+				case ParameterId2.Group7StoActivity:
 					return appMessage.OutGroup7.Contains(ActivityFlag.KE_STO);
 					
 				default:

@@ -20,8 +20,8 @@ namespace App.Settings
             // happened by the time an unsupported id throws.
             switch (parameterId)
             {
-                case ParameterId2.StoAndSbcReachedOutGroup1:
-                case ParameterId2.StoAndSbcReachedOutGroup5:
+                case ParameterId2.Group1StoAndSbcReached:
+                case ParameterId2.Group5StoAndSbcReached:
                     return;
 
                 default:
@@ -36,11 +36,11 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.StoAndSbcReachedOutGroup1:
+                case ParameterId2.Group1StoAndSbcReached:
                     SetOutGroup1(safetyDevice, value);
                     return;
 
-                case ParameterId2.StoAndSbcReachedOutGroup5:
+                case ParameterId2.Group5StoAndSbcReached:
                     SetOutGroup5(safetyDevice, value);
                     return;
 
@@ -57,10 +57,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.StoAndSbcReachedOutGroup1:
+                case ParameterId2.Group1StoAndSbcReached:
                     return safetyDevice.OutGroup1.Contains(OutputSignal.StoSbcReached);
 
-                case ParameterId2.StoAndSbcReachedOutGroup5:
+                case ParameterId2.Group5StoAndSbcReached:
                     return safetyDevice.OutGroup5.Contains(OutputSignal.StoSbcReached);
             }
 

@@ -19,8 +19,8 @@ namespace App.Settings
             // cases they handle.
             switch (parameterId)
             {
-                case ParameterId2.StoReachedOutGroup1:
-                case ParameterId2.StoReachedOutGroup5:
+                case ParameterId2.Group1StoReached:
+                case ParameterId2.Group5StoReached:
                     return;
 
                 default:
@@ -35,11 +35,11 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.StoReachedOutGroup1:
+                case ParameterId2.Group1StoReached:
                     SetOutGroup1(safetyDevice, value);
                     return;
 
-                case ParameterId2.StoReachedOutGroup5:
+                case ParameterId2.Group5StoReached:
                     SetOutGroup5(safetyDevice, value);
                     return;
 
@@ -56,10 +56,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.StoReachedOutGroup1:
+                case ParameterId2.Group1StoReached:
                     return safetyDevice.OutGroup1.Contains(OutputSignal.StoReached);
 
-                case ParameterId2.StoReachedOutGroup5:
+                case ParameterId2.Group5StoReached:
                      return safetyDevice.OutGroup5.Contains(OutputSignal.StoReached);
             }
 

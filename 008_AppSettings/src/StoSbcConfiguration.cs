@@ -14,7 +14,7 @@ namespace App.Settings {
         private readonly IEnumerable<ConfigItem> _FunctionDefinition;
         private readonly IEnumerable<ICheck> _AssetParameterDefinitions;
 
-        public StoSbcConfiguration() : base("STO-SBC-icon.svg", false, ParameterKind.None, false) {
+        public StoSbcConfiguration() : base("STO-SBC-icon.svg", false, ParameterKind.Sto, false) {
 
             var paramDefinitions = new List<ConfigItem>();
             // One instance is shared by the variant list, the conditions and the image rules, so
@@ -28,7 +28,7 @@ namespace App.Settings {
 
             // The range parameter also needs encoder 1 to be selected on the drive, in addition to
             // the SBC-off condition.
-            tmpFunctionDefinition.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.Drive, ParameterId2.EncoderSelect), Convert.ToInt32(SupportedEncoderSelect.Encoder1)));
+            tmpFunctionDefinition.Add(new SafetyFunctionCondition(new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSupportedEncoder), Convert.ToInt32(SupportedEncoderSelect.Encoder1)));
             var encoderDependentMetaContext = new UInt16RangeParameter(tmpFunctionDefinition);
             var groupContext = new TimeoutSecondsParameter(output);
             var acknowledgeModeContext = new AcknowledgeModeParameter2(output);
@@ -96,7 +96,7 @@ namespace App.Settings {
         private IList<ICheck> CreatePlausibilityChecks(AcknowledgeModeParameter2 acknowledgeModeContext, UInt16RangeParameter encoderDependentMetaContext) {
             var visibilityParameterList = new List<ICheck>();
             var encoderReference = new SafetyParameterReference(encoderDependentMetaContext);
-            var delayReference = new SafetyParameterReference(ParameterKind.Drive, ParameterId2.Ss1Delay);
+            var delayReference = new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.Ss1Delay);
             var acknowledgeModeReference = new SafetyParameterReference(acknowledgeModeContext);
 
             // Flags a ramp longer than the delay. It is evaluated only while acknowledge mode is

@@ -12,7 +12,7 @@ namespace App.Settings
 	public class ThresholdSetting2 : DoubleParameter
 	{
 		public ThresholdSetting2(IEnumerable<ICondition> conditions = null)
-			: base(ParameterId2.MaxSpeedAtTd2, 0.0, 65535.0, 0.0, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitMillisecond), conditions)
+			: base(ParameterId2.ConfigurationParameterSfSqsTd2, 0.0, 65535.0, 0.0, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitMillisecond), conditions)
 		{
 		}
 

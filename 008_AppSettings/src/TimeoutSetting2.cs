@@ -10,7 +10,7 @@ namespace App.Settings
 	public class TimeoutSetting2 : DoubleParameter
 	{
 		public TimeoutSetting2()
-			: base(ParameterId2.ConfiguredTdOn, 0.0, 3000.0, 10.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitSecond))
+			: base(ParameterId2.ConfigurationParameterSfSlsT1, 0.0, 3000.0, 10.0, SafetyGroupNames.SlsGroup, new LocalisedName(UnitNames.UnitSecond))
 		{
 		}
 

@@ -8,7 +8,7 @@ namespace App.Settings
     /// </summary>
     public class UInt16LimitParameter : DoubleParameter
     {
-        public UInt16LimitParameter() : base(ParameterId2.SsmFilterTime, 0, 65535, 0, SafetyGroupNames.SsmGroup, new LocalisedName(UnitNames.UnitMillisecond), null)
+        public UInt16LimitParameter() : base(ParameterId2.ConfigurationParameterSfSsmTd2, 0, 65535, 0, SafetyGroupNames.SsmGroup, new LocalisedName(UnitNames.UnitMillisecond), null)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

@@ -9,7 +9,7 @@ namespace App.Settings
     /// </summary>
     public class UInt16RangeParameter : DoubleParameter
     {
-        public UInt16RangeParameter(IEnumerable<ICondition> conditions = null) : base(ParameterId2.SbcSpeedThreshold, 0, 999, 0, SafetyGroupNames.SbcGroup, new LocalisedName(UnitNames.UnitRpm), conditions)
+        public UInt16RangeParameter(IEnumerable<ICondition> conditions = null) : base(ParameterId2.ConfigurationParameterSfSbcSpeed, 0, 999, 0, SafetyGroupNames.SbcGroup, new LocalisedName(UnitNames.UnitRpm), conditions)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

@@ -9,7 +9,7 @@ namespace App.Settings
     /// </summary>
     public class UInt16TimeParameter : DoubleParameter
     {
-        public UInt16TimeParameter(IEnumerable<ICondition> conditions = null) : base(ParameterId2.SqsStandstillTime, 0, 65535, 1500, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitRpm), conditions)
+        public UInt16TimeParameter(IEnumerable<ICondition> conditions = null) : base(ParameterId2.ConfigurationParameterSfSqsRampSpeed, 0, 65535, 1500, SafetyGroupNames.SqsGroup, new LocalisedName(UnitNames.UnitRpm), conditions)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

@@ -8,7 +8,7 @@ namespace App.Settings
     /// </summary>
     public class UInt32CounterParameter : DoubleParameter
     {
-        public UInt32CounterParameter() : base(ParameterId2.SsmSpeedLimit, 0, 65535, 0, SafetyGroupNames.SsmGroup, new LocalisedName(UnitNames.UnitRpm), null)
+        public UInt32CounterParameter() : base(ParameterId2.ConfigurationParameterSfSsmMaxLimit, 0, 65535, 0, SafetyGroupNames.SsmGroup, new LocalisedName(UnitNames.UnitRpm), null)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

@@ -8,7 +8,7 @@ namespace App.Settings
     /// </summary>
     public class UInt32LimitParameter : DoubleParameter
     {
-        public UInt32LimitParameter() : base(ParameterId2.SsmSpeedHysteresis, 0, 65535, 0, SafetyGroupNames.SsmGroup, new LocalisedName(UnitNames.UnitRpm), null)
+        public UInt32LimitParameter() : base(ParameterId2.ConfigurationParameterSfSsmMinLimit, 0, 65535, 0, SafetyGroupNames.SsmGroup, new LocalisedName(UnitNames.UnitRpm), null)
         {
         }
         protected override void WriteDouble(ActivityContext context, double value)

@@ -9,7 +9,7 @@ namespace App.Settings
     public class UnsignedWordParameter : DoubleParameter
     {
         public UnsignedWordParameter(IEnumerable<ICondition> conditions = null)
-            : base(ParameterId2.PtZero, 10.0, 65535.0, 10.0, SafetyGroupNames.Profisafe, new LocalisedName(UnitNames.UnitMillisecond), conditions) { }
+            : base(ParameterId2.ConfigurationParameterFWdTime, 10.0, 65535.0, 10.0, SafetyGroupNames.Profisafe, new LocalisedName(UnitNames.UnitMillisecond), conditions) { }
 
         protected override void WriteDouble(ActivityContext c, double p)
         {

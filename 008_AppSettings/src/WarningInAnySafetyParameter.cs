@@ -20,8 +20,8 @@ namespace App.Settings
             // instance can be used.
             switch (parameterId)
             {
-                case ParameterId2.WarningInAnySafetyFunctionOutGroup4:
-                case ParameterId2.WarningInAnySafetyFunctionOutGroup8:
+                case ParameterId2.Group4WarningAnySafety:
+                case ParameterId2.Group8WarningAnySafety:
                     return;
 
                 default:
@@ -36,11 +36,11 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.WarningInAnySafetyFunctionOutGroup4:
+                case ParameterId2.Group4WarningAnySafety:
                     SetOutGroup4(safetyDevice, value);
                     return;
 
-                case ParameterId2.WarningInAnySafetyFunctionOutGroup8:
+                case ParameterId2.Group8WarningAnySafety:
                     SetOutGroup8(safetyDevice, value);
                     return;
 
@@ -57,10 +57,10 @@ namespace App.Settings
         {
             switch (ParameterId)
             {
-                case ParameterId2.WarningInAnySafetyFunctionOutGroup4:
+                case ParameterId2.Group4WarningAnySafety:
                     return safetyDevice.OutGroup4.Contains(ViolationFlag.WarningInAnySafetyFunction);
 
-                case ParameterId2.WarningInAnySafetyFunctionOutGroup8:
+                case ParameterId2.Group8WarningAnySafety:
                     return safetyDevice.OutGroup8.Contains(ViolationFlag.WarningInAnySafetyFunction);
             }
 

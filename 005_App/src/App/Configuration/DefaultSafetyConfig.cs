@@ -72,15 +72,15 @@ namespace App.Configuration
             container.MetaDataCompanyName = "MetaWelvovia";
             container.MetaDataOperatorName = "MetaDataUser";
             container.MetadataTimeStamp = DateTime.Now;
-            container.SfEncoderPowerSupply = EncPowerSupplySelect.EncDisconnected;
-            container.SfSupportedEncoder = SupportedEncoderSelect.EncNone;
-            container.SfAcknowledgeInputSelect = InputSelect.DigitalIn1A;
+            container.SfEncoderPowerSupply = EncPowerSupplySelect.V0;
+            container.SfSupportedEncoder = SupportedEncoderSelect.NoEncoder;
+            container.SfAcknowledgeInputSelect = InputSelect.Input1;
             // Demo value within the UInt16 range (0 to 65535) of SfZeroSpeed.
             container.SfZeroSpeed = 15;
             // The demo configuration starts with exactly these two active functions, in this
             // order.
-            container.SfSafetyFunctionsInUse.Add(Safe.Core.Container.ActiveSafetyFunctions.SafeMaximumSpeed);
-            container.SfSafetyFunctionsInUse.Add(Safe.Core.Container.ActiveSafetyFunctions.SafeStopping0);
+            container.SfSafetyFunctionsInUse.Add(Safe.Core.Container.ActiveSafetyFunctions.Sms);
+            container.SfSafetyFunctionsInUse.Add(Safe.Core.Container.ActiveSafetyFunctions.Sto);
             container.SfSdIt1 = 10000;
             container.SfSdiTd2 = 20;
             container.SfSdiDeadband = 0;

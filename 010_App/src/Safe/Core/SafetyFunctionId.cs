@@ -22,29 +22,12 @@ namespace Safe.Core
         Input_Output,
         FieldBus,
         Unknown,
-        // Other names of the entries above. 008 (App.Settings): the page icon a function id is given with, or
-        // the page that holds the parameter a reference names; 009 (ServiceHandlers): the upper-case short
-        // names and the spelled-out function names.
-        None = Sto,
-        SafetyFunction = Sqs,
-        SsrRamp = Ssr,
+        // 009 (ServiceHandlers) EventId names: the short names in upper case and the spelled-out names.
         SS1 = Ss1,
         SS2 = Ss2,
         SOS = Sos,
-        GeneralParameters = General_Parameters,
-        Safety = General_Parameters,
-        Drive = General_Parameters,
-        ENCODER = General_Parameters,
-        Encoder = General_Parameters,
-        SpeedEncoder1 = General_Parameters,
-        DigitalInput = Input_Output,
-        DigitalInputs = Input_Output,
-        DigitalOutput = Input_Output,
         Fieldbus = FieldBus,
-        SafeFieldbus = FieldBus,
-        SafetyLogic = FieldBus,
         STO = Sto,
-        SQS = Sqs,
         SBC = Sbc,
         SLS = Sls,
         SSR = Ssr,
@@ -63,7 +46,7 @@ namespace Safe.Core
         SafeMaximumSpeed = Sms,
         SafeSpeedRange = Ssr,
         SafeAccelerationRange = Sar,
-        // Names that no evidence ties to an entry above.
+        // Names that no evidence ties to an entry above (Configuration is the catalog's).
         Configuration = 16,
         SFC = 17,
         SLA = 18,

@@ -15,11 +15,12 @@ namespace Safe.Core
         TextArea,
         Date,
         Timespan,
-        // Other names: 008 (App.Settings) ControlType and 009 (ServiceHandlers) ParameterDataType.
+        // 009 (ServiceHandlers) ParameterDataType names. The catalog answer sends Double, String/Phone,
+        // DateTime/Time, Selection and Bool; project values are written as numbers for Real, Integer and
+        // Frontplate (Integer carries the option list) and as text for the others; Error stands for no type.
         Bool = Boolean,
         Double = Number,
         Selection = Select,
-        TextBox = String,
         Phone = TextArea,
         DateTime = Date,
         Time = Timespan,

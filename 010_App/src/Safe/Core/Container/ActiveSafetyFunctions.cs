@@ -32,8 +32,6 @@ namespace Safe.Core.Container
         SAR = Sar,
         SDI = Sdi,
         SafeBrakeControl = Sbc,
-        SafeMaximumSpeed = Sms,
-        SafeStopping0 = Sto,
         // Functions named by 009 that have no entry above.
         SFC = 12,
         SLA = 13,

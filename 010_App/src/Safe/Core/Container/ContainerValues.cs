@@ -12,10 +12,6 @@ namespace Safe.Core.Container
         Input2 = 2,
         Input3 = 3,
         Input4 = 4,
-        /// <summary>
-        /// Channel A of input 1; a selection names the input pair by its first channel.
-        /// </summary>
-        DigitalIn1A = Input1,
     }
 
     /// <summary>

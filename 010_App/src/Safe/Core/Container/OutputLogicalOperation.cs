@@ -8,11 +8,6 @@ namespace Safe.Core.Container
         And,
         Or,
         Nand,
-        Nor,
-        // Other names.
-        AND = And,
-        OR = Or,
-        NAND = Nand,
-        NOR = Nor,
+        Nor
     }
 }

@@ -45,27 +45,6 @@ namespace Safe.Core.Container
         /// 145 is SinCos (1), ProximitySwitch1 (16) and TerminationResistor (128).
         /// </summary>
         SinCosAndProximitySwitch1WithTermination = 145,
-        // Other names: TypeXX is the value XX in hexadecimal; None and EncNone are no encoder.
-        None = NoEncoder,
-        EncNone = NoEncoder,
-        Type01 = 0x01,
-        Type02 = 0x02,
-        Type04 = 0x04,
-        Type08 = 0x08,
-        Type10 = 0x10,
-        Type11 = 0x11,
-        Type12 = 0x12,
-        Type14 = 0x14,
-        Type30 = 0x30,
-        Type40 = 0x40,
-        Type42 = 0x42,
-        Type44 = 0x44,
-        Type50 = 0x50,
-        Type81 = 0x81,
-        Type84 = 0x84,
-        Type91 = 0x91,
-        Type94 = 0x94,
-        TypeC4 = 0xC4,
         // Names that no evidence ties to a value above.
         Encoder1 = 1000,
         INCREMENTAL_ENCODER1_1 = 1001,

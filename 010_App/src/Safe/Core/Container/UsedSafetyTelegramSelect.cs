@@ -8,10 +8,7 @@ namespace Safe.Core.Container
         Value30 = 30,
         Value31 = 31,
         Value58000 = 58000,
-        // Other names: TelegramNN names the value; None is no telegram (the value of a new container).
-        Telegram30 = Value30,
-        Telegram31 = Value31,
-        Telegram58000 = Value58000,
+        // No telegram: the value of a new container.
         None = 0,
         // Names that no evidence ties to a value above.
         Cip = 1,
