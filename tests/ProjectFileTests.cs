@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
+using Safe.Core;
 using Xunit;
 
 namespace Tests
@@ -19,15 +20,20 @@ namespace Tests
                 safetyFunctions = new object[]
                 {
                     new { id = "STO", parameters = new object[0] },
-                    new { id = "SafeMaximumSpeed", parameters = new[] { new { id = "SmsPositiveSpeedLimit", valueAsNumber = 1234.0 } } },
-                    new { id = "SafeStopOne", parameters = new[] { new { id = "Parameter53", valueAsNumber = 250.0 } } },
+                    new { id = "SafeMaximumSpeed", parameters = new[] { new { id = "ConfigurationParameterSfSmsLimitPlus", valueAsNumber = 1234.0 } } },
+                    new { id = "SafeStopOne", parameters = new[] { new { id = "ConfigurationParameterSfSs1Td1", valueAsNumber = 250.0 } } },
                 }
             }
         };
 
-        private static double Value(JObject project, string function, string parameter) =>
-            (double)project["safetyFunctions"].First(f => (string)f["id"] == function)["parameters"]
-                .First(p => (string)p["id"] == parameter)["valueAsNumber"];
+        // Ids are compared as the catalog's enum values, whichever of their names the answer uses.
+        internal static bool Is<T>(JToken id, T value) => Enum.Parse(typeof(T), (string)id).Equals(value);
+
+        internal static JToken Function(JObject project, SafetyFunctionId function) =>
+            project["safetyFunctions"].FirstOrDefault(f => Is(f["id"], function));
+
+        private static double Value(JObject project, SafetyFunctionId function, SafetyParameterId parameter) =>
+            (double)Function(project, function)["parameters"].First(p => Is(p["id"], parameter))["valueAsNumber"];
 
         [Fact]
         public void SavedProjectLoadsBackWithItsFunctionsAndValues()
@@ -42,9 +48,9 @@ namespace Tests
                 requests.Ok("saveProjectToFileBinary", new { filename = binary });
                 var again = JObject.Parse(requests.Ok("loadProjectFile", new { filename = binary }));
 
-                Assert.Equal(1234.0, Value(loaded, "SafeMaximumSpeed", "SmsPositiveSpeedLimit"));
-                Assert.Equal(250.0, Value(loaded, "SafeStopOne", "Parameter53"));
-                Assert.DoesNotContain(loaded["safetyFunctions"], f => (string)f["id"] == "SafeLimitedSpeed");
+                Assert.Equal(1234.0, Value(loaded, SafetyFunctionId.Sms, SafetyParameterId.ConfigurationParameterSfSmsLimitPlus));
+                Assert.Equal(250.0, Value(loaded, SafetyFunctionId.Ss1, SafetyParameterId.ConfigurationParameterSfSs1Td1));
+                Assert.Null(Function(loaded, SafetyFunctionId.Sls));
                 Assert.Equal("Ann", (string)loaded["validationInfo"]["name"]);
                 Assert.Equal("2026-12-13 10:00", (string)loaded["validationInfo"]["date"]);
                 Assert.Equal((string)loaded["crc"], (string)again["crc"]);

@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Net;
 using Newtonsoft.Json.Linq;
+using Safe.Core;
 using Xunit;
 
 namespace Tests
@@ -23,14 +24,14 @@ namespace Tests
                 safetyFunctions = new object[]
                 {
                     new { id = "STO", parameters = new object[0] },
-                    new { id = "SafeMaximumSpeed", parameters = new[] { new { id = "SmsPositiveSpeedLimit", valueAsNumber = limit } } },
+                    new { id = "SafeMaximumSpeed", parameters = new[] { new { id = "ConfigurationParameterSfSmsLimitPlus", valueAsNumber = limit } } },
                 }
             }
         };
 
         private static double? Limit(string project) =>
-            (double?)JObject.Parse(project)["safetyFunctions"].FirstOrDefault(f => (string)f["id"] == "SafeMaximumSpeed")?["parameters"]
-                .First(p => (string)p["id"] == "SmsPositiveSpeedLimit")["valueAsNumber"];
+            (double?)ProjectFileTests.Function(JObject.Parse(project), SafetyFunctionId.Sms)?["parameters"]
+                .First(p => ProjectFileTests.Is(p["id"], SafetyParameterId.ConfigurationParameterSfSmsLimitPlus))["valueAsNumber"];
 
         [Fact]
         public void ProjectGoesToTheDriveIsVerifiedAndSealed()

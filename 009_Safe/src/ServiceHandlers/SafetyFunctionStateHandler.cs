@@ -48,7 +48,7 @@ namespace ServiceHandlers
                     return ActiveSafetyFunctions.SLI;
                 case EventId.SOS:
                     return ActiveSafetyFunctions.SOS;
-                case EventId.SQS:
+                case EventId.Sqs:
                     return ActiveSafetyFunctions.SQS;
             }
 
