@@ -19,6 +19,21 @@ namespace Tests
         }
 
         [Fact]
+        public void SaveDialogThatCannotBeShownAnswersTheHandlersError()
+        {
+            using (var requests = new Requests())
+            {
+                var answer = requests.Ask("saveFileDialog", new
+                {
+                    suggestedFilename = "project.safe",
+                    dialogRequestBase = new { dialogTitle = "Save", fileTypeDescription = "Safe", fileTypeExtension = "safe" }
+                });
+                Assert.Equal(HttpStatusCode.InternalServerError, answer.Item2);
+                Assert.Equal("null", answer.Item3);
+            }
+        }
+
+        [Fact]
         public void ReportThatCannotBePrintedAnswersPrintingFailed()
         {
             var html = Convert.ToBase64String(Encoding.UTF8.GetBytes("<html><body>Report</body></html>"));

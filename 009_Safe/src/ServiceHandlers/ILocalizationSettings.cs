@@ -1,0 +1,9 @@
+namespace ServiceHandlers
+{
+    public interface ILocalizationSettings
+    {
+        string Culture { get; }
+
+        string DisplayName { get; }
+    }
+}
