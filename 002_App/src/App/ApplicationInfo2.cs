@@ -8,6 +8,11 @@ namespace App
 	/// </summary>
 	public class ApplicationInfo2 : ProtocolMessageBase, IApplicationInfoStructure
 	{
+		internal ApplicationInfo2(byte[] payload, int offset = 0, bool isEncoded = false)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		private const int StructureSize=180;
 
 		public string Name

@@ -87,7 +87,7 @@ namespace App
             // only then is the value read. MTR and ID references are read directly.
             if (reference.ReferenceType == typeof(INameReference))
             {
-                IServiceReturn<IReference> varRef = m_variableCacheService.FindVariableReference(new VariableReferenceQuery(reference.Name, 0, 0));
+                IServiceReturn<IReference> varRef = m_variableCacheService.FindVariableReference(new MtnReference(reference.Name, 0, 0));
                 if (!varRef.Ok)
                 {
                     return null;

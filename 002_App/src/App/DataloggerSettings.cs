@@ -304,7 +304,7 @@ namespace App {
                 // 0x02 Auto log mode (not for NX-Long)
                 // 0x04 Trigger on NX fault are enabled
                 int fg = 0; // No flags
-                if (this.Config.SettingsStored == DataloggerStoreSetting.StoreInNx) {
+                if (this.Config.SettingsStored == SettingsStored.Stored) {
                     fg |= 0x01;
                 }
 

@@ -304,7 +304,7 @@ namespace App
                 this.deviceStatus.DeviceState = ((statusWord & 1) != 0) ? DeviceState.Ready : DeviceState.NotReady;
                 this.deviceStatus.MotorState = ((statusWord & 2) != 0) ? MotorState.Running : MotorState.NotRunning;
                 this.deviceStatus.MotorDirection = ((statusWord & 4) != 0) ? MotorDirection.Reverse : MotorDirection.Forward;
-                this.deviceStatus.FaultState = ((statusWord & 8) != 0) ? FaultState.Detected : FaultState.NoFault;
+                this.deviceStatus.FaultState = ((statusWord & 8) != 0) ? GARDEZO.Core.Device.Control.FaultState.Detected : GARDEZO.Core.Device.Control.FaultState.NoFault;
                 this.deviceStatus.AlarmState = ((statusWord & 0x10) != 0) ? AlarmState.Detected : AlarmState.NoAlarm;
                 // motorStartSent is recomputed on each poll: only control place 0 (Pc) counts as
                 // already sent, so Start rewrites command 1 in any other place.

@@ -7,6 +7,11 @@ namespace App {
     /// fields, which puts later words on odd offsets 3 and 5.
     /// </summary>
     public class FaultDataEventRecord : ProtocolMessageBase, IFaultStructureDataEvent {
+        internal FaultDataEventRecord(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
 
         private const int Length = 18;
 

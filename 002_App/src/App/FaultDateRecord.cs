@@ -6,6 +6,11 @@ namespace App {
     /// millisecond at 7 and one reserved byte at 9.
     /// </summary>
     public class FaultDateRecord : ProtocolMessageBase, IFaultStructureDate {
+        internal FaultDateRecord(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
 
         private const int Length = 10;
 

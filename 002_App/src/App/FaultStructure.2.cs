@@ -13,6 +13,11 @@ namespace App
 	/// </summary>
 	public class FaultStructure : ProtocolMessageBase, IFaultStructure
 	{
+		internal FaultStructure(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		internal enum SafetyFunctionCode : int
 		{
 			SafetyFunction1 = 1,

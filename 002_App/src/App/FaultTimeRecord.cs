@@ -6,6 +6,11 @@ namespace App {
     /// distance from offset, spanning 10 bytes as five 16-bit words.
     /// </summary>
     public class FaultTimeRecord : ProtocolMessageBase, IFaultStructureTime {
+        internal FaultTimeRecord(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
 
         private const int Length = 10;
 

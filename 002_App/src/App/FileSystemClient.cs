@@ -11,6 +11,9 @@ namespace App
   /// </summary>
   public class FileSystemClient : ProtocolClientBase, IFileSystemObject
   {
+    // Log text.
+    private const string bririno_hmi__FileSystemAccessObject__offset_not_ok = "File read answered for another offset.";
+
     /// <summary>
     /// Constructor
     /// </summary>

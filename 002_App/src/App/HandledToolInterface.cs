@@ -11,6 +11,14 @@ namespace App
   /// </summary>
   public class HandledToolInterface : IHandledToolInterface
   {
+    // Log texts.
+    private const string bririno_hmi__CncToolAccessObject__Cnc_tool_close_exception = "Closing the CNC tool failed with an exception.";
+    private const string bririno_hmi__CncToolAccessObject__Cnc_tool_close_timeout_exception = "Closing the CNC tool timed out.";
+    private const string bririno_hmi__CncToolAccessObject__Cnc_tool_open_failed = "Opening the CNC tool failed.";
+    private const string bririno_hmi__CncToolAccessObject__Cnc_tool_successfully_opened = "CNC tool opened.";
+    private const string bririno_hmi__CncToolAccessObject__Cnc_tool_close_failed = "Closing the CNC tool failed.";
+    private const string bririno_hmi__CncToolAccessObject__Cnc_tool_successfully_closed = "CNC tool closed.";
+
     private readonly IToolInterfaceObject _toolInterfaceObject;
     private readonly ILogger _logger;
 

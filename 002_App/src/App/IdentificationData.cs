@@ -8,6 +8,11 @@ namespace App
 	/// </summary>
 	public class IdentificationData : ProtocolMessageBase, IIdentificationStructure
 	{
+		internal IdentificationData(byte[] payload, int offset, bool isEncoded)
+			: base(payload, offset, isEncoded)
+		{
+		}
+
 		private const int StructureSize=128;
 
 		public ushort PropertiesType

@@ -7,6 +7,13 @@ using GARDEZO.Core.Transport.HMI.Object;
 namespace App
 {
   /// <summary>
+  /// Status codes of the object protocol. No names are known, so a code prints as its number.
+  /// </summary>
+  public enum Result : short
+  {
+  }
+
+  /// <summary>
   /// access class to exchange system objects via BRIRINO object protocol
   /// </summary>
   public abstract class ProtocolClientBase : ProtocolCommandBase
@@ -76,6 +83,9 @@ namespace App
   /// </summary>
   public class ParameterAccessClient : ProtocolClientBase, IParameterAccessObject
   {
+    // Log text.
+    private const string bririno_hmi__ObjectAccessAccessObject__GetParameterValueResponseError = "GetParameterValue answered with an error.";
+
     /// <summary>
     /// Constructor for permanent access mode
     /// </summary>

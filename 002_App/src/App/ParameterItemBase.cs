@@ -299,7 +299,7 @@ namespace App
                 if (ConfigRow["BmAdr"] != null)
                 {
                     short menuIndex = Convert.ToInt16(ConfigRow["BmAdr"]);
-                    return ReferenceFactory.CreateHmiIndexReference(menuIndex);
+                    return ReferenceFactory.CreateHmiIndexReference(menuIndex, false);
                 }
                 else
                 {

@@ -14,6 +14,11 @@ using GARDEZO.Core.Common.Reference;
     /// </summary>
     public class TimeCounterVariable : ProtocolMessageBase, ITimeCounterVariable
     {
+        internal TimeCounterVariable(byte[] payload, int offset, bool isEncoded)
+            : base(payload, offset, isEncoded)
+        {
+        }
+
         /// <summary>
         /// Seven bytes: two for years, two for days, then one each for hours, minutes and seconds.
         /// </summary>

@@ -109,7 +109,7 @@ namespace App
             IList<ushort> comDataTypes = null;
             if (dataTypes != null)
                 comDataTypes = new List<ushort>();
-            IList<string> comFormatters = null;
+            List<string> comFormatters = null;
             if (formatters != null)
                 comFormatters = new List<string>();
 

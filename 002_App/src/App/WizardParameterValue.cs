@@ -1,4 +1,5 @@
 using System;
+using GARDEZO.Core.Drive.Wizard;
 using GARDEZO.Core.Transport.DDCP.Wizard;
 
 namespace App

@@ -38,6 +38,12 @@ namespace GARDEZO.Core.Variable
         Byte = 0x41,
         Word = 0x42,
         DoubleWord = 0x43,
-        Error = 0x44
+        Error = 0x44,
+        // Types without a standard code; the numbers only keep them apart.
+        Union = 0x45,
+        FieldOfBytes = 0x46,
+        RawData = 0x47,
+        Invalid = 0xFF,
+        FcText = Text
     }
 }

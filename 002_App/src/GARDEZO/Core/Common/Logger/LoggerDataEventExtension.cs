@@ -15,7 +15,7 @@ namespace GARDEZO.Core.Common.Logger
         /// <param name="message">The message.</param>
         /// <param name="data">The data.</param>
         [App.LogAttribute]
-        public static void LogDataEvent(ILogger logger, string message, byte[] data)
+        public static void LogDataEvent(this ILogger logger, string message, byte[] data)
         {
             // A null buffer logs nothing at all, not even the message.
             if (data == null)

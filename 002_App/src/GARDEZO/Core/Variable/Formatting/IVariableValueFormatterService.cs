@@ -14,7 +14,7 @@ namespace GARDEZO.Core.Variable.Formatting
     /// <summary>
     /// Gives formatters, texts and conversion pairs out of the device's tables.
     /// </summary>
-    public interface IExtendedVariableValueFormatterService
+    public interface IExtendedVariableValueFormatterService : IVariableValueFormatterService
     {
         IVariableValueFormatter GetVariableValueFormatter(ushort dataType);
 
