@@ -4,6 +4,7 @@ using GARDEZO.Core.Transport;
 using GARDEZO.Core.Transport.HMI;
 using GARDEZO.Core.Communication.Media;
 using GARDEZO.Core.Transport.HMI.CAN;
+using GARDEZO.Core.Communication.Discovery;
 
 
 namespace App

@@ -58,9 +58,9 @@ namespace App
         /// <summary>
         /// The HMI protocol reports no version; reading it throws, as for FC connections.
         /// </summary>
-        public override Version ProtocolVersion
+        public override System.Version ProtocolVersion
         {
-            get { throw new NotSupportedException(); }
+            get { throw new System.NotSupportedException(); }
         }
 
         /// <summary>
@@ -274,9 +274,9 @@ namespace App
         /// <summary>
         /// The HMI protocol reports no version; reading it throws, as for FC connections.
         /// </summary>
-        public override Version ProtocolVersion
+        public override System.Version ProtocolVersion
         {
-            get { throw new NotSupportedException(); }
+            get { throw new System.NotSupportedException(); }
         }
 
         /// <summary>
@@ -345,9 +345,9 @@ namespace App
         /// <summary>
         /// The HMI protocol reports no version; reading it throws, as for FC connections.
         /// </summary>
-        public override Version ProtocolVersion
+        public override System.Version ProtocolVersion
         {
-            get { throw new NotSupportedException(); }
+            get { throw new System.NotSupportedException(); }
         }
 
         public override ProtocolState ProtocolState
@@ -718,9 +718,9 @@ namespace App
         /// <summary>
         /// The HMI protocol reports no version; reading it throws, as for FC connections.
         /// </summary>
-        public override Version ProtocolVersion
+        public override System.Version ProtocolVersion
         {
-            get { throw new NotSupportedException(); }
+            get { throw new System.NotSupportedException(); }
         }
 
         public override ProtocolState ProtocolState

@@ -7,13 +7,6 @@ using GARDEZO.Core.Transport.HMI.Object;
 namespace App
 {
   /// <summary>
-  /// Status codes of the object protocol. No names are known, so a code prints as its number.
-  /// </summary>
-  public enum Result : short
-  {
-  }
-
-  /// <summary>
   /// access class to exchange system objects via BRIRINO object protocol
   /// </summary>
   public abstract class ProtocolClientBase : ProtocolCommandBase

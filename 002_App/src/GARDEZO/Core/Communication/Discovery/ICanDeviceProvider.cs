@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Communication.Media;
+using GARDEZO.Core.Transport.HMI.CAN;
 
 namespace GARDEZO.Core.Communication.Discovery
 {

@@ -5,7 +5,7 @@ namespace GARDEZO.Core.Datalogger.Trigger
     /// <summary>
     /// The trigger of a datalogger: its logical operations.
     /// </summary>
-    public interface IDataloggerTrigger
+    public interface IDataloggerTrigger : IDataloggerSignal
     {
         IList<ILogicalOperation> LogicalOperations { get; }
 

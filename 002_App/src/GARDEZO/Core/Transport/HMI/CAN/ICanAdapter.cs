@@ -1,4 +1,4 @@
-namespace GARDEZO.Core.Communication.Media
+namespace GARDEZO.Core.Transport.HMI.CAN
 {
     /// <summary>
     /// Describes an opened CAN adapter by driver, handle, board type and display name.
