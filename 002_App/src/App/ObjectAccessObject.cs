@@ -76,6 +76,9 @@ namespace App
   /// </summary>
   public class ParameterAccessClient : ProtocolClientBase, IParameterAccessObject
   {
+    // Log text.
+    private const string bririno_hmi__ObjectAccessAccessObject__GetParameterValueResponseError = "GetParameterValue answered with an error.";
+
     /// <summary>
     /// Constructor for permanent access mode
     /// </summary>
