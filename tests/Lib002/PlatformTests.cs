@@ -15,7 +15,8 @@ namespace Tests
             ITimer timer = new TimerFactory().Create();
             timer.Callback = state => Interlocked.Increment(ref ticks);
             Assert.True(timer.Start(20, 0));
-            Thread.Sleep(300);
+            // The timer's callbacks run on the thread pool, which other tests may keep busy.
+            SpinWait.SpinUntil(() => Volatile.Read(ref ticks) >= 3, 5000);
             timer.Dispose();
             int stopped = Volatile.Read(ref ticks);
             Assert.True(stopped >= 3, "ticks: " + stopped);
