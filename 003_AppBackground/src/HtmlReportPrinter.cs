@@ -11,6 +11,9 @@ namespace App.Background
     /// </summary>
     public class HtmlReportPrinter : ICommissioningReportPrinter
     {
+        // Kept between prints, so the print dialog still has its document after Print returns.
+        private WebBrowser browser;
+
         public bool Print(CommissioningReport2 report)
         {
             try
@@ -23,26 +26,26 @@ namespace App.Background
             }
         }
 
-        private static bool PrintOnWindowThread(string html)
+        private bool PrintOnWindowThread(string html)
         {
             var printed = false;
             // Like the dialogs, the browser runs on the window's thread, which has the message
             // loop it needs; Invoke blocks until printing is done.
             System.Windows.Application.Current.Dispatcher.Invoke(() =>
             {
-                using (var browser = new WebBrowser { ScriptErrorsSuppressed = true })
+                browser = browser ?? new WebBrowser { ScriptErrorsSuppressed = true };
+                var loaded = false;
+                WebBrowserDocumentCompletedEventHandler completed = (sender, e) => loaded = true;
+                browser.DocumentCompleted += completed;
+                browser.DocumentText = html;
+                while (!loaded)
                 {
-                    var loaded = false;
-                    browser.DocumentCompleted += (sender, e) => loaded = true;
-                    browser.DocumentText = html;
-                    while (!loaded)
-                    {
-                        Application.DoEvents();
-                        Thread.Sleep(10);
-                    }
-                    browser.ShowPrintDialog();
-                    printed = true;
+                    Application.DoEvents();
+                    Thread.Sleep(10);
                 }
+                browser.DocumentCompleted -= completed;
+                browser.ShowPrintDialog();
+                printed = true;
             });
             return printed;
         }
