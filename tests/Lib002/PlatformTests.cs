@@ -18,6 +18,8 @@ namespace Tests
             // The timer's callbacks run on the thread pool, which other tests may keep busy.
             SpinWait.SpinUntil(() => Volatile.Read(ref ticks) >= 3, 5000);
             timer.Dispose();
+            // A callback the pool had already queued may still run once.
+            Thread.Sleep(500);
             int stopped = Volatile.Read(ref ticks);
             Assert.True(stopped >= 3, "ticks: " + stopped);
 
