@@ -124,7 +124,7 @@ namespace App
             }
 
             // A reply with no fault report returns null without logging anything.
-            if (response.FaultReport != FaultReport.NoError)
+            if (response.FaultReport != ErrorCode.NoError)
             { 
             // did not get response for this menu ID!
             _logger.Error(string.Format("Invalid menu id {0}", id)); 

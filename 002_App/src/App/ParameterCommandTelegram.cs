@@ -18,5 +18,14 @@ namespace App
             ParameterIndex = parameterIndex;
             CommandSubCode = 0;
         }
+
+        /// <summary>
+        /// A request of the given process to the drive at address.
+        /// </summary>
+        public ParameterCommandTelegram(ushort parameterIndex, ParameterAttribute parameterAttribute, CommandProcessId processId, byte address)
+            : this(parameterIndex, parameterAttribute, 12, address)
+        {
+            CommandCode = (byte)processId;
+        }
     }
 }

@@ -17,7 +17,7 @@ namespace App
     }
 
     /// <summary>
-    /// Messages of the safety-board protocol.
+    /// Messages of the safety-board and FC parameter protocols.
     /// </summary>
     internal static class Messages
     {
@@ -38,6 +38,16 @@ namespace App
         internal const string RESULT_UNKNOWN = "Unknown result 0x";
 
         internal const string INVALID_RESULT = "{0} returned an invalid result: {1}, {2}.";
+
+        internal const string X_Datatype_Not_Implemented_Message = "Data type {0} is not implemented.";
+
+        internal const string Datatype_Not_Implemented = "Data type {0} is not implemented.";
+
+        internal const string Failure_ParameterNumber_X_Datatype_X = "Failure on parameter {0} with data type {1}.";
+
+        internal const string Datatype_Read = "Data type read: ";
+
+        internal const string IN_ParameterNumber = " in parameter ";
     }
 
     /// <summary>
