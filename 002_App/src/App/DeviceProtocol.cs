@@ -66,7 +66,7 @@ namespace App
       public void Connect()
       {
          // Each Connect replaces the client without resetting the previous one.
-         client = new RemoteHmiClient(endpoint, 10, clientId);
+         client = new RemoteHmiClient(endpoint, "10", clientId);
       }
 
       /// <summary>

@@ -40,7 +40,7 @@ namespace GARDEZO.Core.Transport.DDCP
         byte Address { get; set; }
     }
 
-    public interface IDDCPAsyncProtocol
+    public interface IDDCPAsyncProtocol : IDisposable
     {
         event TelegramReceived TelegramReceived;
 

@@ -7,7 +7,7 @@ namespace GARDEZO.Core.Transport.FC.Protocol
     /// <summary>
     /// Sends FC telegrams to a drive and waits for the answers.
     /// </summary>
-    public interface IFcProtocol
+    public interface IFcProtocol : System.IDisposable
     {
         IParameterResponseBlock ExecuteParameterCommand(IParameterCommandBlock telegram, int timeoutInMs = 0);
 
