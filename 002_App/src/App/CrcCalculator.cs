@@ -1,7 +1,7 @@
 namespace App
 {
     /// <summary>
-    /// Block check character of an FC telegram: the XOR of its bytes.
+    /// Block check character of a telegram: the XOR of its bytes.
     /// </summary>
     public static class CrcCalculator
     {
@@ -13,6 +13,14 @@ namespace App
                 bcc ^= value;
             }
             return bcc;
+        }
+
+        /// <summary>
+        /// The same block check over a telegram's message data.
+        /// </summary>
+        public static byte CalculateByte(byte[] data)
+        {
+            return Calculate(data);
         }
     }
 }

@@ -75,7 +75,7 @@ namespace App {
                 if (address > 0) {
                     IReference reference = this.referenceFactory.CreateHmiIndexReference(SignMagnitudeConverter.DecodeSignMagnitude(address), false, 0);
                     byte dataType = EndianBitConverter.ReadByte(payload, offset + 36 + i, isEncoded);
-                    result.Add(new DataloggerSignal(dataType, reference, ((flags >> (8 + i)) & 1) == 1, (((flags >> i) & 1) == 1 ? SignalCategoryType.Index : SignalCategoryType.Address)));
+                    result.Add(new SignalDefinition(dataType, null, reference, (((flags >> i) & 1) == 1 ? SignalCategoryType.Index : SignalCategoryType.Address), null, ((flags >> (8 + i)) & 1) == 1));
                 }
             }
 
@@ -96,7 +96,7 @@ namespace App {
                         if (blockAddress > 0) {
                             IReference blockReference = this.referenceFactory.CreateHmiIndexReference(SignMagnitudeConverter.DecodeSignMagnitude(blockAddress), false, 0);
                             byte blockDataType = EndianBitConverter.ReadByte(payload, offset + blockStart + j, isEncoded);
-                            result.Add(new DataloggerSignal(blockDataType, blockReference, ((blockFlags >> (8 + j)) & 1) == 1, (((blockFlags >> j) & 1) == 1 ? SignalCategoryType.Index : SignalCategoryType.Address)));
+                            result.Add(new SignalDefinition(blockDataType, null, blockReference, (((blockFlags >> j) & 1) == 1 ? SignalCategoryType.Index : SignalCategoryType.Address), null, ((blockFlags >> (8 + j)) & 1) == 1));
                         }
                     }
                 }

@@ -221,7 +221,7 @@ namespace App
                                             IDrive drive = null;
                                             try
                                             {
-                                                drive = _driveProviderService.CreateDrive(_canAdapterList[0], activeCanIds[i], 0x32, null);
+                                                drive = _driveProviderService.ConnectToDevice(_canAdapterList[0], activeCanIds[i], 0x32, null);
                                                 // A duplicate CAN id makes Add throw; that entry is
                                                 // logged and skipped.
                                                 drives.Add(activeCanIds[i], drive);
@@ -370,7 +370,7 @@ namespace App
                         // The remaining budget is cast to uint; a negative value wraps to a very
                         // large timeout rather than zero.
                         ProtocolSettings _fcOverTCPProtocolSettings = new ProtocolSettings((uint)remainingIdentificationTimeMs, 4000, 200, 5, 1, 10, 512, 512, 32, 50);
-                        drive = _driveProviderService.CreateDrive(discoveredDevice.Ip, ConnectionKind.FcOverTcp, 0, 0, 0, null, false, _fcOverTCPProtocolSettings, 0);
+                        drive = _driveProviderService.ConnectToDevice(discoveredDevice.Ip, ConnectionKind.FcOverTcp, 0, 0, 0, null, false, _fcOverTCPProtocolSettings, 0);
                     }
                     catch (Exception)
                     {
@@ -458,7 +458,7 @@ namespace App
                         _logger.DebugWithFormat("Try hmi over tcp connection to device IP:{0} with timeout {1}", discoveredDevice.Ip, halfLinkTimeout);
 
                         ProtocolSettings _hmiOverTCPProtocolSettings = new ProtocolSettings((uint)halfLinkTimeout, 4000, 200, 5, 1, 10, 512, 512, 32, 50);
-                        drive = _driveProviderService.CreateDrive(discoveredDevice.Ip, ConnectionKind.HmiOverTcp, 0, 0, 0, null, false, _hmiOverTCPProtocolSettings, 0);
+                        drive = _driveProviderService.ConnectToDevice(discoveredDevice.Ip, ConnectionKind.HmiOverTcp, 0, 0, 0, null, false, _hmiOverTCPProtocolSettings, 0);
                     }
                     catch (Exception ex)
                     {
@@ -479,7 +479,7 @@ namespace App
                         _logger.DebugWithFormat("Try hmi over udp connection to device IP:{0} with timeout {1}", discoveredDevice.Ip, remainingIdentificationTimeMs);
                         // HMI over udp
                         ProtocolSettings _hmiOverUDPProtocolSettings = new ProtocolSettings((uint)remainingIdentificationTimeMs, 4000, 200, 5, 1, 10, 512, 512, 32, 50);
-                        drive = _driveProviderService.CreateDrive(discoveredDevice.Ip, ConnectionKind.HmiOverUdp, 0, 0, 9600, null, false, _hmiOverUDPProtocolSettings, 0);
+                        drive = _driveProviderService.ConnectToDevice(discoveredDevice.Ip, ConnectionKind.HmiOverUdp, 0, 0, 9600, null, false, _hmiOverUDPProtocolSettings, 0);
                     }
 
                     // If the UDP attempt also throws, the outer catch logs it and nothing is added
@@ -536,7 +536,7 @@ namespace App
 
             // Unlike the network handlers, the task is added to the tracked list only after Run
             // has been called, and the drive is attached only on success, so a failure after
-            // CreateDrive does not attach it.
+            // ConnectToDevice does not attach it.
             task.Run(delegate(CancellationToken cancel)
             {
                 try
@@ -546,7 +546,7 @@ namespace App
                     _logger.DebugWithFormat("Serial port {0} try hmi over serial connection with timeout {1}", portName, remainingIdentificationTimeMs);
 
                     ProtocolSettings _hmiOverSerialProtocolSettings = new ProtocolSettings((uint)remainingIdentificationTimeMs, 4000, 200, 5, 1, 10, 512, 512, 32, 50);
-                    IDrive drive = _driveProviderService.CreateDrive(dataLink, ConnectionKind.HmiOverSerial, _hmiOverSerialProtocolSettings, 0);
+                    IDrive drive = _driveProviderService.ConnectToDevice(dataLink, ConnectionKind.HmiOverSerial, _hmiOverSerialProtocolSettings, 0);
 
                     string serialNumber = drive.DeviceInfo.GetInfo(DeviceInfoType.DriveSerialNumber);
 

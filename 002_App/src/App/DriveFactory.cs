@@ -81,9 +81,9 @@ namespace App
 		/// <param name="settings">advanced settings for the open procedure</param>
 		/// <param name="deviceNumber">optional device number</param>
 		/// <returns>drive as API object</returns>
-		public IDrive OpenDrive(IDataLink datalink, ConnectionKind deviceType, IProtocolSettings settings = null, uint deviceNumber = 0)
+		public IDrive ConnectToDevice(IDataLink datalink, ConnectionKind deviceType, IProtocolSettings settings = null, uint deviceNumber = 0)
 		{
-			return OpenDrive((string)null, deviceType, 0, 0, 0, datalink, true,
+			return ConnectToDevice((string)null, deviceType, 0, 0, 0, datalink, true,
 				settings, deviceNumber);
 		}
 
@@ -94,7 +94,7 @@ namespace App
 		/// <param name="kind">type of the connection</param>
 		/// <param name="settings">advanced settings for the open procedure</param>
 		/// <returns>drive as API object</returns>
-		public IDrive OpenDrive(string address,
+		public IDrive ConnectToDevice(string address,
 			ConnectionKind kind = ConnectionKind.HmiOverTcp,
 			int remotePort = 0, int localPort = 0, int port = 0,
 			IDataLink datalink = null, bool usePing = true, IProtocolSettings settings = null, uint deviceNumber = 0)
@@ -165,7 +165,7 @@ namespace App
 		/// <param name="settings">advanced settings for the open procedure</param>
 		/// <param name="deviceNumber">optional device number (see model info)</param>
 		/// <returns>drive as API object</returns>
-		public IDrive OpenDrive(string portName,
+		public IDrive ConnectToDevice(string portName,
 			int port,
 			ConnectionKind kind = ConnectionKind.HmiOverSerial,
 			IProtocolSettings settings = null, uint deviceNumber = 0)
@@ -243,7 +243,7 @@ namespace App
 		/// </summary>
 		/// <param name="settings">advanced settings for the open procedure</param>
 		/// <returns>drive as API object</returns>
-		public IDrive OpenDrive(ICanAdapter adapter, int nodeId,
+		public IDrive ConnectToDevice(ICanAdapter adapter, int nodeId,
 			int port = 0, IProtocolSettings settings = null)
 		{
 			if (settings == null) { settings = new ProtocolSettings(30000, DefaultMessageTimeout, 200, 5, 1, 10, 512, 512, 32, 50); }
@@ -352,14 +352,14 @@ namespace App
 
 		void IDriveFactory.AttachDevice(IDevice device)
 		{
-			ReleaseDrive(device);
+			AttachDevice(device);
 		}
 
 		/// <summary>
 		/// this is the right function to call when you close a device. Always call THIS on closing. Don't call the closing function directly
 		/// </summary>
 		/// <param name="device">drive object</param>
-		public void ReleaseDrive(IDevice device)
+		public void AttachDevice(IDevice device)
 		{
 			if (device == null) { return; }
 

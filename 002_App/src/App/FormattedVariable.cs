@@ -7,13 +7,13 @@ namespace App
     {
         private readonly int formatterOverride;
 
-        public FormattedVariable(UInt16 parameterName, Boolean isVariable, byte[] valueAsBinary = null, int shift = 0, int length = 0, string description = null, string name = null)
-            : base(parameterName, isVariable, valueAsBinary, shift, length, description)
+        public FormattedVariable(UInt16 dataType, Boolean trace, byte[] data = null, int offset = 0, int size = 0, string formatter = null, string reference = null)
+            : base(dataType, trace, data, offset, size, formatter)
         {
-            // The length argument doubles as a size override: when non-zero, or for text types, it
+            // The size argument doubles as a size override: when non-zero, or for text types, it
             // becomes the buffer size instead of the data type's size.
-            this.formatterOverride = length;
-            this.Name = name;
+            this.formatterOverride = size;
+            this.Name = reference;
         }
 
         #region Overrides of VariableValue

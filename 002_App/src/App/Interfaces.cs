@@ -62,17 +62,17 @@ namespace App
     /// </summary>
     public interface IDriveFactory : IDisposable
     {
-        IDrive Connect(IDataLink dataLink, ConnectionKind connectionKind, IProtocolSettings protocolSettings = null, uint timeout = 0u);
+        IDrive ConnectToDevice(IDataLink dataLink, ConnectionKind connectionKind, IProtocolSettings protocolSettings = null, uint timeout = 0u);
 
         /// <summary>
         /// Port, address and baud rate default to 0 when omitted. autoConnect is true unless the
         /// caller passes false.
         /// </summary>
-        IDrive Connect(string host, ConnectionKind connectionKind = ConnectionKind.HmiOverTcp, int port = 0, int address = 0, int baudRate = 0, IDataLink dataLink = null, bool autoConnect = true, IProtocolSettings protocolSettings = null, uint timeout = 0u);
+        IDrive ConnectToDevice(string host, ConnectionKind connectionKind = ConnectionKind.HmiOverTcp, int port = 0, int address = 0, int baudRate = 0, IDataLink dataLink = null, bool autoConnect = true, IProtocolSettings protocolSettings = null, uint timeout = 0u);
 
-        IDrive Connect(string portName, int baudRate, ConnectionKind connectionKind = ConnectionKind.HmiOverSerial, IProtocolSettings protocolSettings = null, uint timeout = 0u);
+        IDrive ConnectToDevice(string portName, int baudRate, ConnectionKind connectionKind = ConnectionKind.HmiOverSerial, IProtocolSettings protocolSettings = null, uint timeout = 0u);
 
-        IDrive Connect(ICanAdapter adapter, int nodeId, int baudRate = 0, IProtocolSettings protocolSettings = null);
+        IDrive ConnectToDevice(ICanAdapter adapter, int nodeId, int baudRate = 0, IProtocolSettings protocolSettings = null);
 
         IList<ICanAdapter> GetCanAdapters();
 

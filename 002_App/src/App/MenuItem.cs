@@ -55,7 +55,7 @@ namespace App
 
       m_attributes = Attributes.None;
       // Read-only parameters become Readonly items, all others Parameter.
-      m_type = fcMenuItem.IsReadOnly ? MenuItemType.Readonly : MenuItemType.Parameter;
+      m_type = fcMenuItem.IsReadOnly ? MenuItemType.ReadOnlyParameter : MenuItemType.Parameter;
       // Text data types are shown as text values, everything else as numeric.
       m_valueType = DataCodec.IsTextType((ushort)fcMenuItem.DataType) ? MenuItemValueType.Text : MenuItemValueType.Numeric;
 

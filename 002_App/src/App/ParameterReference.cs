@@ -29,6 +29,14 @@ namespace App
         /// </summary>
         private ushort type;
         /// <summary>
+        /// A reference read from payload at offset; without payload a fresh four-byte reference.
+        /// </summary>
+        internal ParameterReference(byte[] payload, int offset, bool isEncoded)
+            : base(payload ?? new byte[AsBinaryLength], payload == null ? 0 : offset, isEncoded)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="ParameterReference"/> class.
         /// </summary>
         /// <param name="parameterOrMenuNumber">The parameter or menu number.</param>

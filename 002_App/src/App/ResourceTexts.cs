@@ -51,13 +51,17 @@ namespace App
     }
 
     /// <summary>
-    /// Texts of the platform services.
+    /// Texts of the platform and datalogger services.
     /// </summary>
     internal static class Resources
     {
         internal const string SR_CORE_PLATFORM_0010 = "UdpReceiver";
 
         internal const string SR_CORE_PLATFORM_0032 = "UDP receive failed.";
+
+        internal const string DataloggerNotSupportTypeExceptionMsg = "Datalogger type {0} is not supported";
+
+        internal const string ValueNotSupported = "This value is not supported.";
     }
 
     /// <summary>

@@ -19,6 +19,13 @@ namespace App
 		{
 			this.LogicalOperations = logicOperations;
 		}
+
+		/// <summary>
+		/// A trigger on baseSignal with a single logical operation.
+		/// </summary>
+		internal TriggerSignal2(IDataloggerSignal baseSignal, ILogicalOperation logicOperation) : this(baseSignal, new List<ILogicalOperation> { logicOperation })
+		{
+		}
 		
 		public IList<ILogicalOperation> LogicalOperations
 		{

@@ -56,7 +56,7 @@ namespace App
                 while (reader.PeekLine() != null)
                 {
 
-                    var rawLine = reader.ReadLine();
+                    var rawLine = reader.NextLine();
                     var line = NormalizeLine(rawLine);
                     // Skip empty lines
                     if (line.Length == 0)
@@ -328,10 +328,10 @@ namespace App
                         // Skip empty lines
                         while (NormalizeLine(reader.PeekLine()).Length == 0)
                         {
-                            _logger.DebugWithFormat("Skipping empty line: '{0}'", reader.ReadLine());
+                            _logger.DebugWithFormat("Skipping empty line: '{0}'", reader.NextLine());
                         }
 
-                        text += NormalizeLine(reader.ReadLine());
+                        text += NormalizeLine(reader.NextLine());
                     }
                 }
             }

@@ -31,7 +31,7 @@ namespace GARDEZO.API
             // Connector and utilities are given the same settings so both log and identify the
             // user alike.
             DeviceConnector.Init(loggerFactory, userInfoProvider, platform);
-            Utils.Init(loggerFactory, userInfoProvider, platform);
+            Utils.Initialize(loggerFactory, userInfoProvider, platform);
         }
     }
 }

@@ -11,7 +11,7 @@ namespace GARDEZO.Core.Transport.FC.Protocol
     {
         IParameterResponseBlock ExecuteParameterCommand(IParameterCommandBlock telegram, int timeoutInMs = 0);
 
-        ILegacyParameterTelegram ExecuteParameterCommand(ILegacyParameterTelegram telegram, int timeoutInMs);
+        ILegacyParameterTelegram ExecuteParameterCommand(ILegacyParameterTelegram telegram, int timeoutInMs = 0);
 
         byte GetRequestRef();
 
