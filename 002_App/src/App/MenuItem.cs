@@ -57,7 +57,7 @@ namespace App
       // Read-only parameters become Readonly items, all others Parameter.
       m_type = fcMenuItem.IsReadOnly ? MenuItemType.ReadOnlyParameter : MenuItemType.Parameter;
       // Text data types are shown as text values, everything else as numeric.
-      m_valueType = DataCodec.IsTextType((ushort)fcMenuItem.DataType) ? MenuItemValueType.Text : MenuItemValueType.Numeric;
+      m_valueType = DataCodec.IsTextType((ushort)fcMenuItem.DataType) ? MenuItemValueType.String : MenuItemValueType.Numeric;
 
       m_min = new VariableValue
       {

@@ -82,7 +82,7 @@ namespace GARDEZO.API
 
             // A missing user info provider is replaced by a new default one; the platform may stay
             // null.
-            var factory = new DriveFactory(f, userInfoProvider ?? new UserInfoProvider(), platform, null);
+            var factory = new DriveFactory(f, userInfoProvider ?? new Common.UserInfoProvider(), platform, null);
             // Discovery and connection go through the same factory object.
             this.deviceDiscoveryService = factory;
             this.device = factory;

@@ -53,6 +53,8 @@ namespace GARDEZO.Core.Transport.HMI
         void SendWriteWithResponse(IDeviceProtocolMessage outMessage);
 
         void SendWrite(IDeviceProtocolMessage outMessage);
+
+        void SendMessage(IHmiProtocolMessage message);
     }
 
     /// <summary>
