@@ -1,5 +1,4 @@
 namespace App {
-    using GARDEZO.Core.Transport.DDCP.Data;
 
     /// <summary>
     /// Builds the reference as a DDCP parameter address from parameter number, index and subIndex.

@@ -12,10 +12,8 @@ using GARDEZO.Core.Platform.Data.Collection;
 using GARDEZO.Core.Platform.IO;
 using GARDEZO.Core.Platform.IO.Compression;
 using GARDEZO.Core.Transport.DDCP;
-using GARDEZO.Core.Transport.DDCP.Communication;
 using GARDEZO.Core.Transport.DDCP.DataModel;
 using GARDEZO.Core.Transport.DDCP.Language;
-using GARDEZO.Core.Transport.DDCP.Misc;
 using GARDEZO.Core.Variable;
 using IMenuElement = GARDEZO.Core.Drive.Data.IMenuElement;
 

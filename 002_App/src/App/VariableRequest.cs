@@ -9,8 +9,6 @@ namespace App {
     using GARDEZO.Core.Drive.Data;
     using GARDEZO.Core.Platform.Threading.Tasks;
     using GARDEZO.Core.Transport.DDCP.Alarms;
-    using GARDEZO.Core.Transport.DDCP.Data;
-    using GARDEZO.Core.Transport.DDCP.Conversion;
 
 
     /// <summary>

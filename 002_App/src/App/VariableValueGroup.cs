@@ -4,7 +4,6 @@ namespace App {
     using System.Linq;
     using GARDEZO.Core.Platform.Data.Collection;
     using GARDEZO.Core.Common.Variable;
-    using GARDEZO.Core.Transport.DDCP.Data;
 
     /// <summary>
     /// Presents a list of formatted variables as one composite value and as an indexed collection.
