@@ -70,7 +70,7 @@ namespace App
             result.Value = new List<IFaultElement>();
             switch (faults)
             {
-                case Faults.ActiveAlarms:
+                case Faults.Active:
                     var alarmResponse = this.ddcpAlarmService.GetActiveAlarms();
                     // Trip alarms
                     foreach (var ta in alarmResponse.TripAlarms)

@@ -211,6 +211,19 @@ namespace App
 			return new FormattedVariable(response.DataType, _valueOption, response.MessageData, 0, size, null, text);
 		}
 
+		/// <summary>
+		/// A DDCP drive has no variable names to search.
+		/// </summary>
+		public IServiceReturn<IReference> FindVariableReference(IMtnReference criteria)
+		{
+			throw new NotSupportedException();
+		}
+
+		public IServiceReturn<IList<IReference>> FindVariableReferences(IList<IMtnReference> criteria)
+		{
+			throw new NotSupportedException();
+		}
+
 		public IServiceReturn SetVariableValue(IReference reference, IVariableValue value)
 		{
 			byte[] array = value.ValueAsBinary;
