@@ -17,5 +17,13 @@ namespace App
             this.offset = offset;
         }
 
+        /// <summary>
+        /// Without payload a zeroed buffer of length bytes is made.
+        /// </summary>
+        protected ProtocolMessageBase(byte[] payload, int offset, int length, bool isEncoded)
+            : this(payload ?? new byte[length], offset, isEncoded)
+        {
+        }
+
     }
 }
