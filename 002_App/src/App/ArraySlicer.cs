@@ -22,6 +22,17 @@ namespace App
     }
 
     /// <summary>
+    /// Checksum of the boot-loader frames: the Internet checksum of the first length bytes.
+    /// </summary>
+    internal static class Checksums
+    {
+        internal static ushort Calculate(byte[] data, uint length)
+        {
+            return ArraySlicer.ComputeChecksum(data, length);
+        }
+    }
+
+    /// <summary>
     /// One byte of flags read bit by bit.
     /// </summary>
     internal class IdleByteView : StatusBitsBase
