@@ -1,8 +1,19 @@
 using System;
 using System.Collections.Generic;
+using ActivityLogRecord = App.SafetyConfig.LogEntry;
+using SafetyEvent = App.SafetyConfig.SafetyFunctionInfo;
+using SafetyFunction = Safe.Core.SafetyFunctionId;
+using SafetyStateKind = Safe.Core.SafetyFunctionStatus;
+using SafetyVariant = Safe.Core.Monitoring.ExtraSafetyFunctionStatusInfo;
+using ErrorRecord = App.SafetyConfig.ErrorInfo;
+using DigitalInputState = App.SafetyConfig.PortStatus;
+using DigitalChannel = App.SafetyConfig.PortKind;
 
 namespace Safety.Configuration
 {
+    // Inside the namespace, so it stands before the catalog's global SignalLevel (an input mode).
+    using SignalLevel = App.SafetyConfig.ChannelState;
+
     /// <summary>
     /// GARDEZO activity log conversion.
     /// </summary>

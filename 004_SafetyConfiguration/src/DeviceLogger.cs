@@ -1,6 +1,8 @@
 using System;
 using System.Threading;
 using GARDEZO.Core.Common.Logger;
+using ILogWriter = NativeBridge.ILogger;
+using LoggerFactory = NativeBridge.ILoggerFactory;
 
 namespace Safety.Configuration
 {
@@ -92,7 +94,7 @@ namespace Safety.Configuration
 
         public void Warning(object message, Exception exception)
         {
-            writer.Warn(Prefix(message), exception);
+            writer.Warn(Convert.ToString(Prefix(message)), exception);
         }
 
         public void WarningWithFormat(string format, params object[] args)
@@ -107,7 +109,7 @@ namespace Safety.Configuration
 
         public void Error(object message, Exception exception)
         {
-            writer.Error(Prefix(message), exception);
+            writer.Error(Convert.ToString(Prefix(message)), exception);
         }
 
         public void ErrorWithFormat(string format, params object[] args)
@@ -122,7 +124,7 @@ namespace Safety.Configuration
 
         public void FatalError(object message, Exception exception)
         {
-            writer.Fatal(Prefix(message), exception);
+            writer.Fatal(Convert.ToString(Prefix(message)), exception);
         }
 
         public void FatalErrorWithFormat(string format, params object[] args)

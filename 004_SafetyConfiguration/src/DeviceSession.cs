@@ -1,3 +1,5 @@
+using ConnectionStatus = App.Configuration.ResultCode;
+
 namespace Safety.Configuration
 {
     /// <summary>

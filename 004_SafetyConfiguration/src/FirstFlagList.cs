@@ -1,3 +1,4 @@
+using FirstFlag = Safe.Core.Container.OutGroupEntryA;
 namespace Safety.Configuration
 {
     using System;

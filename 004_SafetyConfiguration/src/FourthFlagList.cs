@@ -1,3 +1,4 @@
+using FourthFlag = Safe.Core.Container.OutGroupEntryD;
 namespace Safety.Configuration
 {
     using System;

@@ -1,5 +1,19 @@
 using System;
 using System.Collections.Generic;
+using InputSelectEnum = Safe.Core.Container.InputSelect;
+using SsmInputSelectEnum = Safe.Core.Container.SsmInputSelect;
+using OutputSelectEnum = Safe.Core.Container.OutputSelect;
+using OutputGroupSelect1Enum = Safe.Core.Container.DigitalOut1GroupSelect;
+using OutputGroupSelect2Enum = Safe.Core.Container.DigitalOut2GroupSelect;
+using ServerTypeEnum = Safe.Core.Container.ServerType;
+using FirstFlag = Safe.Core.Container.OutGroupEntryA;
+using OutputGroupItemB = Safe.Core.Container.OutGroupEntryB;
+using OutputGroupItemC = Safe.Core.Container.OutGroupEntryC;
+using FourthFlag = Safe.Core.Container.OutGroupEntryD;
+using InputModeValue = GARDEZO.Core.Safety.Container.InputModeEnum;
+using OutputModeValue = GARDEZO.Core.Safety.Container.OutputModeEnum;
+using OutputModeSetting = GARDEZO.Core.Safety.Container.OutputModeEnum;
+using StuckAtHighTimeValue = GARDEZO.Core.Safety.Container.StuckAtHighDetectionTimeEnum;
 
 
 namespace Safety.Configuration{
@@ -9,7 +23,7 @@ namespace Safety.Configuration{
 	/// lists created in the constructor. Numeric fields are passed through unchanged, enums are
 	/// stored as raw bytes or words, and booleans are stored either as real flags or as 0/1 bytes.
 	/// </summary>
-	public class SafetyConfiguration : ConfigurationViewBase{
+	public partial class SafetyConfiguration : ConfigurationViewBase{
 		private readonly GARDEZO.Core.Safety.IConfigurationDataContainer container;
 
 		private System.Collections.Generic.IList<FirstFlag> outGroup1;
@@ -37,14 +51,14 @@ namespace Safety.Configuration{
 		/// </summary>
 		internal SafetyConfiguration(GARDEZO.Core.Safety.IConfigurationDataContainer configurationDataContainer){
 			container = configurationDataContainer;
-			OutGroup1 = new FirstFlagList(new Group1OutputConfig(container));
-			OutGroup2 = new SecondFlagList(new Group2OutputConfig(container));
-			OutGroup3 = new ThirdFlagList(new Group3OutputConfig(container));
-			OutGroup4 = new FourthFlagList(new Group4OutputConfig(container));
-			OutGroup5 = new FirstFlagList(new Group5Adapter(container));
-			OutGroup6 = new SecondFlagList(new Group6Adapter(container));
-			OutGroup7 = new ThirdFlagList(new Group7Adapter(container));
-			OutGroup8 = new FourthFlagList(new Group8Adapter(container));
+			outGroup1 = new FirstFlagList(new Group1OutputConfig(container));
+			outGroup2 = new SecondFlagList(new Group2OutputConfig(container));
+			outGroup3 = new ThirdFlagList(new Group3OutputConfig(container));
+			outGroup4 = new FourthFlagList(new Group4OutputConfig(container));
+			outGroup5 = new FirstFlagList(new Group5Adapter(container));
+			outGroup6 = new SecondFlagList(new Group6Adapter(container));
+			outGroup7 = new ThirdFlagList(new Group7Adapter(container));
+			outGroup8 = new FourthFlagList(new Group8Adapter(container));
 		}
 		/// <summary>
 		/// Exposes the same container instance the properties read and write, so changes made
@@ -65,7 +79,7 @@ namespace Safety.Configuration{
 		/// <summary>
 		/// Read-only here; sealing is decided outside this view.
 		/// </summary>
-		public bool IsSealed { get { return container.MetaData.IsSealed; } }
+		public override bool IsSealed { get { return container.MetaData.IsSealed; } }
 		/// <summary>
 		/// The enum cast on read does not check the stored byte, so an unknown value comes back as
 		/// an undefined enum member rather than failing. The (byte) cast on write keeps only the
@@ -93,14 +107,14 @@ namespace Safety.Configuration{
 		public Safe.Core.Container.OutputLogicalOperation OutputLogicSelect2 { get { return (Safe.Core.Container.OutputLogicalOperation)container.Sfunc.OutputConfig.LogicSelect2; } set { container.Sfunc.OutputConfig.LogicSelect2 = (byte)value; } }
 		public OutputGroupSelect1Enum OutputGroupSelect1 { get { return (OutputGroupSelect1Enum)container.Sfunc.OutputConfig.GroupSelect1; } set { container.Sfunc.OutputConfig.GroupSelect1 = (byte)value; } }
 		public OutputGroupSelect2Enum OutputGroupSelect2 { get { return (OutputGroupSelect2Enum)container.Sfunc.OutputConfig.GroupSelect2; } set { container.Sfunc.OutputConfig.GroupSelect2 = (byte)value; } }
-		public System.Collections.Generic.IList<FirstFlag> OutGroup1 { get { return outGroup1; } private set { outGroup1 = value; } }
-		public System.Collections.Generic.IList<OutputGroupItemB> OutGroup2 { get { return outGroup2; } private set { outGroup2 = value; } }
-		public System.Collections.Generic.IList<OutputGroupItemC> OutGroup3 { get { return outGroup3; } private set { outGroup3 = value; } }
-		public System.Collections.Generic.IList<FourthFlag> OutGroup4 { get { return outGroup4; } private set { outGroup4 = value; } }
-		public System.Collections.Generic.IList<FourthFlag> OutGroup8 { get { return outGroup8; } private set { outGroup8 = value; } }
-		public System.Collections.Generic.IList<OutputGroupItemC> OutGroup7 { get { return outGroup7; } private set { outGroup7 = value; } }
-		public System.Collections.Generic.IList<OutputGroupItemB> OutGroup6 { get { return outGroup6; } private set { outGroup6 = value; } }
-		public System.Collections.Generic.IList<FirstFlag> OutGroup5 { get { return outGroup5; } private set { outGroup5 = value; } }
+		public override System.Collections.Generic.IList<FirstFlag> OutGroup1 { get { return outGroup1; } }
+		public override System.Collections.Generic.IList<OutputGroupItemB> OutGroup2 { get { return outGroup2; } }
+		public override System.Collections.Generic.IList<OutputGroupItemC> OutGroup3 { get { return outGroup3; } }
+		public override System.Collections.Generic.IList<FourthFlag> OutGroup4 { get { return outGroup4; } }
+		public override System.Collections.Generic.IList<FourthFlag> OutGroup8 { get { return outGroup8; } }
+		public override System.Collections.Generic.IList<OutputGroupItemC> OutGroup7 { get { return outGroup7; } }
+		public override System.Collections.Generic.IList<OutputGroupItemB> OutGroup6 { get { return outGroup6; } }
+		public override System.Collections.Generic.IList<FirstFlag> OutGroup5 { get { return outGroup5; } }
 		/// <summary>
 		/// Input N maps to InputMode[N - 1], and each input has two channels, A and B, each with
 		/// its own enable, mode, test-pulse and filter settings. Inputs 1 to 4 use indices 0 to 3.
@@ -192,7 +206,7 @@ namespace Safety.Configuration{
 		/// </summary>
 		public bool GatewayUsed { get { return Convert.ToBoolean(container.SysConf.GatewayUsed); } set { container.SysConf.GatewayUsed = Convert.ToByte(value); } }
 
-		public Safe.Core.Container.FieldbusTypeEnum FieldbusType { get { return (Safe.Core.Container.FieldbusTypeEnum)container.SysConf.FieldbusType; } set { container.SysConf.FieldbusType = (byte)value; } }
+		public override Safe.Core.Container.FieldbusTypeEnum FieldbusType { get { return (Safe.Core.Container.FieldbusTypeEnum)container.SysConf.FieldbusType; } set { container.SysConf.FieldbusType = (byte)value; } }
 
 		/// <summary>
 		/// Byte-backed like GatewayUsed. Reads treat any non-zero value as true, and writes store
@@ -262,15 +276,15 @@ namespace Safety.Configuration{
 
 		public bool AcknowledgeSto { get { return container.Sfunc.Global.AcknowledgeMode.STO; } set { container.Sfunc.Global.AcknowledgeMode.STO = value; } }
 
-		public InputSelectEnum StoInputSelect { get { return (InputSelectEnum)container.Sfunc.Sto.InputSelect; } set { container.Sfunc.Sto.InputSelect = Convert.ToByte(value); } }
+		public override InputSelectEnum StoInputSelect { get { return (InputSelectEnum)container.Sfunc.Sto.InputSelect; } set { container.Sfunc.Sto.InputSelect = Convert.ToByte(value); } }
 
 		public bool AcknowledgeSs1 { get { return container.Sfunc.Global.AcknowledgeMode.SS1; } set { container.Sfunc.Global.AcknowledgeMode.SS1 = value; } }
 
-		public Safe.Core.Container.MonitoringValue Ss1Monitoring { get { return (Safe.Core.Container.MonitoringValue)container.Sfunc.Ss1.Monitoring; } set { container.Sfunc.Ss1.Monitoring = Convert.ToByte(value); } }
+		public override Safe.Core.Container.MonitoringValue Ss1Monitoring { get { return (Safe.Core.Container.MonitoringValue)container.Sfunc.Ss1.Monitoring; } set { container.Sfunc.Ss1.Monitoring = Convert.ToByte(value); } }
 
-		public InputSelectEnum Ss1InputSelect { get { return (InputSelectEnum)container.Sfunc.Ss1.InputSelect; } set { container.Sfunc.Ss1.InputSelect = Convert.ToByte(value); } }
+		public override InputSelectEnum Ss1InputSelect { get { return (InputSelectEnum)container.Sfunc.Ss1.InputSelect; } set { container.Sfunc.Ss1.InputSelect = Convert.ToByte(value); } }
 
-		public Safe.Core.Container.Ss1AndSs2RampSelectEnum Ss1RampSelect { get { return (Safe.Core.Container.Ss1AndSs2RampSelectEnum)container.Sfunc.Ss1.RampSelect; } set { container.Sfunc.Ss1.RampSelect = Convert.ToByte(value); } }
+		public override Safe.Core.Container.Ss1AndSs2RampSelectEnum Ss1RampSelect { get { return (Safe.Core.Container.Ss1AndSs2RampSelectEnum)container.Sfunc.Ss1.RampSelect; } set { container.Sfunc.Ss1.RampSelect = Convert.ToByte(value); } }
 
 		public uint Ss1T1 { get { return container.Sfunc.Ss1.T1; } set { container.Sfunc.Ss1.T1 = value; } }
 
@@ -282,9 +296,9 @@ namespace Safety.Configuration{
 
 		public Safe.Core.Container.MonitoringValue Ss2Monitoring { get { return (Safe.Core.Container.MonitoringValue)container.Sfunc.Ss2.Monitoring; } set { container.Sfunc.Ss2.Monitoring = Convert.ToByte(value); } }
 
-		public InputSelectEnum Ss2InputSelect { get { return (InputSelectEnum)container.Sfunc.Ss2.InputSelect; } set { container.Sfunc.Ss2.InputSelect = Convert.ToByte(value); } }
+		public override InputSelectEnum Ss2InputSelect { get { return (InputSelectEnum)container.Sfunc.Ss2.InputSelect; } set { container.Sfunc.Ss2.InputSelect = Convert.ToByte(value); } }
 
-		public Safe.Core.Container.Ss1AndSs2RampSelectEnum Ss2RampSelect { get { return (Safe.Core.Container.Ss1AndSs2RampSelectEnum)container.Sfunc.Ss2.RampSelect; } set { container.Sfunc.Ss2.RampSelect = Convert.ToByte(value); } }
+		public override Safe.Core.Container.Ss1AndSs2RampSelectEnum Ss2RampSelect { get { return (Safe.Core.Container.Ss1AndSs2RampSelectEnum)container.Sfunc.Ss2.RampSelect; } set { container.Sfunc.Ss2.RampSelect = Convert.ToByte(value); } }
 
 		public uint Ss2T1 { get { return container.Sfunc.Ss2.T1; } set { container.Sfunc.Ss2.T1 = value; } }
 
@@ -300,7 +314,7 @@ namespace Safety.Configuration{
 
 		public bool AcknowledgeSqs { get { return container.Sfunc.Global.AcknowledgeMode.SQS; } set { container.Sfunc.Global.AcknowledgeMode.SQS = value; } }
 
-		public Safe.Core.Container.SqsTypeValue SqsType { get { return (Safe.Core.Container.SqsTypeValue)container.Sfunc.Sqs.Type; } set { container.Sfunc.Sqs.Type = Convert.ToByte(value); } }
+		public override Safe.Core.Container.SqsTypeValue SqsType { get { return (Safe.Core.Container.SqsTypeValue)container.Sfunc.Sqs.Type; } set { container.Sfunc.Sqs.Type = Convert.ToByte(value); } }
 
 		public Safe.Core.Container.MonitoringValue SqsMonitoring { get { return (Safe.Core.Container.MonitoringValue)container.Sfunc.Sqs.Monitoring; } set { container.Sfunc.Sqs.Monitoring = Convert.ToByte(value); } }
 
@@ -326,7 +340,7 @@ namespace Safety.Configuration{
 
 		public Safe.Core.Container.SsrAndSlsRampSelectValue SsrRampSelect { get { return (Safe.Core.Container.SsrAndSlsRampSelectValue)container.Sfunc.Ssr.RampSelect; } set { container.Sfunc.Ssr.RampSelect = Convert.ToByte(value); } }
 
-		public InputSelectEnum SsrInputSelect { get { return (InputSelectEnum)container.Sfunc.Ssr.InputSelect; } set { container.Sfunc.Ssr.InputSelect = Convert.ToByte(value); } }
+		public override InputSelectEnum SsrInputSelect { get { return (InputSelectEnum)container.Sfunc.Ssr.InputSelect; } set { container.Sfunc.Ssr.InputSelect = Convert.ToByte(value); } }
 
 		public uint SsrT1 { get { return container.Sfunc.Ssr.T1; } set { container.Sfunc.Ssr.T1 = value; } }
 
@@ -373,7 +387,7 @@ namespace Safety.Configuration{
 
 		public bool AcknowledgeSar { get { return container.Sfunc.Global.AcknowledgeMode.SAR; } set { container.Sfunc.Global.AcknowledgeMode.SAR = value; } }
 
-		public InputSelectEnum SarInputSelect { get { return (InputSelectEnum)container.Sfunc.Sar.InputSelect; } set { container.Sfunc.Sar.InputSelect = Convert.ToByte(value); } }
+		public override InputSelectEnum SarInputSelect { get { return (InputSelectEnum)container.Sfunc.Sar.InputSelect; } set { container.Sfunc.Sar.InputSelect = Convert.ToByte(value); } }
 
 		public uint SarAcceleration { get { return container.Sfunc.Sar.Acceleration; } set { container.Sfunc.Sar.Acceleration = value; } }
 
@@ -383,7 +397,7 @@ namespace Safety.Configuration{
 		/// SSM is the only function whose input selector uses SsmInputSelectEnum rather than
 		/// InputSelectEnum. It also has an output selector like SBC.
 		/// </summary>
-		public SsmInputSelectEnum SsmInputSelect { get { return (SsmInputSelectEnum)container.Sfunc.Ssm.InputSelect; } set { container.Sfunc.Ssm.InputSelect = Convert.ToByte(value); } }
+		public override SsmInputSelectEnum SsmInputSelect { get { return (SsmInputSelectEnum)container.Sfunc.Ssm.InputSelect; } set { container.Sfunc.Ssm.InputSelect = Convert.ToByte(value); } }
 
 		public OutputSelectEnum SsmOutputSelect { get { return (OutputSelectEnum)container.Sfunc.Ssm.OutputSelect; } set { container.Sfunc.Ssm.OutputSelect = Convert.ToByte(value); } }
 
@@ -395,7 +409,7 @@ namespace Safety.Configuration{
 
 		public uint SsmMinLimit { get { return container.Sfunc.Ssm.MinLimit; } set { container.Sfunc.Ssm.MinLimit = value; } }
 
-		public InputSelectEnum SmsInputSelect { get { return (InputSelectEnum)container.Sfunc.Sms.InputSelect; } set { container.Sfunc.Sms.InputSelect = Convert.ToByte(value); } }
+		public override InputSelectEnum SmsInputSelect { get { return (InputSelectEnum)container.Sfunc.Sms.InputSelect; } set { container.Sfunc.Sms.InputSelect = Convert.ToByte(value); } }
 
 		public bool AcknowledgeSms { get { return container.Sfunc.Global.AcknowledgeMode.SMS; } set { container.Sfunc.Global.AcknowledgeMode.SMS = value; } }
 
@@ -499,37 +513,37 @@ namespace Safety.Configuration{
 		/// with separate A and B channel values. Off-to-on and on-to-off times are kept in two
 		/// separate arrays.
 		/// </summary>
-		public ushort InputDebounceOffOn1A { get { return container.ConfPar.InputDebFilterTimeOffOn[0].A; } set { container.ConfPar.InputDebFilterTimeOffOn[0].A = value; } }
+		public ushort InputDebounceOffOn1A { get { return container.ConfPar.InputDebFilterTimeOffOn[0].FirstWord; } set { container.ConfPar.InputDebFilterTimeOffOn[0].FirstWord = value; } }
 
-		public ushort InputDebounceOffOn1B { get { return container.ConfPar.InputDebFilterTimeOffOn[0].B; } set { container.ConfPar.InputDebFilterTimeOffOn[0].B = value; } }
+		public ushort InputDebounceOffOn1B { get { return container.ConfPar.InputDebFilterTimeOffOn[0].SecondWord; } set { container.ConfPar.InputDebFilterTimeOffOn[0].SecondWord = value; } }
 
-		public ushort InputDebounceOffOn2A { get { return container.ConfPar.InputDebFilterTimeOffOn[1].A; } set { container.ConfPar.InputDebFilterTimeOffOn[1].A = value; } }
+		public ushort InputDebounceOffOn2A { get { return container.ConfPar.InputDebFilterTimeOffOn[1].FirstWord; } set { container.ConfPar.InputDebFilterTimeOffOn[1].FirstWord = value; } }
 
-		public ushort InputDebounceOffOn2B { get { return container.ConfPar.InputDebFilterTimeOffOn[1].B; } set { container.ConfPar.InputDebFilterTimeOffOn[1].B = value; } }
+		public ushort InputDebounceOffOn2B { get { return container.ConfPar.InputDebFilterTimeOffOn[1].SecondWord; } set { container.ConfPar.InputDebFilterTimeOffOn[1].SecondWord = value; } }
 
-		public ushort InputDebounceOffOn3A { get { return container.ConfPar.InputDebFilterTimeOffOn[2].A; } set { container.ConfPar.InputDebFilterTimeOffOn[2].A = value; } }
+		public ushort InputDebounceOffOn3A { get { return container.ConfPar.InputDebFilterTimeOffOn[2].FirstWord; } set { container.ConfPar.InputDebFilterTimeOffOn[2].FirstWord = value; } }
 
-		public ushort InputDebounceOffOn3B { get { return container.ConfPar.InputDebFilterTimeOffOn[2].B; } set { container.ConfPar.InputDebFilterTimeOffOn[2].B = value; } }
+		public ushort InputDebounceOffOn3B { get { return container.ConfPar.InputDebFilterTimeOffOn[2].SecondWord; } set { container.ConfPar.InputDebFilterTimeOffOn[2].SecondWord = value; } }
 
-		public ushort InputDebounceOffOn4A { get { return container.ConfPar.InputDebFilterTimeOffOn[3].A; } set { container.ConfPar.InputDebFilterTimeOffOn[3].A = value; } }
+		public ushort InputDebounceOffOn4A { get { return container.ConfPar.InputDebFilterTimeOffOn[3].FirstWord; } set { container.ConfPar.InputDebFilterTimeOffOn[3].FirstWord = value; } }
 
-		public ushort InputDebounceOffOn4B { get { return container.ConfPar.InputDebFilterTimeOffOn[3].B; } set { container.ConfPar.InputDebFilterTimeOffOn[3].B = value; } }
+		public ushort InputDebounceOffOn4B { get { return container.ConfPar.InputDebFilterTimeOffOn[3].SecondWord; } set { container.ConfPar.InputDebFilterTimeOffOn[3].SecondWord = value; } }
 
-		public ushort InputDebounceOnOff1A { get { return container.ConfPar.InputDebFilterTimeOnOff[0].A; } set { container.ConfPar.InputDebFilterTimeOnOff[0].A = value; } }
+		public ushort InputDebounceOnOff1A { get { return container.ConfPar.InputDebFilterTimeOnOff[0].FirstWord; } set { container.ConfPar.InputDebFilterTimeOnOff[0].FirstWord = value; } }
 
-		public ushort InputDebounceOnOff1B { get { return container.ConfPar.InputDebFilterTimeOnOff[0].B; } set { container.ConfPar.InputDebFilterTimeOnOff[0].B = value; } }
+		public ushort InputDebounceOnOff1B { get { return container.ConfPar.InputDebFilterTimeOnOff[0].SecondWord; } set { container.ConfPar.InputDebFilterTimeOnOff[0].SecondWord = value; } }
 
-		public ushort InputDebounceOnOff2A { get { return container.ConfPar.InputDebFilterTimeOnOff[1].A; } set { container.ConfPar.InputDebFilterTimeOnOff[1].A = value; } }
+		public ushort InputDebounceOnOff2A { get { return container.ConfPar.InputDebFilterTimeOnOff[1].FirstWord; } set { container.ConfPar.InputDebFilterTimeOnOff[1].FirstWord = value; } }
 
-		public ushort InputDebounceOnOff2B { get { return container.ConfPar.InputDebFilterTimeOnOff[1].B; } set { container.ConfPar.InputDebFilterTimeOnOff[1].B = value; } }
+		public ushort InputDebounceOnOff2B { get { return container.ConfPar.InputDebFilterTimeOnOff[1].SecondWord; } set { container.ConfPar.InputDebFilterTimeOnOff[1].SecondWord = value; } }
 
-		public ushort InputDebounceOnOff3A { get { return container.ConfPar.InputDebFilterTimeOnOff[2].A; } set { container.ConfPar.InputDebFilterTimeOnOff[2].A = value; } }
+		public ushort InputDebounceOnOff3A { get { return container.ConfPar.InputDebFilterTimeOnOff[2].FirstWord; } set { container.ConfPar.InputDebFilterTimeOnOff[2].FirstWord = value; } }
 
-		public ushort InputDebounceOnOff3B { get { return container.ConfPar.InputDebFilterTimeOnOff[2].B; } set { container.ConfPar.InputDebFilterTimeOnOff[2].B = value; } }
+		public ushort InputDebounceOnOff3B { get { return container.ConfPar.InputDebFilterTimeOnOff[2].SecondWord; } set { container.ConfPar.InputDebFilterTimeOnOff[2].SecondWord = value; } }
 
-		public ushort InputDebounceOnOff4A { get { return container.ConfPar.InputDebFilterTimeOnOff[3].A; } set { container.ConfPar.InputDebFilterTimeOnOff[3].A = value; } }
+		public ushort InputDebounceOnOff4A { get { return container.ConfPar.InputDebFilterTimeOnOff[3].FirstWord; } set { container.ConfPar.InputDebFilterTimeOnOff[3].FirstWord = value; } }
 
-		public ushort InputDebounceOnOff4B { get { return container.ConfPar.InputDebFilterTimeOnOff[3].B; } set { container.ConfPar.InputDebFilterTimeOnOff[3].B = value; } }
+		public ushort InputDebounceOnOff4B { get { return container.ConfPar.InputDebFilterTimeOnOff[3].SecondWord; } set { container.ConfPar.InputDebFilterTimeOnOff[3].SecondWord = value; } }
 
 		/// <summary>
 		/// Discrepancy times are separate fields per input, not array entries, so a fifth input
@@ -604,13 +618,13 @@ namespace Safety.Configuration{
 		/// Test-pulse width is a byte and period a ushort, one value per channel, A and B, shared
 		/// by every output on that channel.
 		/// </summary>
-		public byte TestPulseWidthA { get { return container.ConfPar.TestOutputTestPulseWidth.A; } set { container.ConfPar.TestOutputTestPulseWidth.A = value; } }
+		public byte TestPulseWidthA { get { return container.ConfPar.TestOutputTestPulseWidth.FirstByte; } set { container.ConfPar.TestOutputTestPulseWidth.FirstByte = value; } }
 
-		public byte TestPulseWidthB { get { return container.ConfPar.TestOutputTestPulseWidth.B; } set { container.ConfPar.TestOutputTestPulseWidth.B = value; } }
+		public byte TestPulseWidthB { get { return container.ConfPar.TestOutputTestPulseWidth.SecondByte; } set { container.ConfPar.TestOutputTestPulseWidth.SecondByte = value; } }
 
-		public ushort TestPulsePeriodA { get { return container.ConfPar.TestOutputTestPulsePeriod.A; } set { container.ConfPar.TestOutputTestPulsePeriod.A = value; } }
+		public ushort TestPulsePeriodA { get { return container.ConfPar.TestOutputTestPulsePeriod.FirstWord; } set { container.ConfPar.TestOutputTestPulsePeriod.FirstWord = value; } }
 
-		public ushort TestPulsePeriodB { get { return container.ConfPar.TestOutputTestPulsePeriod.B; } set { container.ConfPar.TestOutputTestPulsePeriod.B = value; } }
+		public ushort TestPulsePeriodB { get { return container.ConfPar.TestOutputTestPulsePeriod.SecondWord; } set { container.ConfPar.TestOutputTestPulsePeriod.SecondWord = value; } }
 
 		/// <summary>
 		/// The setter replaces the whole set of active functions instead of adding to it: all
@@ -628,14 +642,14 @@ namespace Safety.Configuration{
 		/// Stored in the validation record alongside the validation comment and names, not in the
 		/// project metadata.
 		/// </summary>
-		public bool IsValidated { get { return container.ValInfo.IsValidated; } set { container.ValInfo.IsValidated = value; } }
+		public override bool IsVerified { get { return container.ValInfo.IsValidated; } set { container.ValInfo.IsValidated = value; } }
 
 		/// <summary>
 		/// Returns whatever array the container exposes as its binary form. This class makes no
 		/// copy of its own, so callers should not assume that changing the array leaves the
 		/// container untouched.
 		/// </summary>
-		public byte[] GetContainerBytes(){return container.ContainerAsBinary;}
+		public override byte[] GetContainerBytes(){return container.ContainerAsBinary;}
 
 		/// <summary>
 		/// Formats the checksum as lowercase hexadecimal, zero-padded to eight digits. A value of

@@ -1,3 +1,4 @@
+using OutputGroupItemB = Safe.Core.Container.OutGroupEntryB;
 namespace Safety.Configuration
 {
     using System;

@@ -22,6 +22,8 @@ namespace Safety.Configuration
         /// <summary>
         /// Zero clears every flag of this group only; the other three groups keep their values.
         /// </summary>
+        public override int Count { get { throw new System.NotSupportedException(); } }
+
         public override void Clear()
         {
             container.Sfunc.OutputConfig.Group3 = 0;
@@ -43,6 +45,8 @@ namespace Safety.Configuration
             get { return container.Sfunc.OutputConfig.Group4; }
             set { container.Sfunc.OutputConfig.Group4 = value; }
         }
+
+        public override int Count { get { throw new System.NotSupportedException(); } }
 
         public override void Clear()
         {
@@ -66,6 +70,8 @@ namespace Safety.Configuration
             set { container.Sfunc.OutputConfig.Group2 = value; }
         }
 
+        public override int Count { get { throw new System.NotSupportedException(); } }
+
         public override void Clear()
         {
             container.Sfunc.OutputConfig.Group2 = 0;
@@ -88,6 +94,8 @@ namespace Safety.Configuration
             get { return container.Sfunc.OutputConfig.Group1; }
             set { container.Sfunc.OutputConfig.Group1 = value; }
         }
+
+        public override int Count { get { throw new System.NotSupportedException(); } }
 
         public override void Clear()
         {

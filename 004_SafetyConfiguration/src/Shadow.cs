@@ -4,14 +4,11 @@ using GARDEZO.API;
 using GARDEZO.API.Common;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Drive;
-using GARDEZO.Core.Family;
 using GARDEZO.Core.Platform;
-using GARDEZO.Core.Protocol;
 using GARDEZO.Core.Safety;
-using GARDEZO.Core.Service;
 using Utils.Core;
-using Utils.Core.Common;
 using Safe.Core.Container;
+using ServiceContext = NativeBridge.ILogger;
 
 namespace Safety.Configuration
 {

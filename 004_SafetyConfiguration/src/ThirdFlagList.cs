@@ -1,3 +1,4 @@
+using OutputGroupItemC = Safe.Core.Container.OutGroupEntryC;
 namespace Safety.Configuration
 {
     using System;

@@ -6,6 +6,10 @@ namespace App.Configuration
     public enum ResultCode
     {
         NoError,
-        SafetyNotSupported
+        SafetyNotSupported,
+
+        // The real drives (004) also tell a failed connection apart; Connected is NoError.
+        ConnectionFailed,
+        Connected = NoError
     }
 }

@@ -24,5 +24,14 @@ namespace App.SafetyConfig
 		I2 = DIN4,
 		O1 = DOUT1,
 		O2 = DOUT2,
+
+		// The names the real drives (004) give the inputs and outputs of the safety board.
+		Din1 = DIN1,
+		Din2 = DIN2,
+		Din3 = DIN3,
+		Din4 = DIN4,
+		Dout1 = DOUT1,
+		Dout2 = DOUT2,
+		SafeTorqueOff = STOOUT,
 	}
 }

@@ -57,6 +57,12 @@ namespace Safe.Core
         Input_Module_4 = 23,
         Input_Module_5 = 24,
         Reversal_Protection = 25,
+
+        // The sources of acknowledge and reset requests in the real drives' activity log (004);
+        // the handlers (009) read these three ids as request sources.
+        Din = Input_Module_3,
+        Drive = Input_Module_4,
+        Plc = Input_Module_5,
     }
     /// <summary>
     /// The three Requested values mark where a request came from: Din, Plc or Drive.

@@ -20,5 +20,14 @@ namespace Safe.Core.Monitoring
         Safety_Function_for_Inputs_3_and_4 = SdiMinus,
         Success = RequestAck,
         Fail = RequestReset,
+
+        // The same values under the names the real drives (004) use.
+        MonitoredLimit1 = Sls1,
+        MonitoredLimit2 = Sls2,
+        MonitoredLimit3 = Sls3,
+        SafeDirectionPlus = SdiPlus,
+        SafeDirectionMinus = SdiMinus,
+        Acknowledge = RequestAck,
+        Reset = RequestReset,
     }
 }
