@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using GARDEZO.API;
 using GARDEZO.API.Common;
-using GARDEZO.API.Plc;
 using GARDEZO.Core.Common.Identification;
 using GARDEZO.Core.Common.Return;
 using GARDEZO.Core.Device;
@@ -15,11 +14,18 @@ using GARDEZO.Core.Common.Logger;
 
 namespace Safety.Configuration
 {
+    using ILogWriter = NativeBridge.ILogger;
+    using DriveInfoStore = App.SafetyConfig.DeviceInfoSet;
+    using ConnectionStatus = App.Configuration.ResultCode;
+    using VersionInfoBase = App.Configuration.VseVersionBase;
+    // The drive entries the handlers list; 002 has a DiscoveredDevice of its own.
+    using DiscoveredDevice = App.SafetyConfig.IDataLink;
+
     /// <summary>
     /// Opens drives over Ethernet, IP or CAN and hands back a handle only for drives whose safety
     /// info reports VSE; other drives are disposed again.
     /// </summary>
-    public class DeviceManager : ApiClientBase, IDeviceProvider, IDisposable
+    public partial class DeviceManager : ApiClientBase, IDeviceProvider, IDisposable
     {
         private readonly DriveInfoStore driveInfoStore;
         private readonly ContainerTrace containerTrace;
@@ -50,7 +56,7 @@ namespace Safety.Configuration
             try
             {
                 IDrive drive = API1.DeviceConnector.ConnectToDevice(ipAddress,
-                    port, TransportLayer.Ethernet,
+                    TransportLayer.HmiOverTcp, port, protocolSettings:
                     new ProtocolSettings(30000, 8000, 200, 5, 1, 10, 512, 512, 32, 50));
                 DeviceHandle handle =
                     CreateDeviceHandle(drive);
@@ -85,7 +91,7 @@ namespace Safety.Configuration
             {
                 IDrive drive =
                     API1.DeviceConnector.ConnectToDevice(address,
-                        TransportLayer.IP,
+                        TransportLayer.HmiOverTcp,
                          0, 0, 0,
                          true,
       new ProtocolSettings(30000, 8000, 200, 5, 1, 10, 512, 512, 32, 50));
@@ -317,7 +323,7 @@ namespace Safety.Configuration
                         break;
 
                     case MediaKind.Can:
-                        mediaTypes.Add(MediaType.Can);
+                        mediaTypes.Add(MediaType.CAN);
                         break;
 
                     case MediaKind.Usb:

@@ -1,6 +1,9 @@
 using System;
 
 using GARDEZO.Core.Device.Identification;
+using DriveBase = App.SafetyConfig.IDataLink;
+using DataLinkKind = App.SafetyConfig.DataLinkKind;
+using VersionInfoBase = App.Configuration.VseVersionBase;
 
 namespace Safety.Configuration
 {
@@ -123,6 +126,12 @@ namespace Safety.Configuration
                 // full.
                 return string.Format("{0}.{1:000}", VseSwMajor, VseSwMinor);
             }
+        }
+
+        /// <summary>The version text under the name the handlers read it by.</summary>
+        public string DisplayVersion
+        {
+            get { return VersionText; }
         }
     }
 }

@@ -6,15 +6,33 @@ using System.IO;
 using System.Runtime.ExceptionServices;
 
 using Safe.Core;
-using Safe.Adapter.Device;
 
 using Utils;
 
 namespace Safety.Configuration
 {
     using GARDEZO = GARDEZO.Core;
+    using ILogWriter = NativeBridge.ILogger;
+    using DriveInfoStore = App.SafetyConfig.DeviceInfoSet;
+    // The drive's safety-board version, which DeviceManager hands on.
+    using DriveStatusReporter = App.Configuration.VseVersionBase;
+    using TransferResult = Safe.Core.Container.Manager.ContainerError;
+    using SafetyMonitoringData = App.SafetyConfig.ProjectConfig;
+    using SafetyFunctionStatus = App.SafetyConfig.SafetyFunctionInfo;
+    using SafetyFunctionState = Safe.Core.SafetyFunctionStatus;
+    using ActivityLogEntry = App.SafetyConfig.LogEntry;
+    using FaultEntry = App.SafetyConfig.FaultRecord;
+    using FaultField = App.SafetyConfig.NamedValue;
+    using OperatingTime = App.SafetyConfig.OperatingTimeValue;
+    using DriveStatusFlags = App.Configuration.StatusFlags;
+    using DriveOperatingStatus = App.Configuration.SafetyStatus;
+    using GeneralSafetyFields = App.SafetyConfig.SpeedReading;
+    using ProfiSafeFlags = App.SafetyConfig.AccessFlags;
+    using IoParameter = App.SafetyConfig.PortStatus;
+    using IoParameterId = App.SafetyConfig.PortKind;
+    using IoParameterValue = App.SafetyConfig.ChannelState;
 
-    public class DriveSafetyController : DeviceHandle
+    public partial class DriveSafetyController : DeviceHandle
     {
         private readonly ILogWriter logger;
         private readonly DriveInfoStore driveInfoStore;
@@ -61,7 +79,7 @@ namespace Safety.Configuration
         }
         public bool IsConnected
         {
-            get { return this.Drive.Connection.ProtocolState == GARDEZO.Communication.Media.ProtocolState.Open; }
+            get { return this.Drive.Connection.ProtocolState == GARDEZO.Communication.Media.ProtocolState.Connected; }
         }
         /// <summary>
         /// This differs from OperatingStatus: readDeviceStatus returns one flag by priority, with
@@ -267,7 +285,7 @@ namespace Safety.Configuration
                         // value. For example, received bytes 0x12, 0x34 become 0x1234. Only the
                         // first two bytes count; a buffer shorter than two bytes throws, and the
                         // outer catch then returns false with transferError still at its default.
-                        transferErrorData = BitConverter.ToUInt16(transferResult.ErrorData.Reverse().ToArray(), 0);
+                        transferErrorData = BitConverter.ToUInt16(Enumerable.Reverse(transferResult.ErrorData).ToArray(), 0);
                     }
                     transferError = getMappedTransferError(transferResult.Error);
                     logger.LogDebugWrite("Transferring Sealed container failed. Error = {0} ErrorCode = {1}, ErrorData = 0x{2:X}", transferResult.Error, transferResult.ErrorCode, transferErrorData);
@@ -308,7 +326,7 @@ namespace Safety.Configuration
                         // are read as one value, the first byte being the high byte. This happens
                         // after transferError is set, so if it throws, the caller still gets the
                         // mapped error even though the method returns false.
-                        transferErrorData = BitConverter.ToUInt16(result.ErrorData.Reverse().ToArray(), 0);
+                        transferErrorData = BitConverter.ToUInt16(Enumerable.Reverse(result.ErrorData).ToArray(), 0);
                     }
                     logger.LogDebugWrite("Loading container failed. Error = {0} ErrorCode = {1}, ErrorData = 0x{2:X}", result.Error, result.ErrorCode, transferErrorData);
                     
@@ -476,7 +494,7 @@ namespace Safety.Configuration
 
             try
             {
-                GARDEZO.Common.Return.IServiceReturn<IList<GARDEZO.Common.Fault.IFaultElement>> result = this.Drive.FaultDiagnostics.GetFaults(GARDEZO.Drive.Fault.Faults.ActiveFaults);
+                GARDEZO.Common.Return.IServiceReturn<IList<GARDEZO.Common.Fault.IFaultElement>> result = this.Drive.FaultDiagnostics.GetFaults(GARDEZO.Drive.Fault.Faults.Active);
 
                 if (this.Drive.Connection.DeviceType == GARDEZO.Common.Identification.DeviceType.ApplicationSigma)
                 {
@@ -625,7 +643,7 @@ namespace Safety.Configuration
                                                             }
                                                             if (faultContent != null)
                                                             {
-                                                                newFaults.ActiveFaultContent.Add(faultContent);
+                                                                newFaults.Parameters.Add(faultContent);
                                                             }
                                                         }
                                                         continue;
@@ -886,7 +904,7 @@ namespace Safety.Configuration
 
                                                             if (faultContent != null)
                                                             {
-                                                                newFaults.ActiveFaultContent.Add(faultContent);
+                                                                newFaults.Parameters.Add(faultContent);
                                                             }
                                                         }
                                                         break;
@@ -919,7 +937,7 @@ namespace Safety.Configuration
             {
                 // Faults are reset only over an open connection. Otherwise a warning is written
                 // and nothing is sent.
-                if (this.Drive.Connection.ProtocolState == GARDEZO.Communication.Media.ProtocolState.Open)
+                if (this.Drive.Connection.ProtocolState == GARDEZO.Communication.Media.ProtocolState.Connected)
                 {
                     this.Drive.DeviceControl.ResetActiveFaults();
                 }
