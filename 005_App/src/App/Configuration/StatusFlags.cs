@@ -17,6 +17,14 @@ namespace App.Configuration
         SERVICETOOL_READY = NoFaults,
         RUN = SafeMode,
         FAULT = FaultsPresent,
-        ALARM = Alarm
+        ALARM = Alarm,
+
+        // The same bits under the names the real drives (004) use: a started drive runs, with or
+        // without its motor turning, and a stopped drive without fault or alarm is ready.
+        Ready = NoFaults,
+        DriveIsRunning = SafeMode,
+        MotorState = SafeMode,
+        FaultState = FaultsPresent,
+        AlarmState = Alarm
     }
 }

@@ -19,5 +19,13 @@ namespace App.SafetyConfig
 		Status_Fail = Execute,
 		Status_NotinUse = Admin,
 		Status_Connected = Audit,
+
+		// The same states under the names the real drives (004) give the PROFIsafe status.
+		SFB_GOTO_VSE_FAULT = Status_Fault,
+		SFB_COMMS_CRC = Status_Comm_Fault_Crc,
+		SFB_COMMS_WATCHDOG = Status_Comm_Fault_WD,
+		SFB_WAIT_RESTART_VSE = Status_Fail,
+		UNDEFINED = Status_NotinUse,
+		VSE_IN_SAFETY_CLIENT_MODE = Status_Connected,
 	}
 }

@@ -41,5 +41,25 @@ namespace Safe.Core
         SlotDSerialNumber,
         SlotEName,
         SlotESerialNumber,
+
+        // The device information of the real drives' safety and adapter boards (004).
+        Adapter,
+        AdapterId,
+        AdapterSerial,
+        AdapterVersion,
+        DriveSafetyFirmwareVersion,
+        DataContainerVersion,
+        ApplicationType,
+        ApplicationSerial,
+        SafetyModuleType,
+        SafetySerial,
+        DrivePartNumber,
+        DriveSerial,
+        SafetyVersion,
+        SafetyPartnumber,
+        VSE1Version,
+        VSE1Partnumber,
+        VSE2Version,
+        VSE2Partnumber,
     }
 }

@@ -63,6 +63,12 @@ namespace Safe.Core
         Din = Input_Module_3,
         Drive = Input_Module_4,
         Plc = Input_Module_5,
+        // The monitoring entries of the real drives (004): the three SLS limits are one entry;
+        // Design and OpModeDependency have no entry above.
+        Sls1 = Sls,
+        ConfigurationMode = Configuration,
+        Design = 26,
+        OpModeDependency = 27,
     }
     /// <summary>
     /// The three Requested values mark where a request came from: Din, Plc or Drive.
@@ -81,5 +87,11 @@ namespace Safe.Core
         Acknowledge = RequestedDin,
         Reset = RequestedPlc,
         Passive = RequestedDrive,
+
+        // The states the real drives' monitoring (004) reports; Undefined is a function with no
+        // state read yet.
+        FunctionActive = Activity,
+        FunctionTerminated = Reached,
+        Undefined = 6,
     }
 }

@@ -14,6 +14,14 @@ namespace Safe.Core.Container.Manager
         CommReject,
 
         // The name the simulated drives (005) give a transfer that reports no error.
-        None = NoError
+        None = NoError,
+
+        // How the real drives (004) report a transfer, under the values the handlers know.
+        TransferFailed = General,
+        TransferProcessAborted = General,
+        TransferInputError = NotSealed,
+        UserLevelMismatch = InvalidPassword,
+        WrongState = CommReject,
+        FieldbusError = CommReject
     }
 }
