@@ -1394,13 +1394,13 @@ namespace Safety.Configuration
         {
             switch (sourceErrror)
             {
-                case (GARDEZO.Common.Return.ServiceError.InvalidState):
+                case (GARDEZO.Common.Return.ServiceError.Safety_BoardNotInIdleState):
                     return TransferResult.WrongState;
-                case (GARDEZO.Common.Return.ServiceError.InvalidUser):
+                case (GARDEZO.Common.Return.ServiceError.Safety_InvalidPassword):
                     return TransferResult.UserLevelMismatch;
-                case (GARDEZO.Common.Return.ServiceError.ServiceFailed):
+                case (GARDEZO.Common.Return.ServiceError.Safety_CommReject):
                     return TransferResult.FieldbusError;
-                case (GARDEZO.Common.Return.ServiceError.TimeoutOccurred):
+                case (GARDEZO.Common.Return.ServiceError.Safety_Timeout):
                     return TransferResult.Timeout;
                 default:
                     return TransferResult.TransferFailed;
