@@ -7,25 +7,7 @@ using System.Threading;
 
 using Safe.Core;
 using Safe.Core.Container;
-using App.SafetyConfig;
-using NativeBridge;
 using Utils.Core;
-using FaultParameter = App.SafetyConfig.NamedValue;
-using OperatingTimeInfo = App.SafetyConfig.OperatingTimeValue;
-using DeviceConfiguration = App.SafetyConfig.ProjectConfig;
-using GeneralFieldData = App.SafetyConfig.SpeedReading;
-using FieldBusStatus = App.SafetyConfig.AccessFlags;
-using IConfigurationTarget = App.SafetyConfig.SafetyConfiguration;
-using SafetyFunction = App.SafetyConfig.SafetyFunctionInfo;
-using SafetyFunctionType = Safe.Core.SafetyFunctionId;
-using SafetyLevel = Safe.Core.SafetyFunctionStatus;
-using SafetyFunctionOption = Safe.Core.Monitoring.ExtraSafetyFunctionStatusInfo;
-using IoParameter = App.SafetyConfig.PortStatus;
-using IoPinId = App.SafetyConfig.PortKind;
-using IoDirection = App.SafetyConfig.ChannelState;
-using Telegram = App.SafetyConfig.LogEntry;
-using FirmwareVersion = App.SafetyConfig.ErrorInfo;
-using TransferState = Safe.Core.Container.Manager.ContainerError;
 using Safe.Adapter.Device.Dummy;
 using System.IO;
 using System.Xml.Serialization;
@@ -34,6 +16,25 @@ using System.Xml.Serialization;
 
 namespace App.Configuration
 {
+    using App.SafetyConfig;
+    using NativeBridge;
+    using FaultParameter = App.SafetyConfig.NamedValue;
+    using OperatingTimeInfo = App.SafetyConfig.OperatingTimeValue;
+    using DeviceConfiguration = App.SafetyConfig.ProjectConfig;
+    using GeneralFieldData = App.SafetyConfig.SpeedReading;
+    using FieldBusStatus = App.SafetyConfig.AccessFlags;
+    using IConfigurationTarget = App.SafetyConfig.SafetyConfiguration;
+    using SafetyFunction = App.SafetyConfig.SafetyFunctionInfo;
+    using SafetyFunctionType = Safe.Core.SafetyFunctionId;
+    using SafetyLevel = Safe.Core.SafetyFunctionStatus;
+    using SafetyFunctionOption = Safe.Core.Monitoring.ExtraSafetyFunctionStatusInfo;
+    using IoParameter = App.SafetyConfig.PortStatus;
+    using IoPinId = App.SafetyConfig.PortKind;
+    using IoDirection = App.SafetyConfig.ChannelState;
+    using Telegram = App.SafetyConfig.LogEntry;
+    using FirmwareVersion = App.SafetyConfig.ErrorInfo;
+    using TransferState = Safe.Core.Container.Manager.ContainerError;
+
     public class ContainerTransferService : IDevice
     {
         private readonly string                   _driveSerialNumber;           //drive serial number

@@ -1,7 +1,8 @@
-using App.SafetyConfig;
 
 namespace App.Configuration
 {
+    using App.SafetyConfig;
+
     /// <summary>
     /// Dummy device entry returned by GetDeviceEntries.
     /// </summary>

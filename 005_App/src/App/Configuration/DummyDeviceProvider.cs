@@ -2,11 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
-using App.SafetyConfig;
-using NativeBridge;
 
 namespace App.Configuration
 {
+    using App.SafetyConfig;
+    using NativeBridge;
+
     /// <summary>
     /// Device provider that simulates devices for testing
     /// </summary>

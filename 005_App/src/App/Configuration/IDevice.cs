@@ -1,9 +1,10 @@
 using System.Collections.Generic;
-using App.SafetyConfig;
-using TransferState = Safe.Core.Container.Manager.ContainerError;
 
 namespace App.Configuration
 {
+    using App.SafetyConfig;
+    using TransferState = Safe.Core.Container.Manager.ContainerError;
+
     /// <summary>
     /// A drive opened through a device provider: its container, faults, log, status and keys.
     /// </summary>

@@ -1,8 +1,9 @@
 using System.Collections.Generic;
-using App.SafetyConfig;
 
 namespace App.Configuration
 {
+    using App.SafetyConfig;
+
     /// <summary>
     /// Finds and opens drives on the links of this machine.
     /// </summary>
