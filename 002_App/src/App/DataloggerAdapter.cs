@@ -584,7 +584,7 @@ namespace App
 
             if (ret)
             {
-                info = new DataloggerFileInfo((ushort)data[0], (ushort)data[1], (byte)data[2]);
+                info = new DataloggerFileInfo(data[0], data[1], data[2]);
             }
 
             return ret;

@@ -53,8 +53,8 @@ namespace App
         {
             // These timeouts are passed as they stand to the adapter. The erase timeout is ten
             // times the standard one.
-            const UInt32 standardTimeOut = 1000;
-            const UInt32 eraseTimerTimeout = 10000;
+            const short standardTimeOut = 1000;
+            const short eraseTimerTimeout = 10000;
             const bool isPerfomanceTest = false;
 
             if (!ValidateDataloggerType(dataloggerType))

@@ -72,6 +72,46 @@ namespace App
         internal const string ExNodeCreationFailed = "The node could not be created: an argument is null.";
 
         internal const string ExConfigVarNotFound = "Configuration variable '{0}' not found.";
+
+        internal const string ExMetaDataNativeRecodedNotAvailable = "The datalogger metadata could not be read: {0}";
+    }
+
+    /// <summary>
+    /// Log texts of the datalogger adapter.
+    /// </summary>
+    internal static class Resource
+    {
+        internal const string InvalidStatusPollIntervalval = "Invalid status poll interval {0}: it must lie between {1} and {2} ms.";
+
+        internal const string DataloggerV1Datalogger11serialnumberconnectionwithhandleisalive = "Datalogger {0}: keep-alive on connection {1} failed: {2}";
+
+        internal const string DataloggerV1Datalogger11serialnumberopenconnectionwithreturnvaluefaileddue = "Datalogger {0}: opening the connection failed ({1}).";
+
+        internal const string DataloggerV1Datalogger11serialnumberopenconnectionwithreturnvalueuncontrolleddatalogger = "Datalogger {0}: opening the connection found the datalogger uncontrolled ({1}).";
+
+        internal const string DataloggerV1Datalogger11serialnumberconnectionwithreturnvalueinvalid = "Datalogger {0}: the connection returned an invalid value ({1}).";
+
+        internal const string V300Datalogger11serialnumberconnectionwithhandleisdisconnectedreturnvalue = "Datalogger {0}: connection {1} is disconnected ({2}).";
+
+        internal const string V300Datalogger11serialnumberconnectionwithhandleisclosedwith = "Datalogger {0}: connection {1} is closed ({2}).";
+
+        internal const string V300Datalogger11serialnumberconnectionwithhandleistimeout = "Datalogger {0}: connection {1} timed out ({2}).";
+
+        internal const string V300Datalogger11serialnumberconnectionwithhandleisclosedwithinvalid = "Datalogger {0}: connection {1} is closed with an invalid value ({2}).";
+
+        internal const string V300datalogger11serialnumberprotocolversionmajorminor = "Datalogger {0}: protocol version {1}.{2}.";
+
+        internal const string V300DataloggerClosedByException = "Datalogger closed by an exception.";
+
+        internal const string V300datalogger11serialnumberopenconnectionwithhandleunabletoupload = "Datalogger {0}: connection {1} could not upload {2}.";
+
+        internal const string V300datalogger11serialnumberconnectionwithhandlecanthandleconfigfiledirectly = "Datalogger {0}: connection {1} cannot handle the configuration file directly.";
+
+        internal const string V300datalogger11serialnumberopenconnectionwithhandleunabletodownload = "Datalogger {0}: connection {1} could not download {2}.";
+
+        internal const string V300datalogger11serialnumber04d_log_settings = "{0:D4}_log_settings";
+
+        internal const string V300datalogger11serialnumber04d_log_metadata = "{0:D4}_log_metadata";
     }
 }
 
