@@ -101,7 +101,7 @@ namespace App
                 var responceParam = _Protocol.ExecuteParameterCommand(lookup);
 
                 // Extract response data.
-                var responseData = (responceParam as ParameterBlockList).GetBlock(0).GetElement(0);
+                var responseData = (responceParam as ParameterBlockList).GetBlock(0).GetValue(0);
 
                 byte[] rawValue_;
                 // Convert the response value

@@ -45,6 +45,8 @@ namespace GARDEZO.Core.Transport.FC.Protocol
         uint Value { get; }
 
         string StringValue { get; }
+
+        byte[] StringValueInBytes { get; }
     }
 
     /// <summary>
