@@ -112,7 +112,7 @@ namespace App
                 return new ServiceResult2<IVariableValue>
                 {
                     Ok = true,
-                    Value = new VariableValueGroup(variables, reference: null),
+                    Value = new VariableValueGroup(variables),
                 };
             }
             // A last index of zero or less reads just the single instance named by the reference.

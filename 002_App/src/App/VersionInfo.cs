@@ -515,8 +515,8 @@ public struct VersionInfo
                                                                  : MotorDirection.Reverse);
 
           deviceStatus.FaultState = ((statusWord & 1024) == 0
-                                                            ? FaultState.None
-                                                            : FaultState.Active);
+                                                            ? GARDEZO.Core.Device.Control.FaultState.None
+                                                            : GARDEZO.Core.Device.Control.FaultState.Active);
           deviceStatus.AlarmState = ((statusWord & 2048) == 0
                                                              ? AlarmState.None
                                                              : AlarmState.Active);

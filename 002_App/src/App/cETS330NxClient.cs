@@ -235,7 +235,7 @@ namespace App
                 this.LogMessage("Received", data);
                 if (this.dataReceived == null)
                     return;
-                this.dataReceived((object) this, data);
+                this.dataReceived(this, data);
             }
             catch (Exception ex)
             {
