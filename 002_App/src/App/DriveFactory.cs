@@ -843,7 +843,7 @@ namespace App
 			ILogger logger = CreateDriveLogger(nxpProtocol.DeviceType == DeviceType.NXS ? EncodedStrings.DecodeString(46305) : EncodedStrings.DecodeString(44596),
 				nxpProtocol.Identifier);
 
-			SLoadClient sloadClient = new SLoadClient(sloadProtocol, port, logger);
+			SLoadFirmwareFlashService sloadClient = new SLoadFirmwareFlashService(sloadProtocol, port, logger);
 			ReservableDataLink reservableLink = new ReservableDataLink(serialLink, CreateDriveLogger(EncodedStrings.DecodeString(71562), EncodedStrings.DecodeString(71567)));
 
 			SharedConnectionProtocol thisDev = CreateHmiConnection(ConnectionKind.HmiOverSerial, portName,
