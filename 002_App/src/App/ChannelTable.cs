@@ -1,6 +1,5 @@
 using System;
 
-
 namespace App {
 	public struct ChannelTable {
 		public int[] Values;

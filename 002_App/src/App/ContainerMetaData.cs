@@ -16,7 +16,6 @@ namespace App
         {
         }
 
-
         #region Constants
 
         /// <summary>

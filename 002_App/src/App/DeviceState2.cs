@@ -1,6 +1,5 @@
 using System;
 
-
 namespace App {
 	public struct DeviceState2 {
 		public string Name;

@@ -671,5 +671,18 @@ namespace App
       private readonly bool _devEnv;
 
       #endregion
+
+      /// <summary>
+      /// Parameter backups are not available over this transport.
+      /// </summary>
+      public IList<GARDEZO.Core.Common.Return.IServiceReturn<ParameterDto>> RestoreParameterBackup(ParameterBackup backup)
+      {
+         throw new NotSupportedException();
+      }
+
+      public ParameterBackup CreateParameterBackup(IArchive supportArchive = null, bool includeHiddenParameters = true)
+      {
+         throw new NotSupportedException();
+      }
    }
 }

@@ -12,7 +12,6 @@ namespace App {
         {
         }
 
-
         private const int Length = 18;
 
         public short FreqOut {

@@ -11,7 +11,6 @@ namespace App {
         {
         }
 
-
         private const int Length = 10;
 
         public ushort Year {

@@ -31,7 +31,6 @@ namespace App
             this.OutputConfig = new OutputSettings(payload, offset + PositionOutput, isEncoded);
         }
 
-
         #region Constants
 
         /// <summary>

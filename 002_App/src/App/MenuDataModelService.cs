@@ -6,6 +6,7 @@ using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Variable;
 using GARDEZO.Core.Common.Return;
 using GARDEZO.Core.Drive.Data;
+using GARDEZO.Core.Drive.Model;
 using GARDEZO.Core.Platform.IO.Compression;
 using GARDEZO.Core.Transport.FC.DataModel;
 using GARDEZO.Core.Variable;
@@ -219,5 +220,32 @@ namespace App
       return retVal;
     }
 
+    /// <summary>
+    /// Parameter backups are not available over this transport.
+    /// </summary>
+    public IList<IServiceReturn<ParameterDto>> RestoreParameterBackup(ParameterBackup backup)
+    {
+      throw new NotSupportedException();
+    }
+
+    public ParameterBackup CreateParameterBackup(IArchive supportArchive = null, bool includeHiddenParameters = true)
+    {
+      throw new NotSupportedException();
+    }
+
+    public IList<IRestoreReference> GetParameterRestoreList()
+    {
+      throw new NotSupportedException();
+    }
+
+    public void StartStopParameterRestore(bool start)
+    {
+      throw new NotSupportedException();
+    }
+
+    public bool SetPassword(string password)
+    {
+      throw new NotSupportedException();
+    }
   }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-
 namespace App {
 	/// <summary>
 	/// Header fields are pre-formatted strings; null means the record was too short to carry the

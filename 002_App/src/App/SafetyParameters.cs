@@ -48,7 +48,6 @@ namespace App
             this.TestOutputTestPulsePeriod = new UwAbPair(payload, position + UbAbPair.ByteLength, isEncoded);
         }
 
-
         #region Constants
 
         /// <summary>
