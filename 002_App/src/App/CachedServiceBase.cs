@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using GARDEZO.Core.Common.Cache;
 using GARDEZO.Core.Common.Logger;
 using GARDEZO.Core.Common.Reference;
 using GARDEZO.Core.Common.Return;
@@ -13,7 +14,7 @@ namespace App
     /// Base for permanent caches that forwards every variable and data-table call to the two
     /// injected cached services; subclasses supply SaveChanges and Restore.
     /// </summary>
-    public abstract class CachedServiceBase : IPermanentServiceCache, ICachedVariableValueService, ICachedDataTableService
+    public abstract class CachedServiceBase : IPermanentCache, ICachedVariableValueService, ICachedDataTableService
     {
         private ICachedVariableValueService variableValueService;
         private ICachedDataTableService dataTableService;
