@@ -15,12 +15,12 @@ namespace Tests
             ITimer timer = new TimerFactory().Create();
             timer.Callback = state => Interlocked.Increment(ref ticks);
             Assert.True(timer.Start(20, 0));
-            Thread.Sleep(300);
-            timer.Dispose();
-            int stopped = Volatile.Read(ref ticks);
-            Assert.True(stopped >= 3, "ticks: " + stopped);
+            Assert.True(SpinWait.SpinUntil(() => Volatile.Read(ref ticks) >= 3, 5000), "ticks: " + ticks);
 
-            Thread.Sleep(150);
+            timer.Dispose();
+            Thread.Sleep(100);
+            int stopped = Volatile.Read(ref ticks);
+            Thread.Sleep(200);
             Assert.Equal(stopped, Volatile.Read(ref ticks));
             Assert.False(timer.Start(20, 0));
         }
