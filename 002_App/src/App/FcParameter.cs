@@ -12,9 +12,9 @@ namespace App {
         /// The constructor assigns through the property setters; any logic added to them later will
         /// run here as well.
         /// </summary>
-        public FcParameter(ushort parameterNumber, byte parameterIndex, byte dataType) {
-            ParameterIndex = parameterIndex;
-            ParameterNumber = parameterNumber;
+        public FcParameter(ushort parameterId, byte instance, byte dataType) {
+            ParameterIndex = instance;
+            ParameterNumber = parameterId;
             DataType = dataType;
         }
         public short ConversionIndex {

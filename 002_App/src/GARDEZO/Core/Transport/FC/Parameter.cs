@@ -9,7 +9,7 @@ namespace GARDEZO.Core.Transport.FC.Parameter
     {
         IFcReturn ReadParameterValue(IFcParameter parameterDescription, int timeout = 0);
 
-        IFcReturn WriteParameterValue(IFcParameter parameterDescription, string value, byte[] rawValue = null);
+        IFcReturn WriteParameterValue(IFcParameter parameterDescription, string value, byte[] rawData = null);
     }
 
     /// <summary>
