@@ -9,7 +9,7 @@ namespace App
     /// </summary>
     public class DualOutputMode : ProtocolMessageBase, IOutputMode
     {
-        internal DualOutputMode(byte[] payload, int offset, bool isEncoded)
+        internal DualOutputMode(byte[] payload = null, int offset = 0, bool isEncoded = false)
             : base(payload, offset, isEncoded)
         {
             this.OutputChannelA = new OutputChannel(payload, offset, isEncoded);
