@@ -27,6 +27,12 @@ namespace App.SafetyConfig
 		FileDrive = Profibus,
 		MODBUS = Serial,
 		NETWORK = Ethernet,
-		TECHNICIAN = Unused
+		TECHNICIAN = Unused,
+
+		// The kinds the real drives' discovery (004) reports, paired as the scan handler (009)
+		// pairs StaticSerial, FileDrive and SwivelNet (USB above).
+		COM = Serial,
+		DISK = Profibus,
+		Unknown = Unused
 	}
 }
