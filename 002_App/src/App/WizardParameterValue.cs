@@ -1,5 +1,4 @@
 using System;
-using GARDEZO.Core.Drive.Wizard;
 using GARDEZO.Core.Transport.DDCP.Wizard;
 
 namespace App

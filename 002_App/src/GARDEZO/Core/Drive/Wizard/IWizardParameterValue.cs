@@ -1,10 +1,11 @@
 namespace GARDEZO.Core.Drive.Wizard
 {
-    /// <summary>
-    /// Value of a wizard parameter; null when it could not be read.
-    /// </summary>
     public interface IWizardParameterValue
     {
+        bool Ok { get; }
+        /// <summary>
+        /// Value is nullable, so test HasValue as well as Ok before reading it.
+        /// </summary>
         int? Value { get; }
     }
 }

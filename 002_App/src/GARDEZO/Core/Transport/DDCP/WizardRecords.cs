@@ -157,4 +157,12 @@ namespace GARDEZO.Core.Transport.DDCP.Wizard
 
         UInt16 WizardDictionaryOffset { get; }
     }
+
+    /// <summary>
+    /// A wizard parameter value as the drive answers it.
+    /// </summary>
+    public interface IWizardParameterValue
+    {
+        int? Value { get; }
+    }
 }
