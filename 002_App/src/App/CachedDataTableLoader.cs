@@ -46,7 +46,7 @@ namespace App {
                 return null;
             }
             else {
-                return GetColumnDefinitions(reference);
+                return GetSourceLocations(reference);
             }
         }
         
