@@ -83,14 +83,14 @@ public struct VersionInfo
           // The raw version holds major times 100 plus minor, so 305 splits into 3 and 5.
           string softwareVersionText = string.Format(EncodedStrings.DecodeString(0xa674),  header.SoftwareVersion / 100, header.SoftwareVersion % 100);
           SoftwareVersion = softwareVersionText;
-          HardwareVersion = string.Format(EncodedStrings.DecodeString(0xa674),  header.HwVersion / 100, header.HwVersion % 100);
+          HardwareVersion = string.Format(EncodedStrings.DecodeString(0xa674),  header.HardwareVersion / 100, header.HardwareVersion % 100);
           string productNumberText = string.Format(EncodedStrings.DecodeString(0xbdd8),  header.ProductNumber);
           ProductNumber = productNumberText;
           string variantText = string.Format(EncodedStrings.DecodeString(0xbdd8),  header.Variant);
           Variant = variantText;
           List<char> nameChars = new List<char>();
           int i = 0;
-          byte[] nameBytes = header.NameBytes;
+          byte[] nameBytes = header.StatusBytes;
           // Each name byte maps one-to-one to a char. Any byte that is not a letter or digit,
           // including padding zeros, becomes a space so the name stays printable.
           while (i < nameBytes.Length)
