@@ -15,20 +15,20 @@ namespace App {
 		/// these two must agree when HasExtended is true.
 		/// </summary>
 		public ChannelTable(PacketHeader3 srt) {
-			this.Values = new int[srt.Entries.Length];
-			this.Flags = new int[srt.Entries.Length];
-			this.Limits = new int[srt.Entries.Length];
+			this.Values = new int[srt.Counters.Length];
+			this.Flags = new int[srt.Counters.Length];
+			this.Limits = new int[srt.Counters.Length];
 			
-			this.ExtendedValues = new int[srt.ExtendedCount];
-			this.ExtendedFlags = new int[srt.ExtendedCount];
-			this.ExtendedLimits = new int[srt.ExtendedCount];
+			this.ExtendedValues = new int[srt.EntryCount];
+			this.ExtendedFlags = new int[srt.EntryCount];
+			this.ExtendedLimits = new int[srt.EntryCount];
 			
-			for (int i = 0; i < srt.Entries.Length; i++) {
-				Values[i] = srt.Entries[i];
+			for (int i = 0; i < srt.Counters.Length; i++) {
+				Values[i] = srt.Counters[i];
 				// A shift by 32 or more wraps in C#, so the mask only lines up with entry
 				// positions below 32.
 				int bitvalue = (1 << i);
-				bool isActive = ((srt.EntryMask & bitvalue) == bitvalue);
+				bool isActive = ((srt.Extension & bitvalue) == bitvalue);
 				Flags[i] = (isActive) ? 1 : 0;
 				// Payload must hold at least as many items as Entries.
 				Limits[i] = srt.Payload[i];
@@ -38,15 +38,15 @@ namespace App {
 			// out.
 			HasExtended =
 				(srt.Length >= 0xA4) &&
-				(srt.ExtendedCount > 0);
+				(srt.EntryCount > 0);
 				
 			if (HasExtended) {
-				for (int j = 0; j < srt.ExtendedEntries.Length; j++) {
-					ExtendedValues[j] = srt.ExtendedEntries[j];
+				for (int j = 0; j < srt.EntryValues.Length; j++) {
+					ExtendedValues[j] = srt.EntryValues[j];
 					int bitvalue = (1 << j);
-					bool isActive = ((srt.ExtendedMask & bitvalue) == bitvalue);
+					bool isActive = ((srt.Trailer & bitvalue) == bitvalue);
 					ExtendedFlags[j] = (isActive) ? 1 : 0;
-					ExtendedLimits[j] = srt.ExtendedPayload[j];
+					ExtendedLimits[j] = srt.EntryTypes[j];
 				}
 			}
 		}

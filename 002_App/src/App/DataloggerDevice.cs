@@ -306,14 +306,14 @@ public class DataloggerDevice : ProtocolCommandBase , IDataloggerObject
 		var odtEntryOffset = type == DataloggerType.NXLong ? dimStart : header.Checksum - header.Offset;
 		// Holds one type code per variable: 8 from Payload, then ExtendedLength more from
 		// ExtendedPayload. A code of zero marks an unused slot.
-		var lastPId = new byte[8 + header.ExtendedLength];
+		var lastPId = new byte[8 + header.EntryCount];
 
 		int i;
 		for (i = 0; i < lastPId.Length; i++) {
 			if (i < 8) {
 				lastPId[i] = header.Payload[i];
 			} else {
-				lastPId[i] = header.ExtendedPayload[i - 8];
+				lastPId[i] = header.EntryTypes[i - 8];
 			}
 		}
 
@@ -511,7 +511,7 @@ public class DataloggerDevice : ProtocolCommandBase , IDataloggerObject
 
 	public bool WriteVariable(IReference reference, IVariableValue value)
 	{
-		var index = SignMagnitudeConverter.DecodeSignMagnitude(reference.Index);
+		var index = SignMagnitudeConverter.DecodeSignMagnitude((ushort)reference.Index);
 		// Byte 0 is left zero, bytes 1 and 2 hold the 16-bit decoded index, and the value bytes
 		// follow from byte 3.
 		var requestPDU = new byte[3 + value.ValueAsBinary.Length];
