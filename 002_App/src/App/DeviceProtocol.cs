@@ -53,8 +53,21 @@ namespace App
       private readonly string clientId;
 
       /// <summary>
-      /// Private; instances must come from elsewhere in this class.
+      /// A device behind the remote HMI server, reached over the server's serial port.
       /// </summary>
+      public DeviceProtocol(string portName, int baudRate, ILogger logger, UInt16 defaultTimeout, string clientId = null)
+         : this(logger, new UriConnectionSettings(new SerialPortSettings { PortName = portName, BaudRate = baudRate }), defaultTimeout, clientId)
+      {
+      }
+
+      /// <summary>
+      /// A device behind the remote HMI server, reached over TCP.
+      /// </summary>
+      public DeviceProtocol(string host, ILogger logger, UInt16 defaultTimeout, int port, string clientId = null)
+         : this(logger, new UriConnectionSettings(new ConnectionSettings2(host, port, 0, 0)), defaultTimeout, clientId)
+      {
+      }
+
       private DeviceProtocol(ILogger logger, IConnectionEndpoint endpoint, UInt16 defaultTimeout, string clientId = null)
       {
          this.logger = logger;
