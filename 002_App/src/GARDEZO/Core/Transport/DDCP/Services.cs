@@ -85,11 +85,54 @@ namespace GARDEZO.Core.Transport.DDCP.Control
 
 namespace GARDEZO.Core.Transport.DDCP.Wizard
 {
+    using GARDEZO.Core.Transport.DDCP.Control;
+
     /// <summary>
     /// Texts of a wizard by text id.
     /// </summary>
     public interface ITranslationDictionary
     {
         string this[ushort textId] { get; }
+    }
+
+    /// <summary>
+    /// Runs the drive's wizard: start, stop, page description, page moves and parameter values.
+    /// </summary>
+    public interface IDDCPWizardService
+    {
+        IStartStopWizardResponse StartWizard();
+
+        IStartStopWizardResponse StopWizard();
+
+        IDescribeWizardPageResponse DescribeWizardPage();
+
+        KeyPressStatus GotoNextWizardScreen(Keys keys);
+
+        IWizardParameterValue ChangeWizardParameterValue(byte wizardParameterNumber, int value, ushort? activeIndex = null);
+
+        IWizardParameterValue ReadWizardParameterValue(byte wizardParameterNumber, ushort? activeIndex = null);
+    }
+
+    /// <summary>
+    /// The wizard pack a drive sends: its texts in each language the pack holds.
+    /// </summary>
+    public interface IWizardFile
+    {
+        IWizardFileHeader Header { get; }
+
+        ITranslationDictionary DefaultTranslationDictionary { get; }
+
+        ITranslationDictionary GetTranslationDictionary(short languageNumber);
+    }
+}
+
+namespace GARDEZO.Core.Transport.DDCP.Files
+{
+    /// <summary>
+    /// Files read from a DDCP drive.
+    /// </summary>
+    public interface IDDCPFileService
+    {
+        IFileTransferData GetFileDataTransferFromDrive(FileType fileType);
     }
 }

@@ -163,6 +163,8 @@ namespace GARDEZO.Core.Transport.DDCP.Wizard
     /// </summary>
     public interface IWizardParameterValue
     {
+        ParameterError ErrorCode { get; }
+
         int? Value { get; }
     }
 }
