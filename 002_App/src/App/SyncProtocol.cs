@@ -69,7 +69,7 @@ namespace App
         public Version GetDdcpVersion()
         {
             if (_ddcpVersion != null) { return _ddcpVersion; }
-            Telegram versionRequestTelegram = new Telegram() { MessageType = 51 };
+            Telegram versionRequestTelegram = new Telegram(null, 0, 6) { Length = 6, MessageType = 51 };
             IDDCPTelegram receivedTelegram = SendAndReceive(versionRequestTelegram);
             // A reply shorter than 12 bytes gives version 0.0.0. Otherwise three Int32 values are
             // read at data offsets 0, 4 and 8.
