@@ -15,7 +15,7 @@ namespace App
     public class ToolInterfaceControl : IDeviceControlInterface
     {
         // Process data: control word and speed reference in, status word and actual speed out,
-        // each 16 bits, the speeds in hundredths of a percent.
+        // each a 32-bit word, the speeds in hundredths of a percent.
         private const byte ControlWordIndex = 0;
         private const byte SpeedReferenceIndex = 1;
         private const byte StatusWordIndex = 0;
@@ -164,7 +164,7 @@ namespace App
         private void Write(byte index, ushort value)
         {
             byte status;
-            if (!toolInterface.WriteProcessData(index, EndianBitConverter.GetBytes(value, false), out status))
+            if (!toolInterface.WriteProcessData(index, EndianBitConverter.GetBytes((uint)value, false), out status))
             {
                 throw new InvalidOperationException(string.Format("Writing process data {0} failed with status {1}", index, status));
             }
@@ -178,13 +178,13 @@ namespace App
         {
             byte[] data;
             byte status;
-            if (!toolInterface.ReadProcessData(StatusWordIndex, StatusCount, out data, out status) || data == null || data.Length < 2 * StatusCount)
+            if (!toolInterface.ReadProcessData(StatusWordIndex, StatusCount, out data, out status) || data == null || data.Length < 4 * StatusCount)
             {
                 logger.WarningWithFormat("Reading process data failed with status {0}", status);
                 return;
             }
 
-            ushort statusWord = EndianBitConverter.ReadUInt16(data, 0, false);
+            uint statusWord = EndianBitConverter.ReadUInt32(data, 0, false);
             deviceStatus.StatusWord = statusWord;
             deviceStatus.DeviceState = (statusWord & 1) != 0 ? DeviceState.Ready : DeviceState.NotReady;
             deviceStatus.MotorState = (statusWord & 2) != 0 ? MotorState.Running : MotorState.NotRunning;
@@ -192,7 +192,7 @@ namespace App
             deviceStatus.FaultState = (statusWord & 8) != 0 ? GARDEZO.Core.Device.Control.FaultState.Detected : GARDEZO.Core.Device.Control.FaultState.NoFault;
             deviceStatus.AlarmState = (statusWord & 0x10) != 0 ? AlarmState.Detected : AlarmState.NoAlarm;
             deviceStatus.ControlPlace = ControlPlace.Pc;
-            deviceStatus.ActualSpeedInReferenceUnits = EndianBitConverter.ReadInt16(data, 2, false) / 100.0;
+            deviceStatus.ActualSpeedInReferenceUnits = EndianBitConverter.ReadInt32(data, 4, false) / 100.0;
         }
     }
 }
