@@ -935,7 +935,7 @@ namespace App
 
 			ILogger logger = CreateDriveLogger(EncodedStrings.DecodeString(71351), bootProtocol.Identifier);
 
-			MbootClient mbootClient = new MbootClient(new MbootProtocol(serialLink, serialLink,
+			MbootFlashClient mbootClient = new MbootFlashClient(new MbootProtocol(serialLink, serialLink,
 				platform.Tasks, platform.Timers, platform.CurrentTask, CreateDriveLogger(EncodedStrings.DecodeString(71351),
 				bootProtocol.Identifier + EncodedStrings.DecodeString(71596))),
 				platform.CurrentTask, platform.Timers, true, CreateDriveLogger(EncodedStrings.DecodeString(71351), bootProtocol.Identifier + EncodedStrings.DecodeString(71617)));
