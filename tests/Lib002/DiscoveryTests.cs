@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using App;
+using GARDEZO.API;
 using GARDEZO.Core.Device.Identification;
 using GARDEZO.Core.Platform.NetworkInformation;
 using Xunit;
@@ -27,13 +28,22 @@ namespace Tests
         [Fact]
         public void DiscoveryOnTheLoopbackNetworkFindsNoDrive()
         {
-            var logger = new NullLogger();
-            var discoverer = new DeviceDiscoverer(new LoopbackPlatform(), null, new TcpDiscoveryProtocolFactory(),
-                new UdpDiscoveryProtocolFactory(), logger, new DefaultCanProvider(), logger, false);
+            var connector = new APIDeviceConnector();
+            try
+            {
+#pragma warning disable 618
+                connector.Init(null, null, new LoopbackPlatform());
+#pragma warning restore 618
 
-            IList<IDiscoveryResult> found = discoverer.FindDevices(1500, MediaType.Ethernet);
+                IList<IDiscoveryResult> found = connector.Discover(1500, MediaType.Ethernet);
 
-            Assert.Empty(found);
+                Assert.NotNull(found);
+                Assert.Empty(found);
+            }
+            finally
+            {
+                connector.Dispose();
+            }
         }
     }
 }
