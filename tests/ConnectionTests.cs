@@ -83,10 +83,28 @@ namespace Tests
         }
 
         [Fact]
+        public void RealDriveThatDoesNotAnswerGivesConnectError()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var log = new FileLogger(System.IO.Path.GetTempFileName());
+            var provider = new Safety.Configuration.DeviceManager(null, new DeviceInfoSet(), new Safety.Configuration.ContainerTrace(log), log);
+            var action = new ConnectToDriveAction(log, new ContainerSource(provider, log), new CommunicationSettings());
+            object answer = null;
+            action.Dispatch(new Utils.Core.ServiceFacade.Payload.NativeCallInputHeader(),
+                new Safe.Adapter.ServiceInteraction.Payload.ConnectToDrive.ConnectToDriveRequest { Datalink = "serial", PortOrIp = "127.0.0.1", BaudRate = port },
+                (header, status, response) => answer = response);
+            Assert.Contains("ERROR.CONNECT_TO_DRIVE", Newtonsoft.Json.JsonConvert.SerializeObject(answer));
+        }
+
+        [Fact]
         public void SecondConnectReleasesTheFirstDrive()
         {
-            using (var root = new CompositionRoot(new string[0]))
+            using (var requests = new Requests())
             {
+                var root = requests.Root;
                 var source = new ContainerSource(root.DeviceProvider, root.Logger);
                 Assert.True(source.Connect("COM1", 9600, out var first));
                 var firstDevice = source.ActiveConnection;

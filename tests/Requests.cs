@@ -16,6 +16,14 @@ namespace Tests
             new BlockingCollection<Tuple<string, HttpStatusCode, string>>();
         private int _transaction;
 
+        /// <summary>The tests work on the simulated drives: the program's settings file says so.</summary>
+        static Requests()
+        {
+            var config = System.Configuration.ConfigurationManager.OpenExeConfiguration(typeof(CompositionRoot).Assembly.Location);
+            config.AppSettings.Settings["DeviceProvider"].Value = "Simulated";
+            config.Save();
+        }
+
         public Requests(params string[] commandLineArgs) : this(new CompositionRoot(commandLineArgs)) { }
 
         public Requests(CompositionRoot root)

@@ -114,6 +114,9 @@ namespace WebHost
             {
                 case "Simulated":
                     return new DummyDeviceProvider(deviceInfos, null, Logger);
+                case "Real":
+                    // No logger factory of the drive library's kind: it uses its own default loggers.
+                    return new Safety.Configuration.DeviceManager(null, deviceInfos, new Safety.Configuration.ContainerTrace(Logger), Logger);
                 default:
                     throw new ConfigurationErrorsException("Unknown DeviceProvider " + name);
             }

@@ -45,6 +45,13 @@ namespace GARDEZO.Core.Common.Identification
         /// <summary>
         /// WELVOVIA 100 VLT.
         /// </summary>
-        VLT   = 7
+        VLT   = 7,
+
+        // The device kinds the safety side (004) asks for.
+        Drive = 8,
+
+        CIPSafety = 9,
+
+        ApplicationSigma = 10
     }
 }

@@ -6,7 +6,13 @@ namespace GARDEZO.Core.Device.Identification
     {
         Serial,
         Ethernet,
-        CAN
+        CAN,
+        Usb,
+        DISK,
+
+        // Other names the safety side (004) uses: a COM port is a serial link.
+        USB = Usb,
+        COM = Serial
     }
 
     /// <summary>
