@@ -46,16 +46,19 @@ namespace WebHost
             var containerSource = new ContainerSource(DeviceProvider, Logger);
             var fieldbusSource = new FieldbusSource(DeviceProvider);
             var activityLog = new ActivityLogSet();
-            var catalog = new ParameterCatalog(new DateTimeConverter(), new InvalidFileNameCharsProvider());
+            var dateTimeConverter = new DateTimeConverter();
+            var fileStreams = new FileStreamProvider();
+            var driveCapabilities = new SafetyFunctionStateHandler(Logger);
+            var catalog = new ParameterCatalog(dateTimeConverter, new InvalidFileNameCharsProvider());
             var catalogSettings = new PlausibilityOptions
             {
                 DisablePlausibilityCheck = bool.Parse(settings["DisablePlausibilityCheck"].Value),
                 DisableLocalizedPlausibilityCheckErrorMessages = bool.Parse(settings["DisableLocalizedPlausibilityCheckErrorMessages"].Value)
             };
-            var projectTranslator = new ProjectTranslator(Logger, new SafetyFunctionStateHandler(Logger), catalog, new DateTimeConverter());
+            var projectTranslator = new ProjectTranslator(Logger, driveCapabilities, catalog, dateTimeConverter);
             var containerVersionSource = new ContainerVersionSource(new ContainerFactory());
-            var projectFiles = new DriveInfoStore(new StorageRepository(new FileStreamProvider(),
-                new ZipArchiveFactory(new FileStreamProvider(), new ArchiveSettings()), Logger), Logger);
+            var projectFiles = new DriveInfoStore(new StorageRepository(fileStreams,
+                new ZipArchiveFactory(fileStreams, new ArchiveSettings()), Logger), Logger);
             var projectFileSaver = new ProjectFileSaver(projectFiles, deviceInfos, Logger);
             var containerReceiver = new ContainerReceiver();
             var containerProvider = new ContainerProvider(containerReceiver);
@@ -84,7 +87,7 @@ namespace WebHost
                 new DriveControlHandler(containerSource, Logger),
                 new ChangePasswordAction(Logger, containerSource),
                 new ReadActivityLogAction(containerSource, activityLog, localizer, Logger),
-                new SaveActivityLogAction(activityLog, new FileStreamProvider(), localizer, Logger),
+                new SaveActivityLogAction(activityLog, fileStreams, localizer, Logger),
                 new GetFunctionCatalogAction(catalog, catalogSettings, Logger),
                 new NewFileAction(containerReceiver, containerProvider, Logger),
                 new LoadProjectFileHandler(projectFiles, containerVersionSource, projectTranslator, catalog, deviceInfos,
@@ -99,7 +102,7 @@ namespace WebHost
                 new ToolVersionDialogHandler(containerSource, containerVersionSource, Logger),
                 new BinaryVersionDialogHandler(containerSource, containerReceiver, Logger),
                 new GetDriveInfoForCommissioningReportHandler(deviceInfos, containerSource, projectTranslator,
-                    new SafetyFunctionStateHandler(Logger), Logger),
+                    driveCapabilities, Logger),
             };
             Dispatcher = new ActionDispatcher(new ActionRegistry(handlers), serializer, new ThreadRunnerFactory(), Logger);
             // Answers that come before the page registers its own handler are only logged.
