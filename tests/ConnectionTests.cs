@@ -74,12 +74,7 @@ namespace Tests
         public void DriveWithoutSafetyBoardIsRefused()
         {
             var log = new FileLogger(System.IO.Path.GetTempFileName());
-            var action = new ConnectToDriveAction(log, new ContainerSource(new NoSafetyProvider(), log), new CommunicationSettings());
-            object answer = null;
-            action.Dispatch(new Utils.Core.ServiceFacade.Payload.NativeCallInputHeader(),
-                new Safe.Adapter.ServiceInteraction.Payload.ConnectToDrive.ConnectToDriveRequest { Datalink = "serial", PortOrIp = "COM1" },
-                (header, status, response) => answer = response);
-            Assert.Contains("ERROR.CONNECT_NO_SAFETY_SUPPORT", Newtonsoft.Json.JsonConvert.SerializeObject(answer));
+            Assert.Contains("ERROR.CONNECT_NO_SAFETY_SUPPORT", Connect(new NoSafetyProvider(), log, "COM1", 0));
         }
 
         [Fact]
@@ -91,12 +86,18 @@ namespace Tests
             listener.Stop();
             var log = new FileLogger(System.IO.Path.GetTempFileName());
             var provider = new Safety.Configuration.DeviceManager(null, new DeviceInfoSet(), new Safety.Configuration.ContainerTrace(log), log);
+            Assert.Contains("ERROR.CONNECT_TO_DRIVE", Connect(provider, log, "127.0.0.1", port));
+        }
+
+        /// <summary>Asks connectToDrive over the "serial" fieldbus of the given provider; returns the answer's JSON.</summary>
+        private static string Connect(IDeviceProvider provider, FileLogger log, string portOrIp, int baudRate)
+        {
             var action = new ConnectToDriveAction(log, new ContainerSource(provider, log), new CommunicationSettings());
             object answer = null;
             action.Dispatch(new Utils.Core.ServiceFacade.Payload.NativeCallInputHeader(),
-                new Safe.Adapter.ServiceInteraction.Payload.ConnectToDrive.ConnectToDriveRequest { Datalink = "serial", PortOrIp = "127.0.0.1", BaudRate = port },
+                new Safe.Adapter.ServiceInteraction.Payload.ConnectToDrive.ConnectToDriveRequest { Datalink = "serial", PortOrIp = portOrIp, BaudRate = baudRate },
                 (header, status, response) => answer = response);
-            Assert.Contains("ERROR.CONNECT_TO_DRIVE", Newtonsoft.Json.JsonConvert.SerializeObject(answer));
+            return Newtonsoft.Json.JsonConvert.SerializeObject(answer);
         }
 
         [Fact]
