@@ -48,7 +48,7 @@ namespace Tests
         }
 
         [Fact]
-        public void HeaderThatDoesNotParseGets500AndUnknownActionNoAnswer()
+        public void HeaderThatDoesNotParseOrIsEmptyGets500AndUnknownActionNoAnswer()
         {
             using (var requests = new Requests())
             {
@@ -56,6 +56,11 @@ namespace Tests
                 var answer = requests.Next();
                 Assert.Null(answer.Item1);
                 Assert.Equal(HttpStatusCode.InternalServerError, answer.Item2);
+
+                requests.Submit("getUserSettings", header: "");
+                Assert.Equal(HttpStatusCode.InternalServerError, requests.Next().Item2);
+                requests.Submit("getUserSettings");
+                Assert.Equal(HttpStatusCode.OK, requests.Next().Item2);
 
                 requests.Submit("noSuchAction");
                 Assert.Null(requests.Next(3));

@@ -225,9 +225,10 @@ namespace ActionBus
                 NativeCallInputHeader header = null;
                 try
                 {
-                    // If header parsing fails, header stays null and the error callback below
-                    // receives a null header.
-                    header = _serializer.Deserialize(headerJson, typeof(NativeCallInputHeader)) as NativeCallInputHeader;
+                    // If header parsing fails, or the header is empty or null, header stays null
+                    // and the error callback below receives a null header.
+                    header = _serializer.Deserialize(headerJson, typeof(NativeCallInputHeader)) as NativeCallInputHeader
+                        ?? throw new ArgumentException("The header is empty.", nameof(headerJson));
                     var payload = _serializer.Deserialize(payloadJson ?? string.Empty, handler.ContractType);
 
                     // The limit applies only after both parses succeed; the Count check and
