@@ -36,6 +36,10 @@ namespace Tests
 
                 Assert.Equal("DRIVE.STATUS.CONNECTING", Status(requests.Ask("driveOnlineStatus").Item3));
                 Assert.Contains("\"driveName\":\"DummyDevice0\"", requests.Ok("driveOnlineStatus"));
+                var statuses = new HashSet<string>();
+                for (var poll = 0; poll < 30 && statuses.Count < 2; poll++)
+                    statuses.Add(Status(requests.Ok("driveOnlineStatus")));
+                Assert.Equal(2, statuses.Count);
                 Assert.Contains("\"connectionType\":\"serial\",\"ipAddress\":\"\",\"port\":\"COM1\",\"baudRate\":9600",
                     requests.Ok("getCommunicationParameters"));
                 Assert.Contains("Safety option board:6.", requests.Ok("aboutDialog"));

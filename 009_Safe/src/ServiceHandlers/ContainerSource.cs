@@ -41,8 +41,20 @@ namespace ServiceHandlers
 
         public DriveConnection LatestProject { get { return _drive; } }
 
-        /// <summary>The status last read by RequestOnlineStatusUpdate; null until then.</summary>
-        public OnlineStatus CurrentOnlineStatus { get; private set; }
+        private OnlineStatus _onlineStatus;
+
+        /// <summary>
+        /// Null until RequestOnlineStatusUpdate has read a status; from then on, while the drive
+        /// stays connected, each read answers the status the drive reports at that moment.
+        /// </summary>
+        public OnlineStatus CurrentOnlineStatus
+        {
+            get
+            {
+                if (_onlineStatus != null) RequestOnlineStatusUpdate();
+                return _onlineStatus;
+            }
+        }
 
         /// <summary>Opens the drive on a serial port, e.g. "COM1".</summary>
         public bool Connect(string ip, int port, out ConnectResult result)
@@ -87,7 +99,7 @@ namespace ServiceHandlers
                 _provider.ReleaseDevice(_drive.Device);
                 _drive = null;
             }
-            CurrentOnlineStatus = null;
+            _onlineStatus = null;
         }
 
         public void Disconnect()
@@ -95,11 +107,11 @@ namespace ServiceHandlers
             Close();
         }
 
-        /// <summary>Reads the connected drive's online status into CurrentOnlineStatus.</summary>
+        /// <summary>Reads the connected drive's online status.</summary>
         public void RequestOnlineStatusUpdate()
         {
             var drive = _drive;
-            CurrentOnlineStatus = drive == null ? null : new OnlineStatus
+            _onlineStatus = drive == null ? null : new OnlineStatus
             {
                 DriveOnline = drive.Device.IsOnline,
                 AntriebsName = drive.Device.DeviceName,
@@ -110,6 +122,7 @@ namespace ServiceHandlers
         private static DriveStatus ToDriveStatus(StatusFlags flags)
         {
             if ((flags & StatusFlags.FaultsPresent) != 0) return DriveStatus.ActiveFault;
+            if ((flags & StatusFlags.Alarm) != 0) return DriveStatus.ActiveAlarm;
             if ((flags & StatusFlags.SafeMode) != 0) return DriveStatus.MotorRunning;
             if ((flags & StatusFlags.NoFaults) != 0) return DriveStatus.Ready;
             return DriveStatus.NotReady;
