@@ -93,7 +93,7 @@ namespace Tests
                     Assert.Contains("ERROR.NO_CONNECTION", answer.Item3);
                 }
                 Assert.Contains("ERROR.READ_MONITORDATA_FAILED", requests.Ask("getMonitoringData").Item3);
-                Assert.Contains("ERROR.SAVEACTIVITYLOG_FAILED", requests.Ask("saveActivityLog", new { filePath = "/tmp/x.csv" }).Item3);
+                Assert.Contains("ERROR.SAVEACTIVITYLOG_FAILED", requests.Ask("saveActivityLog", new { filePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "x.csv") }).Item3);
             }
         }
     }

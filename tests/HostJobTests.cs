@@ -1,4 +1,7 @@
+using System.IO;
+using System.IO.Ports;
 using System.Net;
+using Newtonsoft.Json;
 using Xunit;
 
 namespace Tests
@@ -18,13 +21,14 @@ namespace Tests
         [Fact]
         public void DefaultSaveDirectoryAndStartupFileAndSerialPorts()
         {
-            using (var requests = new Requests("/tmp/started.safe"))
+            var startedWith = Path.Combine(Path.GetTempPath(), "started.safe");
+            using (var requests = new Requests(startedWith))
             {
                 Assert.Contains("\"safe\"", requests.Ask("defaultSaveDirectory").Item3);
-                Assert.Contains("/tmp/started.safe", requests.Ask("startupFromFile").Item3);
+                Assert.Contains(JsonConvert.SerializeObject(startedWith), requests.Ask("startupFromFile").Item3);
                 var ports = requests.Ask("getAvailableSerialPorts");
                 Assert.Equal(HttpStatusCode.OK, ports.Item2);
-                Assert.StartsWith("[", ports.Item3);
+                Assert.Equal(JsonConvert.SerializeObject(SerialPort.GetPortNames()), ports.Item3);
             }
         }
     }

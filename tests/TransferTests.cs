@@ -78,6 +78,13 @@ namespace Tests
                 Assert.Contains("MODALS.UPDATE_VSE_SUGGESTION", requests.Ok("displayIncompatibleVersionInfoDialog"));
                 requests.Ok("connectToDrive", new { fieldbus = "serial", portOrIp = "COM1", baudRate = 9600 });
                 Assert.Contains("\"displayDialog\":false", requests.Ok("displayIncompatibleVersionInfoDialog"));
+
+                // The drive's containers carry version 0.000, older than its board's major version 6.
+                requests.Ok("downloadProject");
+                var binary = requests.Ok("displayIncompatibleBinaryVersionInfoDialog");
+                Assert.Contains("\"displayDialog\":true", binary);
+                Assert.Contains("0.000", binary);
+                Assert.Contains("MODALS.RECREATE_PARAMETER_FILE_SUGGESTION", binary);
             }
         }
 

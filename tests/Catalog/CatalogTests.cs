@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Configuration;
 using System.Linq;
-using System.Net;
 using App.Background;
 using App.Configuration;
 using App.SafetyConfig;
 using App.Settings;
+using Newtonsoft.Json;
 using Safe.Adapter.ServiceInteraction.Payload.GetFunctionCatalog;
 using Safe.Core;
 using Safe.Core.Container;
@@ -21,15 +21,16 @@ namespace Tests
         private static readonly ParameterCatalog Catalog =
             new ParameterCatalog(new DateTimeConverter(), new InvalidFileNameCharsProvider());
 
+        /// <summary>Asks getFunctionCatalog of the program started with these settings in its settings file.</summary>
         private static GetFunctionCatalogResponse AskCatalog(PlausibilityOptions settings)
         {
-            var action = new GetFunctionCatalogAction(Catalog, settings,
-                new FileLogger(Path.Combine(Path.GetTempPath(), "catalog-tests.log")));
-            HttpStatusCode status = 0;
-            object answer = null;
-            action.Dispatch<GetFunctionCatalogRequest>(null, new GetFunctionCatalogRequest(), (h, s, a) => { status = s; answer = a; });
-            Assert.Equal(HttpStatusCode.OK, status);
-            return (GetFunctionCatalogResponse)answer;
+            var config = ConfigurationManager.OpenExeConfiguration(typeof(CompositionRoot).Assembly.Location);
+            config.AppSettings.Settings["DisablePlausibilityCheck"].Value = settings.DisablePlausibilityCheck.ToString();
+            config.AppSettings.Settings["DisableLocalizedPlausibilityCheckErrorMessages"].Value =
+                settings.DisableLocalizedPlausibilityCheckErrorMessages.ToString();
+            config.Save();
+            using (var requests = new Requests())
+                return JsonConvert.DeserializeObject<GetFunctionCatalogResponse>(requests.Ok("getFunctionCatalog"));
         }
 
         private static IFunctionParameter Parameter(SafetyFunctionId function, SafetyParameterId parameter)

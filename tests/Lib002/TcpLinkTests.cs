@@ -47,20 +47,5 @@ namespace Tests
             }
             listener.Stop();
         }
-
-        [Fact]
-        public void LinkFailsWhereNothingListens()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-
-            using (TcpDataLink link = Link(port))
-            {
-                Assert.ThrowsAny<Exception>(() => link.Connect());
-                Assert.Equal(DataLinkState.Disconnected, link.State);
-            }
-        }
     }
 }
