@@ -19,11 +19,11 @@ namespace Safety.Configuration
             set { container.Sfunc.OutputConfig.Group3 = value; }
         }
 
+        public override int Count { get { throw new System.NotSupportedException(); } }
+
         /// <summary>
         /// Zero clears every flag of this group only; the other three groups keep their values.
         /// </summary>
-        public override int Count { get { throw new System.NotSupportedException(); } }
-
         public override void Clear()
         {
             container.Sfunc.OutputConfig.Group3 = 0;

@@ -11,7 +11,7 @@ namespace App {
 		public int[] ExtendedLimits;
 		
 		/// <summary>
-		/// Extended arrays are sized from ExtendedCount but filled over ExtendedEntries.Length, so
+		/// Extended arrays are sized from EntryCount but filled over EntryValues.Length, so
 		/// these two must agree when HasExtended is true.
 		/// </summary>
 		public ChannelTable(PacketHeader3 srt) {
@@ -30,7 +30,7 @@ namespace App {
 				int bitvalue = (1 << i);
 				bool isActive = ((srt.Extension & bitvalue) == bitvalue);
 				Flags[i] = (isActive) ? 1 : 0;
-				// Payload must hold at least as many items as Entries.
+				// Payload must hold at least as many items as Counters.
 				Limits[i] = srt.Payload[i];
 			}
 			

@@ -304,8 +304,8 @@ public class DataloggerDevice : ProtocolCommandBase , IDataloggerObject
 		// For NXLong the sample area starts at the beginning of data; otherwise it starts at
 		// Checksum, taken relative to Offset.
 		var odtEntryOffset = type == DataloggerType.NXLong ? dimStart : header.Checksum - header.Offset;
-		// Holds one type code per variable: 8 from Payload, then ExtendedLength more from
-		// ExtendedPayload. A code of zero marks an unused slot.
+		// Holds one type code per variable: 8 from Payload, then EntryCount more from
+		// EntryTypes. A code of zero marks an unused slot.
 		var lastPId = new byte[8 + header.EntryCount];
 
 		int i;
