@@ -46,7 +46,7 @@ namespace Safe.Core
         SafeMaximumSpeed = Sms,
         SafeSpeedRange = Ssr,
         SafeAccelerationRange = Sar,
-        // Names that no evidence ties to an entry above (Configuration is the catalog's).
+        // Names with values of their own, after Unknown (Configuration is the catalog's).
         Configuration = 16,
         SFC = 17,
         SLA = 18,

@@ -230,8 +230,8 @@ namespace Safe.Core
         Group7 = MetadataTimestamp,
         Group12 = SystemConfigurationListFieldbusType,
         Group25 = ConfigurationParameterSupportedEncoder,
-        // Names the catalog (008) uses that no evidence ties to an entry above; they get values of their own,
-        // so no setting reads or writes a container field through them.
+        // Names the catalog (008) uses, with values of their own after the entries above, so no setting
+        // reads or writes a container field through them.
         ManualAcknowledgeEnabled = 190,
         EncoderResolution = 191,
         Ss1Delay = 192,

@@ -9,7 +9,7 @@ namespace Safe.Core.Container
         Profibus,
         Profinet,
         EtherCat,
-        // Names that no evidence ties to a value above.
+        // Names with values of their own, after the fieldbuses above.
         ModbusTcpSlave = 4,
         Profisafe1Port = 5,
     }

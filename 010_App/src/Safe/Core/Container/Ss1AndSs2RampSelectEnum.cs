@@ -12,7 +12,7 @@ namespace Safe.Core.Container
         Din4,
         Ramp1,
         Ramp2,
-        // Names that no evidence ties to a value above.
+        // Names with values of their own, after the selections above.
         Both = 7,
         SLS_S_NONLINEAR = 8,
     }

@@ -45,7 +45,7 @@ namespace Safe.Core.Container
         /// 145 is SinCos (1), ProximitySwitch1 (16) and TerminationResistor (128).
         /// </summary>
         SinCosAndProximitySwitch1WithTermination = 145,
-        // Names that no evidence ties to a value above.
+        // Names with values of their own, from 1000, so none equals an option above.
         Encoder1 = 1000,
         INCREMENTAL_ENCODER1_1 = 1001,
         INCREMENTAL_ENCODER2_1 = 1002,

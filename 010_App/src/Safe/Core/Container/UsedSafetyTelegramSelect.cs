@@ -10,7 +10,7 @@ namespace Safe.Core.Container
         Value58000 = 58000,
         // No telegram: the value of a new container.
         None = 0,
-        // Names that no evidence ties to a value above.
+        // Names with values of their own, apart from the telegram numbers above.
         Cip = 1,
         RedundantDigital = 2,
     }
