@@ -38,8 +38,8 @@ namespace App {
             switch (count) {
                 case 4:
                 case 8:
-                    if (bigEndian) {
-                        // Big-endian conversion.
+                    if (!bigEndian) {
+                        // Little-endian conversion.
                         ByteRangeUtil.ReverseRange(0, count / 2 - 1, buffer);
                         ByteRangeUtil.ReverseRange(count / 2, count - 1, buffer);
                     }
