@@ -65,7 +65,7 @@ internal static class TalsatorInfoReader {
         // the first missing number, so a gap hides all later entries.
         for (int i=1;
 i < 10; i++) {
-            string application = ini.GetString("Application{0}", string.Format("Application{0}", i), null);
+            string application = ini.GetString("Applications", string.Format("Application{0}", i), null);
             if (application == null) {
                 break;
             }
@@ -94,7 +94,7 @@ i < 10; i++) {
         // the Target line.
         info.ApplicationDriveType = ini.GetString(selected, "AppId", null);
         info.ApplicationFwId = ini.GetString(selected, "FW_ID", null);
-        info.FileName = ini.GetString(selected, string.Format("Application{0}", ""), null);
+        info.FileName = selected;
         return info;
     }
     /// <summary>
