@@ -11,8 +11,8 @@ namespace App
         public const Int32 FlagHidden = 16;
         public const Int32 FlagSystem = 8;
         public const Int32 FlagArchive = 128;
-        public const Int32 FlagVirtual = 128;
-        public const Int32 FlagTemporary = 8;
+        public const Int32 FlagVirtual = 64;
+        public const Int32 FlagTemporary = 2;
         public const Int32 FlagLocked = 4;
     }
 }
