@@ -503,7 +503,7 @@ namespace App
 
             byte[] mask;
             bool isValid = this.m_safetyObject.ReadActivityLogMask(this.SlaveAddress, out mask, out error);
-            return new ServiceResult2<IActivityLogMask> { Ok = true, Value = new ActivityLogMask(mask, 0, false) };
+            return new ServiceResult2<IActivityLogMask> { Ok = isValid, Value = mask == null ? null : new ActivityLogMask(mask, 0, false), Error = ServiceErrorMapper2.MapServiceError(error), ErrorCode = error };
         }
 
         public IServiceReturn<IActivityLogMask> WriteActivityLogMask(IActivityLogMask newMask)
@@ -516,7 +516,7 @@ namespace App
 
             byte[] mask;
             bool wasValid = this.m_safetyObject.WriteActivityLogMask(this.SlaveAddress, newMask.Values, out mask, out error);
-            return new ServiceResult2<IActivityLogMask> { Ok = true, Value = new ActivityLogMask(mask, 0, false) };
+            return new ServiceResult2<IActivityLogMask> { Ok = wasValid, Value = mask == null ? null : new ActivityLogMask(mask, 0, false), Error = ServiceErrorMapper2.MapServiceError(error), ErrorCode = error };
         }
 
         private ServiceResult2<IConfigurationDataContainer> StopRunMode()

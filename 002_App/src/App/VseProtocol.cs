@@ -908,11 +908,8 @@ namespace App
         public bool ReadActivityLogMask(byte handle,
             out byte[] input, out short status)
         {
-            SendRecvMessage(CmdReadActivityLogMask, handle, Direction.ToControl, (short)CommandCode.ActivityLogMaskRead,
+            return SendRecvMessage(CmdReadActivityLogMask, handle, Direction.ToControl, (short)CommandCode.ActivityLogMaskRead,
                 AccessMode.Read, out status, out input);
-            // The outcome of the exchange is reported only through status and input, not through
-            // the return value.
-            return true;
         }
 
         /// <summary>
@@ -943,10 +940,7 @@ namespace App
             // write, and the mask bytes follow.
             bool result = SendRecvMessage(CmdWriteActivityLogMask, handle, Direction.ToControl, (short)CommandCode.ActivityLogMaskWrite,
                 AccessMode.Write, out status, out input, output);
-
-            // The outcome of the exchange is reported only through status and input, not through
-            // the return value.
-            return true;
+            return result;
         }
     }
 }
