@@ -342,6 +342,7 @@ namespace App {
                                 segmentSizes.RemoveAt(0);
                                 segmentData.RemoveAt(0);
                                 rowNumber = 1;
+                                firstSegmentLength = 0;
                             }
                             else {
                                 // A column can only continue into a later request when it was the
