@@ -94,8 +94,8 @@ namespace App
             if (!_adapterInstances.ContainsKey(port.DriverId))
             {
                 CanDriverNodes monitorInfo = new CanDriverNodes(port.DriverId, new CanDeviceSession(logger, _canDriver.OpenChannel(logger)));
-                // If Connect fails the session is not stored, and the lookup below then throws
-                // KeyNotFoundException.
+                // Connect never returns false: on failure it disposes the session and throws, so
+                // nothing is stored.
                 if (monitorInfo.MonitorBusInstance.Connect(baudRate, port))
                 {
                     _adapterInstances.Add(port.DriverId, monitorInfo);
@@ -117,8 +117,9 @@ namespace App
             CanDeviceSession monitorInstance = GetMonitorBusInstance(port, canNodeId);
 
             // Count includes the node just added, so more than 1 means other nodes already share
-            // the handle and the rate must stay the same.
-            if (_adapterInstances[port.DriverId][port.Handle].Count > 1)
+            // the handle; more than one handle means other nodes share the session. Then the rate
+            // must stay the same.
+            if (_adapterInstances[port.DriverId].HandleCount > 1 || _adapterInstances[port.DriverId][port.Handle].Count > 1)
             {
                 if (monitorInstance.BitRate != baudRate)
                     throw new InvalidOperationException("BaudRate of request different from baudrate of other request on port.");
@@ -126,7 +127,7 @@ namespace App
                 else
                     return;
             }
-			// Only the first node on a handle may change the bus rate.
+			// Only the first node on a driver may change the bus rate.
 			monitorInstance.ApplyBitRate(baudRate);
         }
 
@@ -241,6 +242,7 @@ namespace App
                 var items = monitorInstance.FindNodes();
                 l_canDevices = monitorInstance.ReadNodeIds(port, timeout, logger);
             }
+            monitorInstance.Dispose();
             // Returns null, not an empty list, when the connection fails.
             return l_canDevices;
         }
