@@ -164,6 +164,7 @@ namespace App
             ICanAdapter described_dev = canAdapter;
 
             int cmd_Id = canAdapter.DriverId;
+            selset_baudrate(cmd_Id);
 
             string user_id = CanBoardConfig.BuildBoardInfoFile(described_dev, cmd_Id.ToString(), 50u);
             string traffic_type_id = CanBoardConfig.BuildHandleFile(described_dev, cmd_Id.ToString());
@@ -217,6 +218,10 @@ namespace App
             // The first device found replaces the adapter passed to Connect, and the later
             // registration uses its name and handle.
             m_adapter = devices[0];
+            if (!selset_baudrate(m_adapter.DriverId))
+            {
+                return false;
+            }
 
             if(!RegisterNode(CanBoardConfig.BuildBoardInfoFile(m_adapter, m_adapter.DriverId.ToString(), 50u), m_adapter.Name))
             {
