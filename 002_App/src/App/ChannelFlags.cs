@@ -11,7 +11,7 @@ namespace App
         Read = 1,
         Write = 1 << 1,
         Execute = 1 << 2,
-        ReadWrite = 6,
+        ReadWrite = Read | Write,
         All = 1 << 3,
     }
 }
