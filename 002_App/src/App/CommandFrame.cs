@@ -34,9 +34,9 @@ namespace App
 			// The length is cast to a byte, so data longer than 255 bytes gives a wrong length
 			// byte and copies only the first length-mod-256 bytes. Null data gives length 0.
 			byte b = (byte)((Data != null) ? Data.Length : 0);
-			// Padding adds length % 4 zero bytes. For example, 5 data bytes give 4+5+1+2 = 12
-			// bytes.
-			byte[] array = (m_padded ? new byte[4 + b + b % 4 + 2] : new byte[4 + b + 2]);
+			// Padding adds zero bytes until the data length is a multiple of four. For example,
+			// 5 data bytes give 4+5+3+2 = 14 bytes.
+			byte[] array = (m_padded ? new byte[4 + b + (4 - b % 4) % 4 + 2] : new byte[4 + b + 2]);
 			array[num++] = Type;
 			array[num++] = (byte)(Command >> 8);
 			array[num++] = (byte)Command;
@@ -48,7 +48,7 @@ namespace App
 
 			if (m_padded)
 			{
-				for (int j = 0; j < b % 4; j++)
+				for (int j = 0; j < (4 - b % 4) % 4; j++)
 				{
 					array[num++] = 0;
 				}
