@@ -350,6 +350,9 @@ namespace App
                     ret = ret.Insert(currentPosition, current);
                     currentFormats.Clear();
                     composeString = false;
+                    // The closing '%' ends the field and is not copied.
+                    if (chr == '%')
+                        continue;
                 }
 
                 switch (chr)
@@ -374,8 +377,8 @@ namespace App
                         }
                         break;
                     case '%':
-                        // The closing '%' is copied into the output, because it reaches the append
-                        // at the end of the loop.
+                        // A '%' that closes a field without operands, as in "%%", is copied into
+                        // the output.
                         composeString = !composeString;
                         if (composeString)
                         {
