@@ -70,9 +70,11 @@ namespace App
 				case 12:
 				case 53:
 					// Type codes 12 and 53 hold 6 bytes. They are widened into a zeroed 8-byte
-					// buffer before the 64-bit read, so the top two bytes of the buffer stay zero.
+					// buffer before the 64-bit read, so the two high-order bytes stay zero. The flag
+					// goes to EndianBitConverter as its little-endian flag, so false (high byte
+					// first) puts the six bytes at the end of the buffer.
 					var longBuf = new byte [ 8 ];
-					Buffer.BlockCopy ( buffer, currentOffset, longBuf, 0, 6 );
+					Buffer.BlockCopy ( buffer, currentOffset, longBuf, isBigEndian ? 0 : 2, 6 );
 					return EndianBitConverter.ReadUInt64 ( longBuf, 0, isBigEndian );
 				default:
 					throw new NotImplementedException ( $"Unknown PLC type [{ioType}]" );
@@ -159,13 +161,15 @@ namespace App
 					}
 					return EndianBitConverter.GetBytes ( Convert.ToString(value, CultureInfo.InvariantCulture), false );
 				case 7:
+				case 13:
 				case 35:
 				case 52:
 				case 54:
 					return EndianBitConverter.GetBytes ( Convert.ToUInt32(value, CultureInfo.InvariantCulture), isBigEndian );
 				case 12:
 				case 53:
-					return EndianBitConverter.GetBytes ( Convert.ToUInt64(value, CultureInfo.InvariantCulture), isBigEndian );
+					var longBytes = EndianBitConverter.GetBytes ( Convert.ToUInt64(value, CultureInfo.InvariantCulture), isBigEndian );
+					return isBigEndian ? longBytes.Take ( 6 ).ToArray ( ) : longBytes.Skip ( 2 ).ToArray ( );
 				default:
 					throw new NotImplementedException ( $"Unknown PLC type [{ioType}]" );
 			}
