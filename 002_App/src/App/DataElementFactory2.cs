@@ -302,8 +302,8 @@ namespace App
 
             var dataTable = dataTableService.GetCachedTable(screenReference);
             if (dataTable == null || !dataTable.Columns.Contains("Data")) return 0;
-            // This assumes the row exists. A screen reference row past the end of the table would
-            // throw here, because only the table and column are checked.
+            // A screen reference row past the end of the table has no type, so it gives 0.
+            if (dataTable.Rows.Count < screenReference.Row) return 0;
             return ushort.Parse(dataTable.Rows[screenReference.Row - 1]["Data"].ToString());
         }
 
