@@ -33,7 +33,7 @@ namespace App
 			// cast to ushort.
 			ushort num2 = (ushort)Data.Length;
 			// For example, 6 data bytes padded give 8+6+2+2 = 18 bytes.
-			byte[] array = (m_padded ? new byte[8 + num2 + num2 % 4 + 2] : new byte[8 + num2 + 2]);
+			byte[] array = (m_padded ? new byte[8 + num2 + (4 - num2 % 4) % 4 + 2] : new byte[8 + num2 + 2]);
 			array[num++] = Type;
 			array[num++] = BlockNumber;
 			array[num++] = (byte)(DataAddress >> 24);
@@ -49,7 +49,7 @@ namespace App
 
 			if (m_padded)
 			{
-				for (int j = 0; j < num2 % 4; j++)
+				for (int j = 0; j < (4 - num2 % 4) % 4; j++)
 				{
 					array[num++] = 0;
 				}
