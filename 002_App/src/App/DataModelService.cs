@@ -79,8 +79,9 @@ namespace App
             }
             finally
             {
-                // close the db
-                db.Dispose();
+                // close an archive db; the shared connection stays open
+                if (db != _dbConnection)
+                    db.Dispose();
             }
 
         }
@@ -118,9 +119,10 @@ namespace App
             if (progress != null)
                 progress(Phase.DatabaseComponent, 7, 7);
             IDataTable productDescription = db.GetDataTable("ProductDescription", null);
-            // All tables are read before the connection is released. The remaining work uses only
+            // All tables are read before an archive connection is released. The remaining work uses only
             // the in-memory tables and embedded resources.
-            db.Dispose();
+            if (db != _dbConnection)
+                db.Dispose();
 
             IDataSet optionDataSet = new TableFile(EmbeddedResources.GetResourceStream(("GARDEZO.Core/Drive/Data/Embedded/Drive/OptionMenu.zip")));
             IDataSet standardDataSet = new TableFile(EmbeddedResources.GetResourceStream(("GARDEZO.Core/Drive/Data/Embedded/Drive/StandardMenu.zip")));
