@@ -135,8 +135,8 @@ namespace App
 
                 try
                 {
-                    // KeepAlive is off while the poll runs. If the poll throws, it is not turned
-                    // back on here, so polling stays off until KeepAlive is set again.
+                    // KeepAlive is off while the poll runs. If the poll throws, it is turned back
+                    // on after the error is logged, so polling resumes at the next interval.
                     KeepAlive = false;
                     _PollSinceLastCheck = 0;
 
@@ -154,6 +154,7 @@ namespace App
                 catch (Exception ex)
                 {
                     logger.ErrorWithFormat(Resource.DataloggerV1Datalogger11serialnumberconnectionwithhandleisalive, _DataloggerNumber, _OpenConnectionHandle, ex.ToString());
+                    KeepAlive = true;
                 }
             }
             finally
@@ -536,14 +537,15 @@ namespace App
 
 
                             // Metadata is fetched even when the data download failed. The method's
-                            // result then reflects only the metadata read.
+                            // result reflects both the data download and the metadata read.
                             string metaFile = System.IO.Path.Combine(fileName.Replace(Path.GetFileName(fileName), ""), string.Format(Resource.V300datalogger11serialnumber04d_log_metadata, id));
                             byte[] metaData2;
-                            ret = _FileSystemService.GetFile(metaFile, out metaData2);
-                            if (ret)
+                            bool metaRet = _FileSystemService.GetFile(metaFile, out metaData2);
+                            if (metaRet)
                             {
                                 metaData = new DataloggerMetaData(new MemoryStream(metaData2), logger);
                             }
+                            ret = ret && metaRet;
 
                             // Created whenever the settings were read. Signals or metadata may be
                             // null here if their downloads failed.
@@ -562,13 +564,19 @@ namespace App
         }
 
         /// <summary>
-        /// Takes the single character five positions from the end, which is the digit just before a
-        /// four-character extension. For example, "log_7.dat" gives 7. Only one digit is read, and
-        /// Byte.Parse throws if that character is not a digit.
+        /// Takes the run of digits just before a four-character extension. For example,
+        /// "log_7.dat" gives 7 and "log_12.dat" gives 12. Byte.Parse throws if the character
+        /// just before the extension is not a digit.
         /// </summary>
         protected byte GetFileIndex(string path)
         {
-            return Byte.Parse(path.Substring(path.Length - 5, 1));
+            int end = path.Length - 4;
+            int start = end - 1;
+            while (start > 0 && char.IsDigit(path[start - 1]))
+            {
+                start--;
+            }
+            return Byte.Parse(path.Substring(start, end - start));
         }
 
         protected bool GetDataFileInfo(out IDataloggerDataFileInfo info)
