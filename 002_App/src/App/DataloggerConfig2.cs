@@ -48,7 +48,7 @@ namespace App
             set
             {
                 if (dataloggerType == DataloggerType.NXLong)
-                    Buffer.BlockCopy(EndianBitConverter.GetBytes(value, isEncoded), 0, payload, offset + 0x3B, 2); 
+                    Buffer.BlockCopy(EndianBitConverter.GetBytes(value, isEncoded), 0, payload, offset + 0x3B, 1); 
             }
         }
 
