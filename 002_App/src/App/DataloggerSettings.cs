@@ -150,10 +150,14 @@ namespace App {
 
         public byte[] InNativeFormat {
             get {
-                byte[] data = new byte[this.RecordLength];
+                int extraBlocks = (int)Math.Ceiling(((double)(this.Signals.Count - 8) / (double)8));
+                uint recordLength = this.RecordLength > 64 && this.Type == DataloggerType.NXDefault
+                    ? Math.Max(this.RecordLength, (uint)(64 + SignalBlockSize * Math.Max(1, extraBlocks)))
+                    : this.RecordLength;
+                byte[] data = new byte[recordLength];
                 // The first 4 bytes carry the record length, which also sizes the buffer, so all
                 // writes below must fall inside RecordLength.
-                Buffer.BlockCopy(EndianBitConverter.GetBytes(this.RecordLength, false), 0, data, 0, 4);
+                Buffer.BlockCopy(EndianBitConverter.GetBytes(recordLength, false), 0, data, 0, 4);
 
                 ushort flags = 0;
 
@@ -182,7 +186,7 @@ namespace App {
 
                 // Second block
                 if (this.RecordLength > 64 && this.Type == DataloggerType.NXDefault) {
-                    Buffer.BlockCopy(EndianBitConverter.GetBytes(((short)8), false), 0, data, 64, 2);
+                    Buffer.BlockCopy(EndianBitConverter.GetBytes(((short)(8 * Math.Max(1, extraBlocks))), false), 0, data, 64, 2);
                     // Number of extra blocks is ceil((count - 8) / 8), so 12 signals give 1 block
                     // and 17 give 2. With eight or fewer signals the value is 0 or negative and no
                     // block is written.
