@@ -54,6 +54,8 @@ namespace App {
         /// and later ticks return early.
         /// </summary>
         private bool keepAlive;
+        private readonly object keepAliveLock = new object();
+        private int keepAliveVersion;
         public DdcpDriveDevice(
             GARDEZO.Core.Transport.DDCP.Control.IDDCPDriveControlService driveControlService,
             GARDEZO.Core.Variable.IVariableValueService variableValueService,
@@ -128,13 +130,28 @@ namespace App {
             {
                 // Cleared before the call and set again only after it, so an exception keeps ticks
                 // disabled until KeepAlive is set again.
-                this.keepAlive = false;
+                int version;
+                lock (this.keepAliveLock)
+                {
+                    if (!this.keepAlive)
+                    {
+                        return;
+                    }
+                    this.keepAlive = false;
+                    version = this.keepAliveVersion;
+                }
                 if (this.statusUpdated != null)
                 {
                     this.statusUpdated.Invoke(this.GetStatus());
                 }
                 
-                this.keepAlive = true;
+                lock (this.keepAliveLock)
+                {
+                    if (this.keepAliveVersion == version)
+                    {
+                        this.keepAlive = true;
+                    }
+                }
             }
             catch (System.Exception a)
             {
@@ -180,7 +197,11 @@ namespace App {
             }
             set
             {
-                this.keepAlive = value;
+                lock (this.keepAliveLock)
+                {
+                    this.keepAlive = value;
+                    this.keepAliveVersion++;
+                }
             }
         }
 
