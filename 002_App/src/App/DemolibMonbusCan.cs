@@ -16,6 +16,8 @@ namespace App {
             private const string x64DllPath = "x64\\monbus.dll";
             private readonly ILogger logger;
             private static IntPtr dllHandle = IntPtr.Zero;
+            private static int loadCount;
+            private bool holdsDll;
 
             #region Delegates
 
@@ -91,7 +93,13 @@ namespace App {
             /// is absent instead of returning false.
             /// </summary>
             public bool IsOpen() {
-                return LoadDll();
+                bool open = LoadDll();
+                if (open && !holdsDll)
+                {
+                    holdsDll = true;
+                    loadCount++;
+                }
+                return open;
             }
 
             #region Public Methods
@@ -170,10 +178,15 @@ namespace App {
 
             public void Dispose()
             {
-                // Because the handle is static, disposing any instance unloads the library for
-                // every instance; the delegates stay assigned and would call into freed memory
-                // until the library is loaded again.
-                if (dllHandle != IntPtr.Zero)
+                // Because the handle is static, the library is unloaded only when the last instance
+                // that opened it is disposed; the delegates stay assigned and would call into freed
+                // memory until the library is loaded again.
+                if (holdsDll)
+                {
+                    holdsDll = false;
+                    loadCount--;
+                }
+                if (loadCount == 0 && dllHandle != IntPtr.Zero)
                 {
                     bool freeResult = FreeLibrary(dllHandle);
                     dllHandle = IntPtr.Zero;
@@ -210,9 +223,8 @@ namespace App {
                     throw new FileNotFoundException(string.Format("Can't find the file needed for CAN driver: {0}. File does not exists.", finalPath));
                 }
 
-                // The handle is stored before the exports are resolved, so if an export is missing
-                // this call returns false while the handle stays set, and every later call returns
-                // true without resolving the exports again.
+                // The handle is stored before the exports are resolved; if an export is missing
+                // the library is released and the handle cleared, so a later call tries again.
                 dllHandle = LoadLibrary(finalPath);
 
                 logger.DebugWithFormat("Attempting to import function from CAN DLL: {0}.", finalPath);
@@ -221,7 +233,11 @@ namespace App {
                 if (LoadFunctions(dllHandle))
                     logger.DebugWithFormat("CAN DLL successfully imported!");
                 else
+                {
+                    FreeLibrary(dllHandle);
+                    dllHandle = IntPtr.Zero;
                     return false;
+                }
 
                 return true;
             }
