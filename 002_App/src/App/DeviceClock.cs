@@ -35,8 +35,8 @@ namespace App
             _littleEndian = littleEndian;
 
             // The buffer is reversed in place, so the caller's array is changed and every later
-            // read and write on it assumes little-endian order; the same array is returned by the
-            // write methods.
+            // read and write on it assumes little-endian order; the write methods reverse it back
+            // before they return the same array.
             if ( !_littleEndian )
                 Array.Reverse( _value );
         }
@@ -55,9 +55,9 @@ namespace App
             }
             set {
                 if ( HasDays() )
-                    EndianBitConverter.WriteUInt32( _value, 2, value, _littleEndian );
+                    EndianBitConverter.WriteUInt32( _value, 2, value, true );
                 else
-                    EndianBitConverter.WriteUInt32( _value, 0, value, _littleEndian );
+                    EndianBitConverter.WriteUInt32( _value, 0, value, true );
             }
         }
 
@@ -74,7 +74,7 @@ namespace App
             }
             set {
                 if ( HasDays() )
-                    EndianBitConverter.WriteUInt16( _value, 0, value, _littleEndian );
+                    EndianBitConverter.WriteUInt16( _value, 0, value, true );
             }
         }
 
@@ -97,6 +97,8 @@ namespace App
                 MillisecondsOfDay = ( uint ) interval.TotalMilliseconds;
             }
 
+            if ( !_littleEndian )
+                Array.Reverse( _value );
             return _value;
         }
 
@@ -295,7 +297,7 @@ namespace App
             _hour = Convert.ToInt32( Math.Floor( milliseconds / 3600000.0 ) );
             // Each step subtracts the part already counted, so the remainder stays below the next
             // unit. Example: 3661001 ms gives 1 h, 1 min, 1 s and 1 ms.
-            milliseconds -= Convert.ToUInt32( _hour * 3600000 );
+            milliseconds -= Convert.ToUInt32( ( uint ) _hour * 3600000u );
 
             _minute = Convert.ToInt32( Math.Floor( ( double ) milliseconds / 60000 ) ); // вычислить минуты
             milliseconds -= Convert.ToUInt32( _minute * 60000 );
