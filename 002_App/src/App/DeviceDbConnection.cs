@@ -1285,8 +1285,8 @@ namespace App
 
             for (int file_index = 0; file_index < file_names.Count; file_index++)
             {
-                // ok is never reset to true after the first file's records run out, so this inner
-                // loop runs only for the first file and later files produce no reads.
+                // Each file reads its records from record 1 until a read fails.
+                ok = true;
                 while (ok)
                 {
                     IVfsReadRecord request = new VfsReadRecord(false)
