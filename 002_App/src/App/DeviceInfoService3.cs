@@ -28,9 +28,8 @@ namespace App {
 			this.referenceFactory = referenceFactory;
 			this.logger = logger;
 			// Every table and variable reference is built once here, so each lookup later reuses
-			// the same reference objects. FindInfos shifts the Module of the five
-			// ApplicationPackageID references in place, and that shift stays on these shared
-			// objects.
+			// the same reference objects. FindInfos shifts the Module of its own copies of the
+			// five ApplicationPackageID references, so these shared objects keep their Module.
 			controlBoardStatusTable = referenceFactory.CreateHmiMtrReference(344, 1505, 0);
 			controlBoardStickerTable = referenceFactory.CreateHmiMtrReference(338, 1501, 0);
 			controlModuleStickerTable = referenceFactory.CreateHmiMtrReference(338, 1503, 0);
@@ -281,15 +280,19 @@ namespace App {
 				info = vvs[1].GetFormattedValue();
 				values.Add(new DeviceInfoItem(DeviceInfoType.M_DescriptionNumber, info));
 			}
-			// The five ApplicationPackageID references move by descriptionNo before the batch
-			// read. These are the shared readonly instances, so each call to FindInfos adds to
-			// their Module again. For example, with a starting Module of 400 and descriptionNo 2,
-			// the first call reads Module 402 and the second reads Module 404.
-			m_ApplicationPackageID_ApplicationPackageID_Var.Module += descriptionNo;
-			m_ApplicationPackageID_ApplicationPackageName_Var.Module += descriptionNo;
-			m_ApplicationPackageID_ApplicationPackageVersion_Var.Module += descriptionNo;
-			m_ApplicationPackageID_ApplicationPackageContactInformation_Var.Module += descriptionNo;
-			m_ApplicationPackageID_ApplicationPackageDescription_Var.Module += descriptionNo;
+			// Local copies of the five ApplicationPackageID references move by descriptionNo
+			// before the batch read. For example, with a Module of 400 and descriptionNo 2, every
+			// call reads Module 402.
+			IReference appPackageIdVar = referenceFactory.CreateHmiMtrReference(400, 2, 1);
+			IReference appPackageNameVar = referenceFactory.CreateHmiMtrReference(400, 2, 2);
+			IReference appPackageVersionVar = referenceFactory.CreateHmiMtrReference(400, 2, 3);
+			IReference appPackageContactVar = referenceFactory.CreateHmiMtrReference(400, 2, 4);
+			IReference appPackageDescriptionVar = referenceFactory.CreateHmiMtrReference(400, 2, 5);
+			appPackageIdVar.Module += descriptionNo;
+			appPackageNameVar.Module += descriptionNo;
+			appPackageVersionVar.Module += descriptionNo;
+			appPackageContactVar.Module += descriptionNo;
+			appPackageDescriptionVar.Module += descriptionNo;
 			List<IReference> getList = new List<IReference>();
 			List<IMtnReference> mtnList = new List<IMtnReference> { m_Defaul_ObjectList_Parameters,
 				m_Defaul_ObjectList_Common
@@ -308,8 +311,8 @@ namespace App {
 			getList.AddRange(new IReference[] {
 				m_ApplicationName_Var, m_SWPackageId_Var,
 				m_SWPackageVersion_Var, m_SoftwarePackageName_Var, m_ApplicationPackageID_ApplicationName_Var,
-				m_SlotDPackageId_Var, m_ApplicationPackageID_ApplicationPackageID_Var, m_ApplicationPackageID_ApplicationPackageName_Var,
-				m_ApplicationPackageID_ApplicationPackageVersion_Var, m_ApplicationPackageID_ApplicationPackageContactInformation_Var, m_ApplicationPackageID_ApplicationPackageDescription_Var,
+				m_SlotDPackageId_Var, appPackageIdVar, appPackageNameVar,
+				appPackageVersionVar, appPackageContactVar, appPackageDescriptionVar,
 				m_ApplicationSoftwarePackage_ApplicationSoftwarePackageNumber_Var, m_ApplicationSoftwarePackage_ApplicationSoftwarePackageIssue_Var, m_BootVersion_Var,
 				m_BootID_Var,
 				m_EnergyCounterScale_Var, m_EnergyCounterUnit_Var, m_EnergyCounterValue_Var
@@ -419,16 +422,18 @@ namespace App {
 				values.Add(new DeviceInfoItem(DeviceInfoType.M_ControlBootID, refs[i].GetFormattedValue()));
 			}
 			i++;
-			// These are the last three requested references, in the order scale, unit, value. They
-			// are used without a null check, so a missing energy counter value would throw here.
+			// These are the last three requested references, in the order scale, unit, value. The
+			// counter value entry is added only when both the scale and the value were read.
 			var counterScale = refs[i++];
 			var counterUnit = refs[i++];
 			var counterValue = refs[i++];
-			values.Add(new DeviceInfoItem(DeviceInfoType.EnergyCounterValue, counterValue.GetFormattedValue(counterScale.GetFormattedValue())));
+			if (counterScale != null && counterValue != null) {
+				values.Add(new DeviceInfoItem(DeviceInfoType.EnergyCounterValue, counterValue.GetFormattedValue(counterScale.GetFormattedValue())));
+			}
 			foreach (IConversionPair pair in extendedVariableValueFormatterService.GetConversionPairs(m_EnergyCounterUnit_ConversionPairs)) {
 				// This comparison uses the full double, while GetInfo truncates to int first, so a
 				// non-integer unit code can match there and not here.
-				if (pair.Value == counterUnit.ValueAsDouble) {
+				if (counterUnit != null && pair.Value == counterUnit.ValueAsDouble) {
 					values.Add(new DeviceInfoItem(DeviceInfoType.EnergyCounterUnit, pair.Name));
 					break;
 				}
