@@ -126,8 +126,8 @@ namespace App
 
       public void SendWrite(GARDEZO.Core.Transport.HMI.IDeviceProtocolMessage outMessage)
       {
-         // Only the data is copied, so the object id sent is always 0.
-         var request = new DeviceProtocolMessage2(outMessage.Data);
+         // The object id and data are copied from the outgoing message.
+         var request = new DeviceProtocolMessage2(outMessage.Object, outMessage.Data);
          CheckResult(client.Exchange(request.Object, request));
       }
 
