@@ -76,7 +76,7 @@ namespace App
         {
             lock (syncRoot)
             {
-                return entries?.Values;
+                return new List<TValue>(entries.Values);
             }
         }
 
