@@ -128,7 +128,7 @@ namespace App
                     tree = new ushort[data.Length];
                     for (int i = 0; i < data.Length; i++)
                     {
-                        if ((long)parsed.Checksum + i * 2 >= data.Length)
+                        if ((long)parsed.Checksum + i * 2 + 1 >= data.Length)
                         {
                             break;
                         }
@@ -290,18 +290,21 @@ namespace App
             }
 
             int valueEnd = Array.IndexOf(block.ValueBuffer, '\0');
+            if (valueEnd < 0) valueEnd = block.ValueBuffer.Length;
             int valueRest = Array.FindIndex(block.ValueBuffer, valueEnd, c => c != '\0');
             writer.Write(EncodedStrings.DecodeString(88879));
             writer.Write(valueChars, 0, valueEnd);
             writer.Write(valueRest != -1 ? EncodedStrings.DecodeString(88892) : EncodedStrings.DecodeString(51405));
 
             int nameEnd = Array.IndexOf(block.NameBuffer, '\0');
+            if (nameEnd < 0) nameEnd = block.NameBuffer.Length;
             int nameRest = Array.FindIndex(block.NameBuffer, nameEnd, c => c != '\0');
             writer.Write(EncodedStrings.DecodeString(88975));
             writer.Write(block.NameBuffer, 0, nameEnd);
             writer.Write(nameRest != -1 ? EncodedStrings.DecodeString(88892) : EncodedStrings.DecodeString(51405));
 
             int dataEnd = Array.IndexOf(block.DataBuffer, '\0');
+            if (dataEnd < 0) dataEnd = block.DataBuffer.Length;
             int dataRest = Array.FindIndex(block.DataBuffer, dataEnd, c => c != '\0');
             writer.Write(EncodedStrings.DecodeString(88998));
             writer.Write(block.DataBuffer, 0, dataEnd);
@@ -336,9 +339,9 @@ namespace App
             if (bitStream[0] != rawData[(int)record.Capacity]
                 || offsetData[0] != rawData[(int)record.Count]
                 || offsetBits != record.Padding
-                || tree[0] != rawData[(int)record.Checksum]
+                || tree[0] != BitConverter.ToUInt16(rawData, (int)record.Checksum)
                 || leafCount != record.Version
-                || index[0] != rawData[(int)record.Size])
+                || (entryCount > 0 && index[0] != BitConverter.ToInt32(rawData, (int)record.Size)))
             {
                 writer.WriteLine(EncodedStrings.DecodeString(89352));
                 return;
@@ -378,8 +381,8 @@ namespace App
                 {
                     var entry = new IndexEntry()
                     {
-                        Character = BitConverter.ToUInt32(rawData, (int)record.Id + i * 4),
-                        Offset = BitConverter.ToUInt32(rawData, (int)record.Id + i * 4 + 4)
+                        Character = BitConverter.ToUInt32(rawData, (int)record.Id + i * 8),
+                        Offset = BitConverter.ToUInt32(rawData, (int)record.Id + i * 8 + 4)
                     };
                     entries[i] = entry;
                 }
@@ -412,15 +415,15 @@ namespace App
 
         private void GetBitRange(int entry, ref uint start, ref uint end)
         {
-            if (offsetBits == 32)
+            if (offsetBits == 32 && bitOffsets != null)
             {
                 start = bitOffsets[entry];
                 end = bitOffsets[entry + 1];
             }
             else
             {
-                start = (uint)((ulong)ReadBits(offsetBits * entry) & (ulong)(1 << offsetBits) - 1);
-                end = (uint)((ulong)ReadBits(offsetBits * (entry + 1)) & (ulong)(1 << offsetBits) - 1);
+                start = (uint)((ulong)ReadBits(offsetBits * entry) & (1uL << offsetBits) - 1);
+                end = (uint)((ulong)ReadBits(offsetBits * (entry + 1)) & (1uL << offsetBits) - 1);
             }
         }
 
