@@ -170,12 +170,11 @@ namespace App
         }
 
         /// <summary>
-        /// Uses the same dotted-decimal formatting as the IP address, so text bytes come out as
-        /// numbers rather than characters.
+        /// Read as a C string limited to the field length.
         /// </summary>
         internal string HostName
         {
-            get { return GetIpAddressString(HostNameBytes); }
+            get { return EndianBitConverter.ReadCString(HostNameBytes); }
         }
 
         private byte DeviceModelLength
@@ -190,7 +189,7 @@ namespace App
 
         internal string DeviceModel
         {
-            get { return GetIpAddressString(DeviceModelBytes); }
+            get { return EndianBitConverter.ReadCString(DeviceModelBytes); }
         }
 
         private byte DeviceNameLength
@@ -199,8 +198,8 @@ namespace App
         }
 
         /// <summary>
-        /// Read as a C string limited to the field length, unlike the other text fields here, which
-        /// use dotted-decimal formatting.
+        /// Read as a C string limited to the field length, like the host name and device model;
+        /// the description uses dotted-decimal formatting.
         /// </summary>
         internal string DeviceName
         {
