@@ -112,14 +112,18 @@ namespace App
             {
                 // The first read's value is cast to byte and used as the second index of the
                 // reference for the unit read. A value above 255 wraps in an unchecked context,
-                // and any read failure or null value surfaces here as an exception.
+                // and any read failure or null value gives an empty unit.
                 IServiceReturn<IVariableValue> variableValue =
                     variableValueService.GetVariableValue(
                         referenceFactory.CreateFcReference(2, 0, 0, 0), 5, null);
+                if (variableValue == null || !variableValue.Ok || variableValue.Value == null)
+                    return string.Empty;
                 IServiceReturn<IVariableValue> variableValue2 =
                     variableValueService.GetVariableValue(
                         referenceFactory.CreateFcReference(2, (byte) variableValue.Value.ValueAsDouble, 0,
                             0), 9, null);
+                if (variableValue2 == null || !variableValue2.Ok || variableValue2.Value == null)
+                    return string.Empty;
                 return variableValue2.Value.ValueAsString;
             }
         }
