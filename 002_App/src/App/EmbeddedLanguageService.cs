@@ -38,7 +38,7 @@ namespace App
             switch (languageNumber)
             {
                 case (short)LanguageServiceBase.LanguageId.German:
-                    return executingAssembly.GetManifestResourceStream(cDefaultLanguageContentStream);
+                    return executingAssembly.GetManifestResourceStream(cEditorDefaultLanguageContentStream);
                 case (short)LanguageServiceBase.LanguageId.Finnish:
                     return executingAssembly.GetManifestResourceStream(cExampleLanguageContentStream);
                 default:
