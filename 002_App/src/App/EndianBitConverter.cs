@@ -639,7 +639,7 @@ namespace App
             {
                 if (includeEndNull)
                 {
-                    buffer[startIndex + bufferLen - 1] = 0x0;
+                    buffer[startIndex + (bufferLen > 0 ? bufferLen : len + 1) - 1] = 0x0;
                 }
                 return;
             }
@@ -776,10 +776,10 @@ namespace App
         /// </summary>
         public static void WriteBytes(byte[] buffer, int startIndex, byte[] v, int bufferStartIndex = 0, int bufferLen = 0)
         {
-            int vLen = v.Length;
+            int vLen = v.Length - bufferStartIndex;
             if (bufferLen > 0)
             {
-                if (bufferLen < v.Length)
+                if (bufferLen < vLen)
                 {
                     vLen = bufferLen;
                 }
