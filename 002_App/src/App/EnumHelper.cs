@@ -19,8 +19,13 @@ namespace App {
             return Enum.GetName(typeof(TEnum), value);
         }
         
+        private static bool IsDefinedValue(int value) {
+            object boxed = Enum.ToObject(typeof(TEnum), value);
+            return Enum.IsDefined(typeof(TEnum), boxed) && Convert.ToDecimal(boxed) == value;
+        }
+        
         public static TEnum FromValue(int value) {
-            if (Enum.IsDefined(typeof(TEnum), value)) {
+            if (App.EnumHelper<TEnum>.IsDefinedValue(value)) {
                 return ((TEnum)(Enum.ToObject(typeof(TEnum), value)));
             }
             return default(TEnum);
@@ -30,7 +35,7 @@ namespace App {
         /// Undefined values fall back to the bare number as text.
         /// </summary>
         public static string FormatValue(int value) {
-            if (Enum.IsDefined(typeof(TEnum), value)) {
+            if (App.EnumHelper<TEnum>.IsDefinedValue(value)) {
                 return string.Format(App.EncodedStrings.DecodeString(76543), value, App.EnumHelper<TEnum>.GetName(App.EnumHelper<TEnum>.FromValue(value)));
             }
             return value.ToString();
