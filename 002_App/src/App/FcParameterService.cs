@@ -509,6 +509,7 @@ namespace App
                     break;
 
                 case FcDataType.Timeofday:
+                case FcDataType.TimeDifference:
                 case FcDataType.Union:
                 case FcDataType.FieldOfBytes:
                 case FcDataType.TimeDifferenceWithoutDateIndication:
