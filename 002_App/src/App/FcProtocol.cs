@@ -255,8 +255,8 @@ namespace App
                     // throws.
                     if (m_dataBlockCollection.Count == 0)
                         throw new TimeoutException($"OperationTimeout: Waited for: {watch.ElapsedMilliseconds} milliseconds.");
-                    // The returned list is the shared field, so the next binary command clears it.
-                    return m_dataBlockCollection;
+                    // A copy of the shared field is returned, so the next binary command does not clear it.
+                    return new List<IFileBlock>(m_dataBlockCollection);
                 }
                 finally
                 {
