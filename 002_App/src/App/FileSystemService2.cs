@@ -34,7 +34,7 @@ namespace App
             Log("Deleting " + path + "...");
             if (path.Contains("/"))
             {
-                if (DeleteDirectoryContents(path.Remove(path.LastIndexOf("/", StringComparison.Ordinal)), true))
+                if (_fileSystemObject.DeleteFile(path, out var deleteErrorCode))
                 {
                     return true;
                 }
@@ -156,8 +156,9 @@ namespace App
                         status(num);
                     }
                 } while (array.Length == ChunkSize);
+                return _fileSystemObject.CloseFile(ohandle, out opErrorCode);
             }
-            return _fileSystemObject.CloseFile(ohandle, out opErrorCode);
+            return false;
         }
 
         public bool GetDirList(string dirPath, out IList<IDirectoryEntry> list)
