@@ -67,7 +67,8 @@ namespace App
                         progress(FirmwareUpdatePhase.V100Package, i + 1, packages.Count);
 
                     // Only the first package also runs the parent's rules for partition 1.
-                    ExecuteInternal(packages[i], i == 0, cancellationToken, progress);
+                    if (!ExecuteInternal(packages[i], i == 0, cancellationToken, progress))
+                        break;
                 }
             }
             finally
@@ -122,7 +123,7 @@ namespace App
 
                         List<MenuItemState> ruleList = rules.GetPartitionsAt(item.SiblingIndex, false);
 
-                        if (ruleList.Count > 0)
+                        if (rulesList.Count > 0 || ruleList.Count > 0)
                         {
                             _log.Debug($"      Execute VCX rules. {rulesList.Count + ruleList.Count} files...");
 
