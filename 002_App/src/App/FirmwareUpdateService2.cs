@@ -357,12 +357,13 @@ namespace App
                 resetOk = initObject.ResetDevice();
             }
 
-            // Reserving the channel stops other traffic during flashing. Every cancel path
-            // releases it, but the error returns after this point leave it reserved.
+            // Reserving the channel stops other traffic during flashing. Every cancel path and
+            // every error return after this point releases it.
             channelReserver.Reserved = true;
 
             if (!resetOk || !flashService.Sync(SyncTimeout))
             {
+                channelReserver.Reserved = false;
                 return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_ResetAndSynFailed };
             }
             if (cancellationToken.IsCancellationRequested)
@@ -375,6 +376,7 @@ namespace App
             ushort targetId;
             if (!TryReadTargetId(out bootVersion, out targetId))
             {
+                channelReserver.Reserved = false;
                 return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_ReadingTargetIdFailed };
             }
 
@@ -394,6 +396,7 @@ namespace App
 
             if (loaderAndFirmware == null)
             {
+                channelReserver.Reserved = false;
                 return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_NoValidFirmwareFound };
             }
 
@@ -405,6 +408,7 @@ namespace App
             // after the erase, so the loaded loader performs it.
             if (!flashService.SetBaudRate(initialBaudRate))
             {
+                channelReserver.Reserved = false;
                 return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_FailedToSetInitialBaudrate };
             }
 
@@ -415,6 +419,7 @@ namespace App
             {
                 if (flashService.LoadRecord(loaderAndFirmware.Loader, progress, FirmwareUpdatePhase.NxLoader, cancellationToken, true) != 0)
                 {
+                    channelReserver.Reserved = false;
                     return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_FailedToLoadRecord };
                 }
             }
@@ -443,6 +448,7 @@ namespace App
                     {
                         if (!flashService.ErasePool((byte)(erasePools[poolIndex] - 1)))
                         {
+                            channelReserver.Reserved = false;
                             return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_FailedToEraseTargetPool };
                         }
                         if (progress != null)
@@ -461,6 +467,7 @@ namespace App
 
             if (!flashService.SetBaudRate(baudRate))
             {
+                channelReserver.Reserved = false;
                 return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_FailedToSetBaudrate };
             }
 
@@ -470,6 +477,7 @@ namespace App
             {
                 if (flashService.LoadRecord(loaderAndFirmware.Firmware, progress, FirmwareUpdatePhase.NxFirmware, cancellationToken, false) != 0)
                 {
+                    channelReserver.Reserved = false;
                     return new ServiceResult() { Ok = false, Error = ServiceError.FirmwareFlash_FailedToLoadRecord };
                 }
             }
