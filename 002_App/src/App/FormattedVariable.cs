@@ -131,13 +131,13 @@ namespace App
                 switch (DataCodec.GetTypeSize(DataType))
                 {
                     case 1:
-                        retVal += Convert.ToString(Convert.ToByte(UnformattedValue), 2);
+                        retVal += Convert.ToString(unchecked((byte)Convert.ToInt64(UnformattedValue)), 2);
                         break;
                     case 2:
-                        retVal += Convert.ToString(Convert.ToUInt16(UnformattedValue), 2);
+                        retVal += Convert.ToString(unchecked((UInt16)Convert.ToInt64(UnformattedValue)), 2);
                         break;
                     case 4:
-                        retVal += Convert.ToString(Convert.ToUInt32(UnformattedValue), 2);
+                        retVal += Convert.ToString(unchecked((UInt32)Convert.ToInt64(UnformattedValue)), 2);
                         break;
                     default:
                         throw new FormatException(string.Format("Invalid bit count. Bits: {0} Value: {1}", DataType, UnformattedValue));
