@@ -309,7 +309,7 @@ namespace App
             {
                 // Offset may hold a fraction: its integer part is the byte index and, for bool
                 // parameters, the first decimal digit is the bit number.
-                index = Convert.ToUInt16(param.Offset);
+                index = Convert.ToUInt16(Math.Floor(param.Offset));
                 // Text parameters skip the length check because their length is found by scanning;
                 // for the rest, the first parameter that does not fit stops parsing and all later
                 // ones keep their previous values.
