@@ -160,7 +160,7 @@ namespace App
 							continue;
 						}
 					}
-					else if (reference.LastParameterIndex != 0)
+					if (reference.LastParameterIndex != 0)
 					{
 						List<FormattedVariable> elements = new List<FormattedVariable>(reference.LastParameterIndex + 1);
 						for (int k = reference.ParameterIndex; k < reference.LastParameterIndex + 1; k++)
