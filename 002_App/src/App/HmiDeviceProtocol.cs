@@ -531,7 +531,10 @@ namespace App
         {
             // HMI kontroluje spojení
             if (_config.RetryCount == 0)
+            {
+                _stateWaitTime += _pollInterval;
                 return;
+            }
 
             // The timer does not check _status before advancing these three clocks. This keeps
             // handshake and acknowledge timeouts running while disconnected. Only the keep-alive
