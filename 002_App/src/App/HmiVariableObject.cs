@@ -216,8 +216,8 @@ namespace App
 		/// <returns>Gibt true für erfolgreichen Variablenzugriff zurück; false bei nicht erfolgreichem Zugriff.</returns>
 		public bool SetValueByIndex(short index, IVariableValue value, out byte status)
 		{
-			// None adds no bits, so this request carries only the default flags.
-			return WriteValue(ConvertIndex(index), defaultCommand | AccessFlags.None, value, out status);
+			// The Write flag is added to the default flags, as for the write by id.
+			return WriteValue(ConvertIndex(index), defaultCommand | AccessFlags.Write, value, out status);
 		}
 
 		/// <summary>
@@ -231,7 +231,7 @@ namespace App
 		public bool SetValueToSlot(short index, byte slot, IVariableValue value, out byte status)
 		{
 			// The index is passed as given, without ConvertIndex.
-			return WriteValue(index, defaultCommand | AccessFlags.WithSlot, value, out status, 0, slot);
+			return WriteValue(index, defaultCommand | AccessFlags.Write | AccessFlags.WithSlot, value, out status, 0, slot);
 		}
 
 		/// <summary>
