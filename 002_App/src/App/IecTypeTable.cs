@@ -254,8 +254,7 @@ namespace App {
 
             // variable length string: fit the normalized value into the desired length and always end it with a
             // terminating zero
-            else if (typeNumber == VariableLengthStringType &&
-                     normalizedValue.Length > 0) {
+            else if (typeNumber == VariableLengthStringType) {
                 // no custom length provided: use normalized value length plus terminating zero
                 if (length == 0)
                     length = normalizedValue.Length + 1;
@@ -498,8 +497,9 @@ namespace App {
             if (typeNumber <= 0 || typeNumber > 22)
                 return false;
 
-            // Numbers 12 through 16 inclusive are excluded; these correspond to the range that
-            // IsReservedType treats as reserved.
+            // Numbers 12 through 16 inclusive are excluded: 12 to 15 are the range that
+            // IsReservedType treats as reserved, and 16 (STRING) is not numeric, so callers show
+            // it as text.
             return typeNumber < 12 || typeNumber > 16;
         }
 
