@@ -324,14 +324,14 @@ namespace App
                 return defaultvalue;
             }
 
-            // Only "1" and values starting with "0" are false, so any other text, including
+            // Only values starting with "0" are false, so any other text, including
             // "false" or "no", reads as true.
             if (result != "1")
             {
                 return !result.StartsWith("0", System.StringComparison.CurrentCultureIgnoreCase);
 
             }
-            return false;
+            return true;
         }
 
         /// <summary>
