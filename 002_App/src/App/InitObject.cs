@@ -337,6 +337,8 @@ namespace App
         private string TruncateDecimals(string value, int decimals)
         {
             string separator = NumberFormatInfo.InvariantInfo.NumberDecimalSeparator;
+            if (value.IndexOf('E') >= 0)
+                value = decimal.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture).ToString(CultureInfo.InvariantCulture);
             if (value.Contains(separator))
             {
                 // Cuts the string right after the requested number of digits instead of rounding:
