@@ -769,7 +769,7 @@ namespace App
                 }
                 return remaining;
             }
-            remaining -= (ushort)getValuesAsArray(true).Length;
+            remaining -= (ushort)(getMinDataObjLength() - HeaderLength);
             return remaining;
         }
 
