@@ -367,6 +367,12 @@ namespace App
                 this.sendTask.Abort();
                 this.sendTask.Dispose();
             }
+
+            // release the 10ms timer
+            (this.timer10ms as IDisposable)?.Dispose();
+
+            // stop receiving channel data
+            this.messageChannel.DataReceived -= OnDataReceived;
         }
 
         #endregion
