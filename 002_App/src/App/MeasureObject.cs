@@ -306,8 +306,8 @@ namespace App
                                             return;
                                             }
                                         // Values begin after the header, plus the two time-stamp
-                                        // bytes when extended.
-                                        i = ExtendedMeasurements ? 5 : 3;
+                                        // bytes for extended types 11 and 13.
+                                        i = ( ExtendedMeasurements && ( eventType == 11 || eventType == 13 ) ) ? 5 : 3;
                                         break;
                                     default:
                                         // The other types send their point IDs in the frame; type
