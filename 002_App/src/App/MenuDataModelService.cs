@@ -83,11 +83,10 @@ namespace App
         ushort maxFunktionIndex = reference.Reference.LastParameterIndex == 0 ? MAX_FUNKTION : (ushort)reference.Reference.LastParameterIndex;
         // Parameter number 0 is skipped, so the scan starts at 1 unless a start is given.
         ushort minFunktionIndex = reference.Reference.ParameterIndex == 0 ? (ushort)1 : reference.Reference.ParameterIndex;
-        // With maxFunktionIndex at ushort.MaxValue the increment wraps to 0 and this loop never
-        // ends.
-        for (var funktionIndex = minFunktionIndex; funktionIndex <= maxFunktionIndex; funktionIndex++)
+        // The counter is an int, so a maxFunktionIndex of ushort.MaxValue still ends this loop.
+        for (int funktionIndex = minFunktionIndex; funktionIndex <= maxFunktionIndex; funktionIndex++)
         {
-          cacheReferences.Add(m_referenceFactory.CreateFcReference(funktionIndex, 0, 0, 0));
+          cacheReferences.Add(m_referenceFactory.CreateFcReference((ushort)funktionIndex, 0, 0, 0));
         }
         m_menuItemCache = GetMenuItems(cacheReferences);
       }
