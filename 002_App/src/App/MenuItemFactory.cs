@@ -490,7 +490,7 @@ namespace App
             IStaticParameterAttributes staticData, IDynamicParameterAttributes dynamicData,
             ICachedVariableValueService cachedVariableValueService, ILanguageService languageService, IDDCPDataModelService dataModelService,
             IParameterTextResponse parameterData = null, bool showRequreHexAsHex = true)
-            : base(menuElement.Reference, staticData, dynamicData, cachedVariableValueService, languageService, dataModelService, showRequreHexAsHex)
+            : base(menuElement.Reference, staticData, dynamicData, cachedVariableValueService, languageService, dataModelService, showRequreHexAsHex, null, parameterData)
         {
             this.menuElement = menuElement;
             this.parameterData = parameterData;
