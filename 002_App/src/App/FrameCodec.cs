@@ -281,7 +281,7 @@ namespace App
 					for (int j = 0; j < data.Length; j++)
 					{
 						array[position++] = data[j];
-						if (j >= 4 || j < data.Length - 3)
+						if (j >= 4 && j < data.Length - 3)
 						{
 							if (data[j] == 16 && previous == 16)
 							{

@@ -396,7 +396,7 @@ namespace App
                     for (int i = 0; i < source.Length; i++)
                     {
                         result[index++] = source[i];
-                        if (i >= 4 || i < source.Length - 3)
+                        if (i >= 4 && i < source.Length - 3)
                             if (source[i] == 0x10 && previous == 0x10)
                             {
                                         // Moving back one place overwrites the second 0x10 of the
