@@ -47,13 +47,13 @@ namespace App //OPEN
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
-            // Disposes the owning container when there is one, which also disposes the other
-            // components it holds.
+            // Removes this port from its owning container when there is one, leaving the other
+            // components it holds in place.
             if (disposing)
                 // Dispose managed resources.
                 if (this.Container != null)
                 {
-                    this.Container.Dispose();
+                    this.Container.Remove(this);
                 }
             // Restores finalization that OpenWithoutFinalizer turned off. This throws and is
             // ignored when the port is not open.
