@@ -52,6 +52,8 @@ namespace App
                         oDataToAdd = oDataItem;
                     else
                     {
+                        if (j >= oData.Count)
+                            break;
                         oDataToAdd = oData[j];
                         j++;
                     }
