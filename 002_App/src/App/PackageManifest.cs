@@ -248,9 +248,7 @@ namespace App
 		/// <summary>
 		/// Returns the first partition, at the lowest Position, when previous is null, and
 		/// otherwise the next one after it. Later entries at the same Position as previous come
-		/// back in list order. A partition placed earlier in the list with a higher Position is
-		/// never returned after previous. That makes the walk order depend on list order, not only
-		/// on Position.
+		/// back in list order. The walk is ordered by Position, with list order breaking ties.
 		/// </summary>
 		private MenuItemState GetNextPartition(MenuItemState previous, bool secondary)
 		{
@@ -293,12 +291,12 @@ namespace App
 				while (enumerator2.MoveNext())
 				{
 					MenuItemState current2 = enumerator2.Current;
-					// The flag is raised only after previous itself has been passed. The first
-					// later entry whose Position is not below previous's is the one returned.
-					if (current2.Position >= previous.Position && flag)
+					// The flag is raised only after previous itself has been passed. The entry with
+					// the lowest Position above previous's, or an equal Position later in the list,
+					// is the one returned; the earliest such entry wins ties.
+					if ((current2.Position > previous.Position || (current2.Position == previous.Position && flag)) && !object.ReferenceEquals(current2, previous) && (result == null || current2.Position < result.Position))
 					{
 						result = current2;
-						return result;
 					}
 					// Matching uses reference identity, so two partitions with equal fields stay
 					// distinct. A previous that is not in the chosen list makes the method return
@@ -309,7 +307,7 @@ namespace App
 					}
 				}
 			}
-			return result;
+			return flag ? result : null;
 		}
 
 		private System.Collections.Generic.List<string> ReadFileNames()
