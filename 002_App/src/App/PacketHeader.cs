@@ -38,6 +38,7 @@ namespace App
             if (create)
             {
                 Kind = kind;
+                KindValue = kind;
                 // For example, a 24-byte buffer stores 16. Convert.ToUInt16 throws
                 // OverflowException when the result is negative or above 65535.
                 PayloadLength = Convert.ToUInt16(data.Length - 8);
@@ -48,7 +49,7 @@ namespace App
             if (Tag != EncodedStrings.DecodeString(91235))
                 throw new Exception(string.Format(EncodedStrings.DecodeString(91244), EndianBitConverter.ReadCString(data, 0, TagSize)));
 
-            // Only parsed headers set KindValue; created ones leave it at its default.
+            // Parsed headers set KindValue from the kind read from the buffer.
             KindValue = Kind;
         }
 
