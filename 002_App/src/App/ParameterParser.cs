@@ -270,7 +270,7 @@ namespace App
                     short dataTypeIndex = ToShort(formatRow["VariableType"]);
                     short mappedIndex = CodeMapper.MapCode(parameterIndex);
                     short dataType = ToShort(formatRow["ParameterIndex"]);
-                    // Reference.Id comes from the format row's VariableType and Index from
+                    // Reference.Id comes from the format row's ParameterIndex and Index from
                     // CodeMapper; IsSystem marks the record as a system parameter.
                     ParameterDto parameterDto = new ParameterDto
                     {
@@ -278,12 +278,12 @@ namespace App
                         Name = formatRow["FormatIndex"].ToString(),
                         Reference = new Reference
                         {
-                            Id = dataTypeIndex,
+                            Id = dataType,
                             Index = mappedIndex,
                             IsSystem = true
                         },
                         Value = ConvertValue(row["Value"].ToString()),
-                        DataType = (ushort)dataType
+                        DataType = (ushort)dataTypeIndex
                     };
                     list.Add(parameterDto);
                 }
