@@ -76,10 +76,9 @@ namespace App
 
             UInt16 index = EndianBitConverter.ReadUInt16 ( response.Data, 2, isLittleEndian );
 
-            // The second word of the reply is passed as an ID; the lookup result is ignored, so
-            // true can be returned with a null definition.
+            // The second word of the reply is passed as an ID; the lookup result is returned.
             Boolean b = parametDefinitionObject.GetParameterDefinitionById ( index, out definition );
-            return true;
+            return b;
             }
 
         /// <summary>
