@@ -229,10 +229,13 @@ namespace App
 
 				// attempt to deserialize it from file
 				XmlSerializer serializer = new XmlSerializer(typeof(CacheFile));
-				StreamReader streamReader = new StreamReader(this.m_FilePath);
-				CacheFile persistentVariablesDto =
-					(CacheFile)serializer.Deserialize(streamReader);
-				streamReader.Close();
+				CacheFile persistentVariablesDto;
+				using (StreamReader streamReader = new StreamReader(this.m_FilePath))
+				{
+					persistentVariablesDto =
+						(CacheFile)serializer.Deserialize(streamReader);
+					streamReader.Close();
+				}
 
 				// restore MTL tables
 				foreach (TableEntry mtlDto in persistentVariablesDto.Tables)
