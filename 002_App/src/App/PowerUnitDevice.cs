@@ -103,7 +103,7 @@ namespace App
 
     public bool ReadPowerMemory(byte powerUnitId, int index, byte length, out byte[] value, out sbyte status)
     {
-      byte[] data = new byte[9];
+      byte[] data = new byte[11];
       value = null;
       status = 0;
 
@@ -122,8 +122,8 @@ namespace App
       // full index is still written at offset 7.
       EndianBitConverter.WriteByte(data, 5, (byte)((index >> 16) & 0x0007), isLittleEndian);
       EndianBitConverter.WriteByte(data, 6, length, isLittleEndian);
-      // Writes 4 bytes at offsets 7 to 10, which fill the rest of the 9-byte buffer only if the
-      // converter writes fewer bytes than that. This uses the object's byte order.
+      // Writes 4 bytes at offsets 7 to 10, which fill the rest of the 11-byte buffer. This uses
+      // the object's byte order.
       EndianBitConverter.WriteInt32(data, 7, index, isLittleEndian);
 
       // Send request and receive response
