@@ -74,6 +74,7 @@ namespace App
             }
             // The timer is disposed and then nulled. SendPacket and ReceivePacket treat a null
             // timer as a timeout, which ends any caller still waiting.
+            dataItem.Updated -= this.OnItemUpdated;
             dataItem.Commit();
             if (timer != null)
             {

@@ -131,6 +131,7 @@ namespace App {
         
         public void Release() {
             if ((this.dataItem != null)) {
+                this.dataItem.Updated -= new System.EventHandler(this.OnDataItemUpdated);
                 this.dataItem.Commit();
             }
         }
