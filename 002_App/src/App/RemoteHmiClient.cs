@@ -218,8 +218,8 @@ namespace App
 		}
 
 		/// <summary>
-		/// Returns false only when the lock is not obtained or the state forbids sending; a reply
-		/// carrying an exception throws instead.
+		/// Returns false when the lock is not obtained, the state forbids sending or no reply is
+		/// read; a reply carrying an exception throws instead.
 		/// </summary>
 		internal bool SendAndReceive(csRemoteHMIMsg cmdMsg, out csRemoteHMIMsg rspMsg, int waitms)
 		{
@@ -227,6 +227,8 @@ namespace App
 			rspMsg = new csRemoteHMIMsg();
 			if (bSafeAccess(waitms) == false)
 				return fSuccess;
+			try
+			{
 			// Besides the Settings handshake, nothing is written unless Connected, so after Reset
 			// or a failed handshake every call returns false.
 			if (connectionStatus == ConnectionState.Connected || cmdMsg.CallType == csRemoteHMIMsg.CallKind.Settings)
@@ -268,16 +270,19 @@ namespace App
 						Logger2.Throw(ex);
 					}
 				}
-				if (rspMsg.Except != null)
+				if (rspMsg != null && rspMsg.Except != null)
 				{
 					Logger2.Throw(rspMsg.Except);
 				}
-				fSuccess = true;
+				fSuccess = rspMsg != null;
 			}
-
+			}
+			finally
+			{
 			// The release result is ignored so that a release failure does not turn a good
 			// exchange into a failure.
 			bool fStatus = bReleaseAccess();	// don not overwrite a good fSuccess[true] with failure from this.
+			}
 			return fSuccess;
 		}
 
@@ -306,6 +311,7 @@ namespace App
 				}
 				catch (Exception ex)
 				{
+					bReleaseAccess();
 					Logger2.Throw(ex);
 				}
 			}
