@@ -134,7 +134,7 @@ namespace App {
               try {
                 msg.IntRetval = int.Parse(pieces[1]);
                 msg.HmiMsg.Sequence =
-                  byte.Parse(pieces[1]);
+                  byte.Parse(pieces[2]);
                 msg.HmiMsg.Payload =
                   HexConverter.ParseHex(pieces[3]);
               } catch (Exception x) { Logger2.Log(x); }
