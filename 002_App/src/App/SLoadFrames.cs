@@ -453,11 +453,17 @@ namespace App
 							break;
 						}
 
-						// Each accepted record replaces blockData, so only the last record is
-						// returned, while length counts all of them.
-						blockData = new byte[record.Length];
-						Buffer.BlockCopy(record, 0, blockData, 0,
-							record.Length);
+						// Each accepted record's data, without its checksum byte, is appended to
+						// blockData, while length counts the full records.
+						var previousLength = blockData == null ? 0 : blockData.Length;
+						var merged = new byte[previousLength + record.Length - 1];
+						if (blockData != null)
+						{
+							Buffer.BlockCopy(blockData, 0, merged, 0, previousLength);
+						}
+						Buffer.BlockCopy(record, 0, merged, previousLength,
+							record.Length - 1);
+						blockData = merged;
 
 						length += (ushort) record.Length;
 
