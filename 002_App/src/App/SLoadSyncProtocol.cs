@@ -114,7 +114,7 @@ namespace App
             {
                 if (timeout == 0)
                 {
-                    timeout = responseTimeout;
+                    timeout = responseTimeout == 0 ? DefaultTimeout : responseTimeout;
                 }
 
                 receivedBytes.Clear();
