@@ -32,7 +32,7 @@ namespace App
       // Long message: flag bits 24 are set in byte 2, the marker 128 is inserted at 3, the old
       // byte 3 moves to 4, and SendSequence goes at 5..8. For example, {a,b,c,d,e} becomes
       // {a,b,c|24,128,d,s,s,s,s,e}.
-      if (data.Length > 2)
+      if (data.Length > 3)
       {
         numArray = new byte[data.Length + 5];
         offset = 5;
