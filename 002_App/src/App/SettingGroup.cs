@@ -88,6 +88,7 @@ namespace App
 
         public String Read(String path)
         {
+            if (path != "") return ((SettingGroup) Append(path)).Read("");
             return textValue;
         }
 
