@@ -57,14 +57,14 @@ namespace App
                     // order.
                     for (var col = 0; col < ColumnItems.Count; ++col)
                     {
-                        // Each element is closed by the text the next iteration starts with.
+                        // Each element is closed with its own column name.
                         if (col < ColumnItems.Count - 1)
                         {
-                            str.Append("<" + ColumnItems[col].Name + ">" + ((GARDEZO.Core.Platform.Data.Collection.ICollection<object>)Rows[row])[col] + "</");
+                            str.Append("<" + ColumnItems[col].Name + ">" + ((GARDEZO.Core.Platform.Data.Collection.ICollection<object>)Rows[row])[col] + "</" + ColumnItems[col].Name + ">");
                         }
                         else if (col == ColumnItems.Count - 1)
                         {
-                            str.Append("<" + ColumnItems[col].Name + ">" + ((GARDEZO.Core.Platform.Data.Collection.ICollection<object>)Rows[row])[col] + "<");
+                            str.Append("<" + ColumnItems[col].Name + ">" + ((GARDEZO.Core.Platform.Data.Collection.ICollection<object>)Rows[row])[col] + "</" + ColumnItems[col].Name + ">");
                         }
                     }
                     str.Append(row == this.Rows.Count - 1 ? "</MURow>\n" : "</MURow>\n");
