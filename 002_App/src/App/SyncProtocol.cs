@@ -50,8 +50,9 @@ namespace App
                 {
                     if (timeout == 0) { timeout = this.timeout; }
                     _response = null;
-                    _asyncProtocol.Transmit(telegram);
+                    _waitEvent.Reset();
                     _expectedResponse = telegram;
+                    _asyncProtocol.Transmit(telegram);
                     _waitEvent.WaitOne(timeout);
                     if (_response == null)
                     {
@@ -59,7 +60,7 @@ namespace App
                     }
                     return _response;
                 }
-                finally { _waitEvent.Reset(); }
+                finally { _expectedResponse = null; _waitEvent.Reset(); }
             }
         }
 
