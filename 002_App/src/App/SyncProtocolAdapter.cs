@@ -118,10 +118,10 @@ namespace App
                     }
                     // Clearing the answer first lets a null after the wait be read as a timeout.
                     this.answer = null;
-                    this.protocol.SendRead(outMessage);
-                    // The target is set after the send, so an answer that arrives before this line
-                    // is not matched and the call times out.
+                    // The target is set before the send, so an answer that arrives at once is
+                    // still matched.
                     this.hmiAnswerObject = outMessage;
+                    this.protocol.SendRead(outMessage);
                     // The result of WaitOne is not checked; success is decided by whether answer
                     // was set.
                     AnswerMre.WaitOne(timeout);
@@ -138,6 +138,7 @@ namespace App
                 {
                     // Resetting in finally leaves the event unsignalled for the next call, whether
                     // the wait ended by answer, timeout or exception.
+                    this.hmiAnswerObject = null;
                     AnswerMre.Reset();
                 }
             }
@@ -160,8 +161,8 @@ namespace App
                         timeout = this.defaultTimeout;
                     }
                     this.answer = null;
-                    this.protocol.SendWriteWithResponse(outMessage);
                     this.hmiAnswerObject = outMessage;
+                    this.protocol.SendWriteWithResponse(outMessage);
                     // This wait follows the same rules as in SendRead: the event only wakes the
                     // call, and a null answer means timeout.
                     AnswerMre.WaitOne(timeout);
@@ -174,6 +175,7 @@ namespace App
                 }
                 finally
                 {
+                    this.hmiAnswerObject = null;
                     AnswerMre.Reset();
                 }
             }
