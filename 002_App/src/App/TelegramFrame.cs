@@ -76,7 +76,7 @@ namespace App
                 {
                     throw new NotImplementedException(EncodedStrings.DecodeString(75716));
                 }
-                payload[3] = (byte)(ushort)value;
+                payload[offset + 3] = (byte)(ushort)value;
             }
         }
 
