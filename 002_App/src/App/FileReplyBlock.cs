@@ -27,7 +27,7 @@ namespace App
             {
                 // The length byte excludes the first two bytes, so a length byte of 9 gives 11
                 // bytes in total.
-                return (byte)(payload[1] + 2);
+                return (byte)(payload[offset + 1] + 2);
             }
         }
 

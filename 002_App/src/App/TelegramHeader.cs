@@ -228,7 +228,7 @@ namespace App
             get
             {
                 if (Mode == HeaderMode.Extended)
-                    return (byte) ((payload[LengthOffset] & 0x10) != 0 ? 2 : 1);
+                    return (byte) ((payload[offset + LengthOffset] & 0x10) != 0 ? 2 : 1);
                 return 0;
             }
         }
@@ -238,7 +238,7 @@ namespace App
             get
             {
                 if (Mode == HeaderMode.Extended)
-                    return ProtocolVersion != 1 ? EndianBitConverter.ReadUInt16(payload, 3, isEncoded) : payload[3];
+                    return ProtocolVersion != 1 ? EndianBitConverter.ReadUInt16(payload, offset + 3, isEncoded) : payload[offset + 3];
                 return 0;
             }
         }
