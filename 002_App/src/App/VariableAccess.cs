@@ -188,12 +188,16 @@ namespace App
                 {
                     // Each entry holds a 16-bit data length, a 16-bit type, then that many data
                     // bytes. Entries are read in request order.
+                    if (answer.Data.Length < num2 + 4)
+                    {
+                        return false;
+                    }
+
                     ushort num4 = EndianBitConverter.ReadUInt16(answer.Data, num2, isLittleEndian);
                     ushort num5 = EndianBitConverter.ReadUInt16(answer.Data, num2 + 2, isLittleEndian);
                     num2 += 4;
-                    // A truncated entry returns false with the lists already partly filled. Only
-                    // the length of the data is checked here, not the 4-byte header that precedes
-                    // it.
+                    // A truncated entry returns false with the lists already partly filled. The
+                    // 4-byte header is checked above and the length of the data is checked here.
                     if (answer.Data.Length < num2 + (int)num4)
                     {
                         return false;
