@@ -111,7 +111,7 @@ namespace App
 
         /// <summary>
         /// The name strings come after the value, so the end offset is 42 plus the value length;
-        /// this overrides the base end of 32 plus the value length.
+        /// this overrides the base end of 38 plus the value length.
         /// </summary>
         protected override int GetEndOffset()
         {

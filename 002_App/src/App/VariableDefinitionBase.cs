@@ -68,7 +68,7 @@ namespace App
         protected virtual int GetEndOffset()
         {
             // Derived classes override this with their own value offsets.
-            return offset + 32 + Value.ValueAsBinary.Length;
+            return offset + 32 + 6 + Value.ValueAsBinary.Length;
         }
 
         /// <summary>
