@@ -108,6 +108,10 @@ namespace App
                         // read are discarded.
                         return new ServiceResult2<IVariableValue> { Ok = false, ErrorCode = (byte)response.Error };
                     }
+                    if (i == byte.MaxValue)
+                    {
+                        break;
+                    }
                 }
                 return new ServiceResult2<IVariableValue>
                 {
