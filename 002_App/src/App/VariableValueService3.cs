@@ -186,7 +186,19 @@ namespace App
 				for (int i = 0; i < references.Count; i++)
 				{
 					localReferences.Add(references[i]);
-					localValues = this.RequestVariableValues(localReferences);
+					IList<ushort> localDataTypes = null;
+					IList<string> localFormatters = null;
+					if (formatters != null && formatters[i] != null)
+					{
+						localFormatters = new List<string>{ formatters[i] };
+						IVariableDefinition varDef = this.GetVariableDefinition(references[i]);
+						if (varDef != null)
+						{
+							localDataTypes = new List<ushort>{ varDef.VarDefinition.DataType };
+						}
+					}
+
+					localValues = this.RequestVariableValues(localReferences, localDataTypes, localFormatters);
 					if (localValues != null)
 					{
 						if (localValues.Count > 0)
@@ -196,8 +208,8 @@ namespace App
 					}
 
 					localReferences.Clear();
-					// Returns not ok when the first reference yields no value.
-					if (values.Count == 0)
+					// Returns not ok when any reference yields no value.
+					if (values.Count != i + 1)
 					{
 						return result; // one failed, all fail
 					}
@@ -351,6 +363,19 @@ namespace App
 						if (dataTypes != null)
 						{
 							systemIndexDataTypes.Add(dataTypes[i]);
+						}
+						else
+						{
+							IVariableDefinition varDef = this.GetVariableDefinition(references[i]);
+							if (varDef != null)
+							{
+								if (systemIndexDataTypes == null)
+								{
+									systemIndexDataTypes = new List<ushort>();
+								}
+
+								systemIndexDataTypes.Add(varDef.VarDefinition.DataType);
+							}
 						}
 					}
 					else if (references[i].Slot == 0)
@@ -508,7 +533,7 @@ namespace App
 				for (int i = 0; i < indexes.Count; i++)
 				{
 					// system parameters cannot fail
-					if (systemIndexDataTypes == null || systemIndexDataTypes.Count < i)
+					if (systemIndexDataTypes == null || systemIndexDataTypes.Count <= i)
 					{
 						throw new InvalidOperationException("The amount of parameters does not match the amount of data types being fed to the collection");
 					}
@@ -528,7 +553,7 @@ namespace App
 				{
 					// Slotted reads are made one at a time. A failed read leaves a null entry in
 					// its position rather than failing the batch.
-					indexValueValues.Add(this._variable.GetValueFromSlot(newReferences[i].Index, newReferences[i].Slot, out IVariableValue value, indexValueDataTypes != null && indexValueDataTypes.Count > 0 ? indexValueDataTypes[0] : (ushort)0, indexValueFormatters != null && indexValueFormatters.Count > 0 ? indexValueFormatters[0] : null) ? value : null);
+					indexValueValues.Add(this._variable.GetValueFromSlot(newReferences[i].Index, newReferences[i].Slot, out IVariableValue value, indexValueDataTypes != null && indexValueDataTypes.Count > i ? indexValueDataTypes[i] : (ushort)0, indexValueFormatters != null && indexValueFormatters.Count > i ? indexValueFormatters[i] : null) ? value : null);
 				}
 			}
 
