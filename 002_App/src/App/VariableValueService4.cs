@@ -149,13 +149,19 @@ namespace App
             }
 
             var powerUnitVariableValues = new List<IVariableValue>();
-            // Power-unit items are read one at a time; a failed read leaves a null without
-            // touching Ok or the error fields.
+            // Power-unit items are read one at a time; a failed read leaves a null and sets Ok
+            // to false with its error.
             foreach (var reference in powerUnitReferences)
             {
                 sbyte error;
                 byte[] data;
                 var rslt = _powerUnitObject.ReadPowerData(reference.Value, out data, out error);
+                if (!rslt)
+                {
+                    return2.Ok = false;
+                    return2.Error = ServiceErrorMapper.ToServiceError(error);
+                    return2.ErrorCode = error;
+                }
                 // The running count of results indexes the split data type and formatter lists,
                 // which line up with powerUnitReferences.
                 powerUnitVariableValues.Add(rslt ? CreateVariableValue(puDataTypes[powerUnitVariableValues.Count], data, 0, 0, puFormatters?[powerUnitVariableValues.Count]) : null);
