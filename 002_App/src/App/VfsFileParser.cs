@@ -220,7 +220,7 @@ namespace App
 
         private PushbackReader CreateReader(string text)
         {
-            return new PushbackReader(new StreamReader(new MemoryStream(FileEncoding.GetBytes(text))),
+            return new PushbackReader(new StreamReader(new MemoryStream(FileEncoding.GetBytes(text)), FileEncoding),
                     text);
         }
 
