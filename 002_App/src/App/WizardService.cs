@@ -308,9 +308,9 @@ namespace App
         /// <returns>Information about the result of the response</returns>
         public KeyPressStatus NextWizardScreen()
         {
-            // Page moves are sent only on non-overlay screens; this throws if DescribeWizardPage
+            // Page moves are sent only on non-overlay screens; nothing is sent if DescribeWizardPage
             // has not run since the wizard was stopped.
-            if (_describePageInformation.ScreenType != GARDEZO.Core.Transport.DDCP.Wizard.ScreenType.Overlay)
+            if (_describePageInformation != null && _describePageInformation.ScreenType != GARDEZO.Core.Transport.DDCP.Wizard.ScreenType.Overlay)
             {
                 return ChangeWizardScreen(Keys.DownKeyboardBit);
             }
@@ -326,7 +326,7 @@ namespace App
         /// <returns>Information about the result of the response</returns>
         public KeyPressStatus PreviousWizardScreen()
         {
-            if (_describePageInformation.ScreenType != GARDEZO.Core.Transport.DDCP.Wizard.ScreenType.Overlay)
+            if (_describePageInformation != null && _describePageInformation.ScreenType != GARDEZO.Core.Transport.DDCP.Wizard.ScreenType.Overlay)
             {
                 return ChangeWizardScreen(Keys.UpKeyboardBit);
             }
