@@ -609,9 +609,9 @@ namespace App
 		{
 			get
 			{
-				// Indexes payload at 18 without adding offset, unlike the speed fields. Only the
+				// Indexes payload at offset + 18, like the speed fields. Only the
 				// exact value 1 counts as valid; any other value reads as false.
-				return payload[ProfiSafeValidIndex] == 1;
+				return payload[offset + ProfiSafeValidIndex] == 1;
 			}
 		}
 
