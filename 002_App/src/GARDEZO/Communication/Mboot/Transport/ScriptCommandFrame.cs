@@ -59,7 +59,7 @@ namespace GARDEZO.Communication.Mboot.Transport
             index = 0x00;
             foreach (ICommandParameter param in _parameters)
             {
-                index = Convert.ToUInt16(param.Offset);
+                index = Convert.ToUInt16(Math.Floor(param.Offset));
                 if (param.IECType == 1)
                 {
                     // Offset 2.3 sets or clears bit 3 (mask 0x08) of byte 2; several bool
@@ -74,6 +74,7 @@ namespace GARDEZO.Communication.Mboot.Transport
                     {
                         data[index] |= bitMask;
                     }
+                    index++;
                 }
                 else if ((param.IECType == 16)
                     || (param.IECType == 0))
