@@ -474,15 +474,17 @@ namespace CommUtils
             }
             // The array passed in is reversed in place whenever the requested byte order differs
             // from the host's, so the caller sees its own buffer change. After this step the bytes
-            // are in host order for BitConverter.
+            // are in host order for BitConverter. Fixed-length strings (801..899) are not
+            // reversed, as TryEncodeValue does not reverse them.
+            bool fixedString = (typeNumber > 800) && (typeNumber < 900);
             if (this.m_littleEndian)
             {
-                if (!BitConverter.IsLittleEndian)
+                if (!BitConverter.IsLittleEndian && !fixedString)
                 {
                     Array.Reverse(data);
                 }
             }
-            else if (BitConverter.IsLittleEndian)
+            else if (BitConverter.IsLittleEndian && !fixedString)
             {
                 Array.Reverse(data);
             }
@@ -532,10 +534,10 @@ namespace CommUtils
                     value = BitConverter.ToUInt64(data, 0).ToString();
                     return true;
 
-                // Type 10 is read back as a 32-bit integer from its four bytes, the same width
-                // TryEncodeValue writes for it.
+                // Type 10 is read back as a 32-bit float from its four bytes, as TryEncodeValue
+                // writes it.
                 case 10:
-                    value = BitConverter.ToInt32(data, 0).ToString();
+                    value = BitConverter.ToSingle(data, 0).ToString();
                     return true;
 
                 case 11:
@@ -876,13 +878,13 @@ namespace CommUtils
                     }
                     break;
                 }
-                // Type 10 is written as a 32-bit integer, so text with a fractional part fails
-                // int.TryParse and returns false.
+                // Type 10 is written as the four bytes of a 32-bit float.
                 case 10:
                 {
-                    int parsed = 0;
-                    if (int.TryParse(value, out parsed))
+                    float real = 0f;
+                    if (float.TryParse(value, out real))
                     {
+                        int parsed = BitConverter.ToInt32(BitConverter.GetBytes(real), 0);
                         bytes = new byte[4];
                         for (int i = 0; i < bytes.Length; i++)
                         {
@@ -1394,8 +1396,8 @@ namespace CommUtils
                         errorMessage = App.EncodedStrings.DecodeString(20933);
                         return false;
                     }
-                    int parsed = 0;
-                    if (int.TryParse(value, out parsed))
+                    uint parsed = 0;
+                    if (uint.TryParse(value, out parsed))
                     {
                         result = parsed;
                         return true;

@@ -306,7 +306,8 @@ namespace GARDEZO.Communication.Mboot.Transport.Utils
         #region Methods
         /// <summary>
         /// The byte-order fix reverses the caller's array in place. After the call, value holds the
-        /// reversed order whenever the target order differs from the host's. Returns false, with
+        /// reversed order whenever the target order differs from the host's, except for the
+        /// fixed-length strings (801..899, 253), which are never reversed. Returns false, with
         /// stringvalue set to empty, for undefined or unsupported type numbers.
         /// </summary>
         public bool DecodeBytesToString(byte[] value, int typenumber, ref string stringvalue)
@@ -320,16 +321,17 @@ namespace GARDEZO.Communication.Mboot.Transport.Utils
 
             // Reverses the whole buffer, not each element. This is correct only because each case
             // below reads a single value starting at offset 0.
+            bool fixedString = (typenumber > 800 && typenumber <= 899) || typenumber == 253;
             if (_littleEndian)
             {
-                if (!BitConverter.IsLittleEndian)
+                if (!BitConverter.IsLittleEndian && !fixedString)
                 {
                     Array.Reverse(value);
                 }
             }
             else
             {
-                if (BitConverter.IsLittleEndian)
+                if (BitConverter.IsLittleEndian && !fixedString)
                 {
                     Array.Reverse(value);
                 }
@@ -391,7 +393,7 @@ namespace GARDEZO.Communication.Mboot.Transport.Utils
                     break;
                 //date-array
                 case 0x0A:
-                    stringvalue = BitConverter.ToInt32(value, 0).ToString();
+                    stringvalue = BitConverter.ToSingle(value, 0).ToString();
                     break;
                 //int8
                 case 0x02:
@@ -716,8 +718,10 @@ namespace GARDEZO.Communication.Mboot.Transport.Utils
                 //date-array
                 case 0x0A:
                     Int32 dateflvarray = 0;
-                    if (Int32.TryParse(stringvalue, out dateflvarray))
+                    float dateflv = 0;
+                    if (float.TryParse(stringvalue, out dateflv))
                     {
+                        dateflvarray = BitConverter.ToInt32(BitConverter.GetBytes(dateflv), 0);
                         value = new byte[4];
                         for (int i = 0; i < value.Length; i++)
                         {
@@ -1026,8 +1030,8 @@ namespace GARDEZO.Communication.Mboot.Transport.Utils
                         effect = App.EncodedStrings.DecodeString(20933);
                         return false;
                     }
-                    int unint32 = 0;
-                    if (int.TryParse(stringvalue, out unint32))
+                    uint unint32 = 0;
+                    if (uint.TryParse(stringvalue, out unint32))
                     {
                         value = unint32;
                         return true;
