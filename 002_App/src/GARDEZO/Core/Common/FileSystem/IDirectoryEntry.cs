@@ -6,10 +6,10 @@ namespace GARDEZO.Core.Common.FileSystem
     [System.Flags]
     public enum DirectoryEntryAttribute
     {
-        Read = 0,
-        Hidden,     // + 1 => 1
-        Write,      // + 2 => 2
-        Directory   // + 3 => 3
+        Read = 8,
+        Hidden = 1,
+        Write = 2,
+        Directory = 4
     }
 
     /// <summary>
