@@ -142,11 +142,11 @@ namespace Serial
 			}
 		}
 		/// <summary>
-		/// Builds a new port and opens it, so calling this on an open instance leaves the earlier
-		/// port unclosed.
+		/// Closes any earlier port, then builds a new port and opens it.
 		/// </summary>
 		public void Refresh()
 		{
+			this.Commit();
 			this.InitializePort();
 			this.m_sp.OpenWithoutFinalizer();
 		}
