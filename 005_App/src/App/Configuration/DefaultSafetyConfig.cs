@@ -1700,18 +1700,17 @@ namespace App.Configuration
         }
 
         /// <summary>
-        /// Reads and writes the same container member as SfSsrMinLimit. Setting either one changes
-        /// both.
+        /// Reads and writes the safe speed monitoring minimum limit, the partner of SfSsmMaxLimit.
         /// </summary>
         public UInt32 SfSsrMinLimitAlias
         {
             get
             {
-                return container.SfSsrMinLimit;
+                return container.SfSsmMinLimit;
             }
             set
             {
-                container.SfSsrMinLimit = value;
+                container.SfSsmMinLimit = value;
             }
         }
 
