@@ -22,6 +22,7 @@ namespace Tests
                     new { id = "STO", parameters = new object[0] },
                     new { id = "SafeMaximumSpeed", parameters = new[] { new { id = "ConfigurationParameterSfSmsLimitPlus", valueAsNumber = 1234.0 } } },
                     new { id = "SafeStopOne", parameters = new[] { new { id = "ConfigurationParameterSfSs1Td1", valueAsNumber = 250.0 } } },
+                    new { id = "General_Parameters", parameters = new[] { new { id = "ConfigurationParameterEsCoastStopTime", valueAsNumber = 12.5 } } },
                 }
             }
         };
@@ -50,6 +51,7 @@ namespace Tests
 
                 Assert.Equal(1234.0, Value(loaded, SafetyFunctionId.Sms, SafetyParameterId.ConfigurationParameterSfSmsLimitPlus));
                 Assert.Equal(250.0, Value(loaded, SafetyFunctionId.Ss1, SafetyParameterId.ConfigurationParameterSfSs1Td1));
+                Assert.Equal(12.5, Value(loaded, SafetyFunctionId.General_Parameters, SafetyParameterId.ConfigurationParameterEsCoastStopTime));
                 Assert.Null(Function(loaded, SafetyFunctionId.Sls));
                 Assert.Equal("Ann", (string)loaded["validationInfo"]["name"]);
                 Assert.Equal("2026-12-13 10:00", (string)loaded["validationInfo"]["date"]);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Xml;
 using System.Xml.Serialization;
 using Safe.Core.Container;
 using App.Configuration;
@@ -460,7 +461,15 @@ namespace Safe.Adapter.Device.Dummy
 		/// If the speed will be higher then the SMS error will be set and 
 		/// the motor will enter or stay in the safe state (STO).
 		/// </summary>
+		[XmlIgnore]
 		public TimeSpan SfEsCoastStopTime { get; set; }
+
+		[XmlElement("SfEsCoastStopTime")]
+		public string SfEsCoastStopTimeXml
+		{
+			get { return XmlConvert.ToString(SfEsCoastStopTime); }
+			set { SfEsCoastStopTime = string.IsNullOrEmpty(value) ? TimeSpan.Zero : XmlConvert.ToTimeSpan(value); }
+		}
 
 		/// <summary>
 		/// Speed threshold for the coast stop, checked once SfEsCoastStopTime has passed.
@@ -478,10 +487,18 @@ namespace Safe.Adapter.Device.Dummy
 		public UInt16 SfDiscrepancyTimeEsValid { get; set; }
 
 		/// <summary>
-		/// TimeSpan is not serialized as a value by XmlSerializer, so it comes back as zero after a
-		/// round trip. The same holds for SfEsCoastStopTime.
+		/// TimeSpan is not serialized as a value by XmlSerializer, so it is stored through the
+		/// string property below. The same holds for SfEsCoastStopTime.
 		/// </summary>
+		[XmlIgnore]
 		public TimeSpan EncProoftestInterval { get; set; }
+
+		[XmlElement("EncProoftestInterval")]
+		public string EncProoftestIntervalXml
+		{
+			get { return XmlConvert.ToString(EncProoftestInterval); }
+			set { EncProoftestInterval = string.IsNullOrEmpty(value) ? TimeSpan.Zero : XmlConvert.ToTimeSpan(value); }
+		}
 
 		/// <summary>
 		/// The gear ratio is SfGearRatioMultiplier / SfGearRatioDivider; a zero divider makes the
