@@ -60,9 +60,9 @@ namespace Safe.Adapter.Storage
 
         public int FormatVersion
         {
-            // Throws a NullReferenceException when the descriptor entry is missing or fails to
+            // Returns 0 when the descriptor entry is missing or fails to
             // parse, because FileInfoDocument is then null.
-            get { return FileInfoDocument.Version; }
+            get { return FileInfoDocument?.Version ?? 0; }
         }
 
         public IArchive Storage
