@@ -22,7 +22,8 @@ namespace App.Settings {
             var safeStateParameter = new SbcEnabledParameter(null);
 
             var output = new List<ICondition>();
-            // These parameters apply only while SBC is off, since false converts to 0.
+            // A disable condition: these parameters are disabled while SBC is off (false converts
+            // to 0), so they apply only while SBC is on.
             output.Add(new SafetyFunctionCondition(safeStateParameter, Convert.ToInt32(false)));
             var tmpFunctionDefinition = new List<ICondition>(output);
 
