@@ -93,6 +93,7 @@ namespace Tests
                     Assert.Contains("ERROR.NO_CONNECTION", answer.Item3);
                 }
                 Assert.Contains("ERROR.READ_MONITORDATA_FAILED", requests.Ask("getMonitoringData").Item3);
+                Assert.Equal(HttpStatusCode.InternalServerError, requests.Ask("getDriveInfoForCommissioningReport").Item2);
                 Assert.Contains("ERROR.SAVEACTIVITYLOG_FAILED", requests.Ask("saveActivityLog", new { filePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "x.csv") }).Item3);
             }
         }

@@ -31,8 +31,8 @@ public class GetDriveInfoForCommissioningReportHandler : ActionHandlerBase<Safe.
 
 	protected override void Execute(Safe.Adapter.ServiceInteraction.Payload.GetDriveInfoForCommissioningReportRequest request, ResponseCallback<Safe.Adapter.ServiceInteraction.Payload.GetDriveInfoForCommissioningReportResponse, Safe.Adapter.ServiceInteraction.Payload.Error.ErrorMessages> callback) {
 		this.logger.Info("Executing action {0}", this);
-		// The callback is only invoked on the success path. A missing project, missing device
-		// infos or missing container just logs an error and returns without answering.
+		// A missing project, missing device infos or missing container logs an error and answers
+		// with an error status instead of a response.
 		if (this.containerSource.LatestProject != null) {
 			if (this.deviceInfoSource.DeviceInfosAsDictionary != null) {
 				List<Safe.Adapter.ServiceInteraction.Payload.DriveInfoNode> deviceNodes = this.CreateDeviceInfoNodes(this.deviceInfoSource.DeviceInfosAsDictionary);
@@ -44,12 +44,14 @@ public class GetDriveInfoForCommissioningReportHandler : ActionHandlerBase<Safe.
 					return;
 				}
 				this.logger.Error("Could not access latest container!");
+				callback(System.Net.HttpStatusCode.InternalServerError, null, null);
 				return;
 			}
 		}
 		// This message is also logged when LatestProject itself is null, not only when the device
 		// infos are missing.
 		this.logger.Error("DeviceInfo did not contain any Data!");
+		callback(System.Net.HttpStatusCode.InternalServerError, null, null);
 	}
 
 	private Safe.Adapter.ServiceInteraction.Payload.GetDriveInfoForCommissioningReportResponse CreateResponse(List<Safe.Adapter.ServiceInteraction.Payload.DriveInfoNode> deviceNodes, List<Safe.Adapter.ServiceInteraction.Payload.DriveInfoNode> boardNodes) {
