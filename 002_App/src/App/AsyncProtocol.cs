@@ -14,17 +14,17 @@ namespace App
     {
         private readonly ILogger log;
         private readonly bool useCrc;
-        private readonly bool useCollisionDetection;
+        private readonly bool isEncoded;
         private IMessageChannel _layer1;
         private byte[] _buffer;
         private IDDCPTelegram _lastTransmittedTelegram;
         private int _currentTransmitAttempt;
         private readonly object _bufferlock = new object();
-        public AsyncProtocol(IMessageChannel layer1, ILogger log, bool useCrc = true, bool useCollisionDetection = true)
+        public AsyncProtocol(IMessageChannel layer1, ILogger log, bool useCrc = true, bool isEncoded = true)
         {
             this.log = log;
             this.useCrc = useCrc;
-            this.useCollisionDetection = useCollisionDetection;
+            this.isEncoded = isEncoded;
             _layer1 = layer1;
             _layer1.DataReceived += LayerOneDataReceived;
         }
@@ -42,7 +42,7 @@ namespace App
                 // The lock keeps appending and clearing in step with Transmit, which also clears
                 // the buffer.
                 _buffer = _buffer == null ? data : EndianBitConverter.ConcatBytes(new[] { _buffer, data });
-                telegram = new Telegram(_buffer, checkCrc: this.useCollisionDetection);
+                telegram = new Telegram(_buffer, isEncoded: this.isEncoded);
                 // The telegram is still incomplete, so the bytes stay buffered for the next chunk.
                 if (telegram.Length > _buffer.Length) { return; }
                 _buffer = null;

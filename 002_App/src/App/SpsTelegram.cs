@@ -41,7 +41,7 @@ namespace App
             { this.Flags = (byte)((this.Flags & 0x9F) + ((value & 0x3) << 5)); }
         }
 
-        internal SpsTelegram(byte[] extisting = null, int start = 0, int length = 0, bool checkCrc = true) : base(extisting,start,length,checkCrc)
+        internal SpsTelegram(byte[] extisting = null, int start = 0, int length = 0, bool isEncoded = true) : base(extisting, start, length, isEncoded)
         {
             // New telegrams take the next id from a static counter shared across all instances.
             // Parsed telegrams keep their own id.

@@ -16,7 +16,7 @@ namespace App
             set { this.Flags = (byte)value; }
         }
 
-        internal Telegram(byte[] extisting = null, int start = 0, int length = 0, bool checkCrc = true) : base(extisting, start, length, checkCrc)
+        internal Telegram(byte[] extisting = null, int start = 0, int length = 0, bool isEncoded = true) : base(extisting, start, length, isEncoded)
         {
             if (extisting == null)
             {

@@ -56,7 +56,7 @@ namespace App
             return CrcCalculator.CalculateByte(MessageData);
         }
 
-        protected TelegramBase(byte[] extisting = null, int start = 0, int length = 0, bool checkCrc = true) : base(extisting, start, length, checkCrc)
+        protected TelegramBase(byte[] extisting = null, int start = 0, int length = 0, bool isEncoded = true) : base(extisting, start, length, isEncoded)
         {
         }
     }
