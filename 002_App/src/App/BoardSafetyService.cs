@@ -284,20 +284,20 @@ namespace App
             partCounter = 1;
             List<byte[]> sendData = new List<byte[]>();
 
-            bool moreDataPackages;
+            bool isCrc;
             do
             {
-                if (!this.m_safetyObject.RequestVerificationContainerAndAckPrevious(this.SlaveAddress, partCounter++, out lastPacket, out moreDataPackages, out error))
+                if (!this.m_safetyObject.RequestVerificationContainerAndAckPrevious(this.SlaveAddress, partCounter++, out lastPacket, out isCrc, out error))
                 {
                     return new ServiceResult2<IConfigurationDataContainer> { Ok = false, Error = ServiceErrorMapper2.MapServiceError(error), ErrorCode = error };
                 }
 
-                if (!moreDataPackages)
+                if (!isCrc)
                 {
                     sendData.Add(lastPacket);
                 }
             }
-            while (!moreDataPackages);
+            while (!isCrc);
 
             return new ServiceResult2<IConfigurationDataContainer> { Ok = true, Value = CreateContainer(EndianBitConverter.ConcatBytes(sendData.ToArray()), false) };
         }
@@ -334,20 +334,20 @@ namespace App
             List<byte[]> sendData = new List<byte[]>();
 
             byte[] returnedData;
-            bool moreDataPackages;
+            bool isCrc;
             do
             {
-                if (!this.m_safetyObject.RequestSealedContainerAndAckPrevious(this.SlaveAddress, partCounter++, forceRead, out returnedData, out moreDataPackages, out error))
+                if (!this.m_safetyObject.RequestSealedContainerAndAckPrevious(this.SlaveAddress, partCounter++, forceRead, out returnedData, out isCrc, out error))
                 {
                     return new ServiceResult2<IConfigurationDataContainer> { Ok = false, Error = ServiceErrorMapper2.MapServiceError(error), ErrorCode = error };
                 }
 
-                if (!moreDataPackages)
+                if (!isCrc)
                 {
                     sendData.Add(returnedData);
                 }
             }
-            while (!moreDataPackages);
+            while (!isCrc);
 
             return new ServiceResult2<IConfigurationDataContainer> { Ok = true, Value = CreateContainer(EndianBitConverter.ConcatBytes(sendData.ToArray()), false) };
         }
