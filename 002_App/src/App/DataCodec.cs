@@ -14,12 +14,12 @@ namespace App
 		/// <summary>
 		/// Convert the input value into an array of bytes, each of the size specified by the type code
 		/// </summary>
-		public static void WriteValue ( byte[] buffer, int currentOffset, ushort ioType, bool isBigEndian, 
+		public static void WriteValue ( byte[] buffer, int currentOffset, ushort ioType, bool isLittleEndian, 
 			object value, int totalLength = 0 )
 		{
 			// The value's encoded length sets how many bytes are copied. If the value is longer
 			// than totalLength, it is still copied in full and runs past the field.
-			byte[ ] buf = GetBytes ( value, ioType, isBigEndian );
+			byte[ ] buf = GetBytes ( value, ioType, isLittleEndian );
 
 			//copy to output
 			Buffer.BlockCopy ( buf, 0, buffer, currentOffset, buf.Length );
@@ -41,41 +41,40 @@ namespace App
 		/// Convert the byte array into an object as defined by the type
 		/// </summary>
 		public static object ReadValue ( byte[] buffer, int currentOffset, ushort ioType, 
-			bool isBigEndian, int length = 0)
+			bool isLittleEndian, int length = 0)
 		{
 			switch ( ioType )
 			{
 				case 2:
-					return EndianBitConverter.ToSByte ( buffer, currentOffset, isBigEndian );
+					return EndianBitConverter.ToSByte ( buffer, currentOffset, isLittleEndian );
 				case 1:
 				case 5:
-					return EndianBitConverter.ReadByte ( buffer, currentOffset, isBigEndian );
+					return EndianBitConverter.ReadByte ( buffer, currentOffset, isLittleEndian );
 				case 3:
 				case 33:
-					return EndianBitConverter.ReadInt16 ( buffer, currentOffset, isBigEndian );
+					return EndianBitConverter.ReadInt16 ( buffer, currentOffset, isLittleEndian );
 				case 6:
-					return EndianBitConverter.ReadUInt16 ( buffer, currentOffset, isBigEndian );
+					return EndianBitConverter.ReadUInt16 ( buffer, currentOffset, isLittleEndian );
 				case 4:
 				case 34:
-					return EndianBitConverter.ReadInt32 ( buffer, currentOffset, isBigEndian );
+					return EndianBitConverter.ReadInt32 ( buffer, currentOffset, isLittleEndian );
 				case 7:
 				case 13:
 				case 35:
 				case 52:
 				case 54:
-					return EndianBitConverter.ReadUInt32 ( buffer, currentOffset, isBigEndian );
+					return EndianBitConverter.ReadUInt32 ( buffer, currentOffset, isLittleEndian );
 				case 9:
 				case 10:
 					return EndianBitConverter.ReadCString ( buffer, currentOffset, length );
 				case 12:
 				case 53:
 					// Type codes 12 and 53 hold 6 bytes. They are widened into a zeroed 8-byte
-					// buffer before the 64-bit read, so the two high-order bytes stay zero. The flag
-					// goes to EndianBitConverter as its little-endian flag, so false (high byte
-					// first) puts the six bytes at the end of the buffer.
+					// buffer before the 64-bit read, so the two high-order bytes stay zero; high byte
+					// first, the six bytes go at the end of the buffer.
 					var longBuf = new byte [ 8 ];
-					Buffer.BlockCopy ( buffer, currentOffset, longBuf, isBigEndian ? 0 : 2, 6 );
-					return EndianBitConverter.ReadUInt64 ( longBuf, 0, isBigEndian );
+					Buffer.BlockCopy ( buffer, currentOffset, longBuf, isLittleEndian ? 0 : 2, 6 );
+					return EndianBitConverter.ReadUInt64 ( longBuf, 0, isLittleEndian );
 				default:
 					throw new NotImplementedException ( $"Unknown PLC type [{ioType}]" );
 			}
@@ -116,7 +115,7 @@ namespace App
 			}
 		}
 
-		public static byte [ ] ParseHex(string value, ushort ioType, bool isBigEndian)
+		public static byte [ ] ParseHex(string value, ushort ioType, bool isLittleEndian)
 		{
 			int noBytes = GetTypeSize(ioType);
 			var toReturn = new byte [ noBytes ];
@@ -124,27 +123,27 @@ namespace App
 			// Left-pads with '0' to two hex digits per byte of the type size. For a 4-byte type,
 			// "1F" becomes "0000001F".
 			value = value.PadLeft(totalLength, '0');
-			EndianBitConverter.WriteHexString(toReturn, 0, value, isBigEndian);
+			EndianBitConverter.WriteHexString(toReturn, 0, value, isLittleEndian);
 			return toReturn;
 		}
 
-		private static byte [] GetBytes( object value, ushort ioType, bool isBigEndian)
+		private static byte [] GetBytes( object value, ushort ioType, bool isLittleEndian)
 		{
 			switch ( ioType )
 			{
 				case 2:
-					return EndianBitConverter.GetBytes(Convert.ToSByte(value, CultureInfo.InvariantCulture), isBigEndian);
+					return EndianBitConverter.GetBytes(Convert.ToSByte(value, CultureInfo.InvariantCulture), isLittleEndian);
 				case 1:
 				case 5:
-					return EndianBitConverter.GetBytes ( Convert.ToByte(value, CultureInfo.InvariantCulture), isBigEndian );
+					return EndianBitConverter.GetBytes ( Convert.ToByte(value, CultureInfo.InvariantCulture), isLittleEndian );
 				case 3:
 				case 33:
-					return EndianBitConverter.GetBytes ( Convert.ToInt16(value, CultureInfo.InvariantCulture), isBigEndian );
+					return EndianBitConverter.GetBytes ( Convert.ToInt16(value, CultureInfo.InvariantCulture), isLittleEndian );
 				case 6:
-					return EndianBitConverter.GetBytes ( Convert.ToUInt16(value, CultureInfo.InvariantCulture), isBigEndian );
+					return EndianBitConverter.GetBytes ( Convert.ToUInt16(value, CultureInfo.InvariantCulture), isLittleEndian );
 				case 4:
 				case 34:
-					return EndianBitConverter.GetBytes ( Convert.ToInt32(value, CultureInfo.InvariantCulture), isBigEndian );
+					return EndianBitConverter.GetBytes ( Convert.ToInt32(value, CultureInfo.InvariantCulture), isLittleEndian );
 				case 9:
 					return EndianBitConverter.GetBytes ( Convert.ToString(value, CultureInfo.InvariantCulture), false );
 				case 10:
@@ -165,11 +164,11 @@ namespace App
 				case 35:
 				case 52:
 				case 54:
-					return EndianBitConverter.GetBytes ( Convert.ToUInt32(value, CultureInfo.InvariantCulture), isBigEndian );
+					return EndianBitConverter.GetBytes ( Convert.ToUInt32(value, CultureInfo.InvariantCulture), isLittleEndian );
 				case 12:
 				case 53:
-					var longBytes = EndianBitConverter.GetBytes ( Convert.ToUInt64(value, CultureInfo.InvariantCulture), isBigEndian );
-					return isBigEndian ? longBytes.Take ( 6 ).ToArray ( ) : longBytes.Skip ( 2 ).ToArray ( );
+					var longBytes = EndianBitConverter.GetBytes ( Convert.ToUInt64(value, CultureInfo.InvariantCulture), isLittleEndian );
+					return isLittleEndian ? longBytes.Take ( 6 ).ToArray ( ) : longBytes.Skip ( 2 ).ToArray ( );
 				default:
 					throw new NotImplementedException ( $"Unknown PLC type [{ioType}]" );
 			}
