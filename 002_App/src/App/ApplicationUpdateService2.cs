@@ -147,8 +147,8 @@ namespace App
                 return false;
             }
             // Requires an equal major part, then compares the whole strings as invariant-culture
-            // decimals; e.g. device 3.12 accepts application 3.4 because 3.12 is less than 3.4
-            // only when compared as text parts, while as decimals 3.12 < 3.4 rejects it.
+            // decimals, the form in which the device reports its interface version (raw / 100); e.g.
+            // device 3.12 rejects application 3.4, because 3.12 < 3.4.
             string[] deviceParts = info.Split(new char[] { '.' });
             string[] applicationParts = applicationFwId.Split(new char[] { '.' });
             int deviceMajor = Convert.ToInt32(deviceParts[0]);

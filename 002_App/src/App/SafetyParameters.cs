@@ -15,7 +15,7 @@ namespace App
             : base(payload, offset, isEncoded)
         {
             // The blocks follow each other from byte 4, after the three fields above.
-            int position = offset + 4;
+            int position = offset + PositionFPar;
             this.FPar = new FParameters(payload, position, isEncoded);
             position += FParameters.ByteLength;
             this.EncPar = new EncoderParameters(payload, position, isEncoded);
@@ -38,7 +38,7 @@ namespace App
                 this.InputDebFilterTimeOnOff[i] = new UwAbPair(payload, position, isEncoded);
             }
             // The four discrepancy times take the next 8 bytes.
-            position = offset + PositionInputMode + 8;
+            position = offset + PositionInputDiscrepancyTimes + 8;
             this.OutputMode = new IOutputMode[OutputCount];
             for (int i = 0; i < OutputCount; i++, position += DualOutputMode.ChannelCount * OutputChannel.ByteLength)
             {
@@ -60,36 +60,31 @@ namespace App
         private const int OutputCount = 3;
 
         /// <summary>
-        /// Byte offsets within the block for each field. The scalar properties below do not use the
-        /// first three constants; they read at offset, offset + 1 and offset + 2 instead.
+        /// Byte offsets within the block for each part. The three scalar properties read at offset,
+        /// offset + 1 and offset + 2.
         /// </summary>
-        private const int PositionOperatingPlcInSystem = 4;
+        private const int PositionFPar = 4;
 
-        private const int PositionServerType = 15;
+        private const int PositionEncPar = 15;
 
-        private const int PositionUsedSafetyTelegram = 24;
+        private const int PositionEsPar = 24;
 
-        private const int PositionFPar = 48;
+        private const int PositionInputMode = 48;
 
-        private const int PositionEncPar = 56;
+        private const int PositionInputDebFilterTimeOffOn = 56;
 
-        private const int PositionEsPar = 72;
+        private const int PositionInputDebFilterTimeOnOff = 72;
 
         /// <summary>
-        /// The discrepancy time properties read from this offset plus 0, 2, 4 and 6. That is the
-        /// same range the input mode data starts at, not PositionInputDiscrepancyTimes (104).
+        /// The discrepancy time properties read from this offset plus 0, 2, 4 and 6.
         /// </summary>
-        private const int PositionInputMode = 88;
+        private const int PositionInputDiscrepancyTimes = 88;
 
-        private const int PositionInputDebFilterTimeOffOn = 96;
+        private const int PositionOutputMode = 96;
 
-        private const int PositionInputDebFilterTimeOnOff = 102;
+        private const int PositionTestPulseWidth = 102;
 
-        /// <summary>
-        /// With 104 plus four 2-byte times the block would end at 112, which is past BlockSize
-        /// (110). Keep the offsets and BlockSize consistent when changing the layout.
-        /// </summary>
-        private const int PositionInputDiscrepancyTimes = 104;
+        private const int PositionTestPulsePeriod = 104;
 
         #endregion
 
@@ -284,14 +279,14 @@ namespace App
             get
             {
                 return EndianBitConverter.ReadUInt16(
-                    this.payload, this.offset + PositionInputMode, this.isEncoded);
+                    this.payload, this.offset + PositionInputDiscrepancyTimes, this.isEncoded);
             }
 
             set
             {
                 EndianBitConverter.WriteUInt16(
                     this.payload,
-                    this.offset + PositionInputMode,
+                    this.offset + PositionInputDiscrepancyTimes,
                     value,
                     this.isEncoded);
             }
@@ -306,7 +301,7 @@ namespace App
             {
                 return EndianBitConverter.ReadUInt16(
                     this.payload,
-                    this.offset + PositionInputMode + 2,
+                    this.offset + PositionInputDiscrepancyTimes + 2,
                     this.isEncoded);
             }
 
@@ -314,7 +309,7 @@ namespace App
             {
                 EndianBitConverter.WriteUInt16(
                     this.payload,
-                    this.offset + PositionInputMode + 2,
+                    this.offset + PositionInputDiscrepancyTimes + 2,
                     value,
                     this.isEncoded);
             }
@@ -329,7 +324,7 @@ namespace App
             {
                 return EndianBitConverter.ReadUInt16(
                     this.payload,
-                    this.offset + PositionInputMode + 4,
+                    this.offset + PositionInputDiscrepancyTimes + 4,
                     this.isEncoded);
             }
 
@@ -337,7 +332,7 @@ namespace App
             {
                 EndianBitConverter.WriteUInt16(
                     this.payload,
-                    this.offset + PositionInputMode + 4,
+                    this.offset + PositionInputDiscrepancyTimes + 4,
                     value,
                     this.isEncoded);
             }
@@ -352,7 +347,7 @@ namespace App
             {
                 return EndianBitConverter.ReadUInt16(
                     this.payload,
-                    this.offset + PositionInputMode + 6,
+                    this.offset + PositionInputDiscrepancyTimes + 6,
                     this.isEncoded);
             }
 
@@ -360,7 +355,7 @@ namespace App
             {
                 EndianBitConverter.WriteUInt16(
                     this.payload,
-                    this.offset + PositionInputMode + 6,
+                    this.offset + PositionInputDiscrepancyTimes + 6,
                     value,
                     this.isEncoded);
             }
