@@ -22,7 +22,7 @@ namespace App
         /// header bytes divided by the block size, e.g. 58 bytes of columns with block size 32
         /// gives (58+6)/32 = 2. The columns are serialized twice only to compute this.
         /// </summary>
-        public DataBlock(byte unknown, ushort blockSize, List<IecColumn> columns, byte flags, ushort unknown2) : this(new byte[] { unknown, (byte)blockSize, (byte)(blockSize >> 8), (byte)((SerializeColumns(columns, blockSize).Length + 6) / blockSize), (byte)(((SerializeColumns(columns, blockSize).Length + 6) / blockSize) >> 8), flags }, unknown2)
+        public DataBlock(byte flags, ushort blockSize, List<IecColumn> columns, byte columnCount, ushort unknown2) : this(new byte[] { flags, (byte)blockSize, (byte)(blockSize >> 8), (byte)((SerializeColumns(columns, blockSize).Length + 6) / blockSize), (byte)(((SerializeColumns(columns, blockSize).Length + 6) / blockSize) >> 8), columnCount }, unknown2)
         {
             _Columns = columns;
         }

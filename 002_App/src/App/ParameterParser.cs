@@ -267,9 +267,9 @@ namespace App
                 else
                 {
                     IDataTableRow formatRow = formatRows.First<IDataTableRow>();
-                    short dataTypeIndex = ToShort(formatRow["VariableType"]);
+                    short variableType = ToShort(formatRow["VariableType"]);
                     short mappedIndex = CodeMapper.MapCode(parameterIndex);
-                    short dataType = ToShort(formatRow["ParameterIndex"]);
+                    short formatParameterIndex = ToShort(formatRow["ParameterIndex"]);
                     // Reference.Id comes from the format row's ParameterIndex and Index from
                     // CodeMapper; IsSystem marks the record as a system parameter.
                     ParameterDto parameterDto = new ParameterDto
@@ -278,12 +278,12 @@ namespace App
                         Name = formatRow["FormatIndex"].ToString(),
                         Reference = new Reference
                         {
-                            Id = dataType,
+                            Id = formatParameterIndex,
                             Index = mappedIndex,
                             IsSystem = true
                         },
                         Value = ConvertValue(row["Value"].ToString()),
-                        DataType = (ushort)dataTypeIndex
+                        DataType = (ushort)variableType
                     };
                     list.Add(parameterDto);
                 }
