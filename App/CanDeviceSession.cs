@@ -88,7 +88,7 @@ namespace App
             return true;
         }
 
-        bool selset_baudrate(int baudrate)
+        bool select_baudrate(int baudrate)
         {
           long   re = m_iPCCanManger.SelectChannel(baudrate);
             // Logs the numeric result first and the selected value second.
@@ -121,7 +121,7 @@ namespace App
             List<CanAdapter> list = new List<CanAdapter>();
             foreach (int item in m_baudList)
             {
-                if (selset_baudrate(item))
+                if (select_baudrate(item))
                 {
                     if (broadcast_query() != 0)
                     {
@@ -161,13 +161,12 @@ namespace App
             // milliseconds, then reads up to 256 frames; the Left field of each frame is taken as
             // a station number.
             IList<int> ret = new List<int>();
-            ICanAdapter described_dev = canAdapter;
 
             int cmd_Id = canAdapter.DriverId;
-            selset_baudrate(cmd_Id);
+            select_baudrate(cmd_Id);
 
-            string user_id = CanBoardConfig.BuildBoardInfoFile(described_dev, cmd_Id.ToString(), 50u);
-            string traffic_type_id = CanBoardConfig.BuildHandleFile(described_dev, cmd_Id.ToString());
+            string user_id = CanBoardConfig.BuildBoardInfoFile(canAdapter, cmd_Id.ToString(), 50u);
+            string traffic_type_id = CanBoardConfig.BuildHandleFile(canAdapter, cmd_Id.ToString());
             m_iPCCanManger.SetParameter(user_id, canAdapter.Name, canAdapter.Handle);
             m_iPCCanManger.GetParameter(traffic_type_id, "广播命令");
             m_iPCCanManger.Open();
@@ -199,7 +198,7 @@ namespace App
                 m_logger.ErrorWithFormat("设备不存在");
                 return false;
             }
-            if (!selset_baudrate(m_adapter.DriverId))
+            if (!select_baudrate(m_adapter.DriverId))
             {
                 return false;
             }
@@ -218,7 +217,7 @@ namespace App
             // The first device found replaces the adapter passed to Connect, and the later
             // registration uses its name and handle.
             m_adapter = devices[0];
-            if (!selset_baudrate(m_adapter.DriverId))
+            if (!select_baudrate(m_adapter.DriverId))
             {
                 return false;
             }

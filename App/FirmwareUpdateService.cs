@@ -479,7 +479,7 @@ namespace App
         {
             var rules = item.Info;
             var _Index = 0;
-            var realane = rules.GetUnassignedPartitions(); // we use this below...
+            var unassignedPartitions = rules.GetUnassignedPartitions(); // we use this below...
             if (rules.LoaderPaths.Count != 0)
             {
                 // we need to walk the phases...
@@ -490,13 +490,13 @@ namespace App
                 int phaseNumber = 0;
                 bool gotPhase = false;
                 // we should look for a match...
-                if (realane.Count > 0)
+                if (unassignedPartitions.Count > 0)
                 {
                     _mb.ConnectBoot(null, rules.LoaderAddress, "", "", "",
                         rules.DescriptionFile, rules.ResetTimeout);
-                    for (var i = 0; i < realane.Count; i++)
+                    for (var i = 0; i < unassignedPartitions.Count; i++)
                     {
-                        var good = ExecuteActionsFromRules(new List<MenuItemState> {realane[i]}, progress);
+                        var good = ExecuteActionsFromRules(new List<MenuItemState> {unassignedPartitions[i]}, progress);
 
                         if (good)
                         {
@@ -524,7 +524,7 @@ namespace App
             else
             {
                 // old style with no restrictions
-                var goed = ExecuteActionsFromRules(realane,
+                ExecuteActionsFromRules(unassignedPartitions,
                     progress);
                 _mb.ConnectBoot(null, rules.LoaderAddress, "", "", "",
                     rules.DescriptionFile, rules.ResetTimeout);
