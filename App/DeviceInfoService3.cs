@@ -280,19 +280,11 @@ namespace App {
 				info = vvs[1].GetFormattedValue();
 				values.Add(new DeviceInfoItem(DeviceInfoType.M_DescriptionNumber, info));
 			}
-			// Local copies of the five ApplicationPackageID references move by descriptionNo
-			// before the batch read. For example, with a Module of 400 and descriptionNo 2, every
-			// call reads Module 402.
-			IReference appPackageIdVar = referenceFactory.CreateHmiMtrReference(400, 2, 1);
-			IReference appPackageNameVar = referenceFactory.CreateHmiMtrReference(400, 2, 2);
-			IReference appPackageVersionVar = referenceFactory.CreateHmiMtrReference(400, 2, 3);
-			IReference appPackageContactVar = referenceFactory.CreateHmiMtrReference(400, 2, 4);
-			IReference appPackageDescriptionVar = referenceFactory.CreateHmiMtrReference(400, 2, 5);
-			appPackageIdVar.Module += descriptionNo;
-			appPackageNameVar.Module += descriptionNo;
-			appPackageVersionVar.Module += descriptionNo;
-			appPackageContactVar.Module += descriptionNo;
-			appPackageDescriptionVar.Module += descriptionNo;
+			// The five ApplicationPackageID references are read through copies moved by
+			// descriptionNo, so the shared references keep their Module. For example, with a
+			// Module of 400 and descriptionNo 2, every call reads Module 402.
+			IReference Shifted(IReference reference) =>
+				referenceFactory.CreateHmiMtrReference((short)(reference.Module + descriptionNo), reference.Table, reference.Row);
 			List<IReference> getList = new List<IReference>();
 			List<IMtnReference> mtnList = new List<IMtnReference> { m_Defaul_ObjectList_Parameters,
 				m_Defaul_ObjectList_Common
@@ -311,8 +303,8 @@ namespace App {
 			getList.AddRange(new IReference[] {
 				m_ApplicationName_Var, m_SWPackageId_Var,
 				m_SWPackageVersion_Var, m_SoftwarePackageName_Var, m_ApplicationPackageID_ApplicationName_Var,
-				m_SlotDPackageId_Var, appPackageIdVar, appPackageNameVar,
-				appPackageVersionVar, appPackageContactVar, appPackageDescriptionVar,
+				m_SlotDPackageId_Var, Shifted(m_ApplicationPackageID_ApplicationPackageID_Var), Shifted(m_ApplicationPackageID_ApplicationPackageName_Var),
+				Shifted(m_ApplicationPackageID_ApplicationPackageVersion_Var), Shifted(m_ApplicationPackageID_ApplicationPackageContactInformation_Var), Shifted(m_ApplicationPackageID_ApplicationPackageDescription_Var),
 				m_ApplicationSoftwarePackage_ApplicationSoftwarePackageNumber_Var, m_ApplicationSoftwarePackage_ApplicationSoftwarePackageIssue_Var, m_BootVersion_Var,
 				m_BootID_Var,
 				m_EnergyCounterScale_Var, m_EnergyCounterUnit_Var, m_EnergyCounterValue_Var
