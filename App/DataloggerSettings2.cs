@@ -156,7 +156,7 @@ namespace App {
                     : this.RecordLength;
                 byte[] data = new byte[recordLength];
                 // The first 4 bytes carry the record length, which also sizes the buffer, so all
-                // writes below must fall inside RecordLength.
+                // writes below must fall inside it.
                 Buffer.BlockCopy(EndianBitConverter.GetBytes(recordLength, false), 0, data, 0, 4);
 
                 ushort flags = 0;
@@ -190,7 +190,7 @@ namespace App {
                     // Number of extra blocks is ceil((count - 8) / 8), so 12 signals give 1 block
                     // and 17 give 2. With eight or fewer signals the value is 0 or negative and no
                     // block is written.
-                    for (int block = 0; block < Math.Ceiling(((double)(this.Signals.Count - 8) / (double)8)); block++) {
+                    for (int block = 0; block < extraBlocks; block++) {
                         int blockStart = 98 + block * 44;
                         flags = 0;
                         for (int j = 0; j < 8; j++) {
