@@ -234,7 +234,6 @@ namespace App
 				{
 					persistentVariablesDto =
 						(CacheFile)serializer.Deserialize(streamReader);
-					streamReader.Close();
 				}
 
 				// restore MTL tables

@@ -455,15 +455,9 @@ namespace App
 
 						// Each accepted record's data, without its checksum byte, is appended to
 						// blockData, while length counts the full records.
-						var previousLength = blockData == null ? 0 : blockData.Length;
-						var merged = new byte[previousLength + record.Length - 1];
-						if (blockData != null)
-						{
-							Buffer.BlockCopy(blockData, 0, merged, 0, previousLength);
-						}
-						Buffer.BlockCopy(record, 0, merged, previousLength,
-							record.Length - 1);
-						blockData = merged;
+						byte[] recordData = new byte[record.Length - 1];
+						Buffer.BlockCopy(record, 0, recordData, 0, recordData.Length);
+						blockData = blockData == null ? recordData : EndianBitConverter.ConcatBytes(blockData, recordData);
 
 						length += (ushort) record.Length;
 
