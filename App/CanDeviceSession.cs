@@ -291,8 +291,8 @@ namespace App
             } }
 
         /// <summary>
-        /// Result 1 and 2 throw; any other result, including driver errors, is returned as a
-        /// message.
+        /// Result 1 throws; any other non-zero result, a driver error, throws as well. Only result
+        /// 0 is returned as a message.
         /// </summary>
         IDeviceProtocolMessage receiveException(int commandId, long result, byte deviceAddr, uint length, byte[] data, string message)
         {
@@ -302,14 +302,13 @@ namespace App
                 throw new Exception(String.Format("关键信息不能为空:{0}", message));
             }
 
-            if (result == 2)
+            if (result != 0)
             {
                 m_logger.ErrorWithFormat("{0}，设备地址{1}，请求{2}", result.ToString(EncodedStrings.DecodeString(35252)), commandId, message);
                 throw new Exception("不能连接到设备");
             }
 
-            // With length 0 the whole buffer is returned untrimmed; a length over data.Length
-            // makes Array.Copy throw.
+            // With length 0 the reply is empty; a length over data.Length makes Array.Copy throw.
             if (length > 0)
             {
                 byte[] dataRecv = new byte[Convert.ToInt32(length)];
@@ -318,7 +317,7 @@ namespace App
             }
             else
             {
-                return new DeviceMessage(data, deviceAddr);
+                return new DeviceMessage(new byte[0], deviceAddr);
             }
         }
 
@@ -359,8 +358,8 @@ namespace App
             }
             // Only the result is logged; commandId has no placeholder in the format.
             m_logger.DebugWithFormat("Can_gov 发送命令{0}", result, commandId);
-            // Only result 1 throws; other non-zero results are ignored by the caller.
-            if (result == 1)
+            // Any non-zero result, a driver error, throws.
+            if (result != 0)
             {
                 m_logger.ErrorWithFormat("{0}，设备地址{1}", result.ToString(EncodedStrings.DecodeString(35252)), commandId);
                 throw new Exception(String.Format("添加协议失败"));
