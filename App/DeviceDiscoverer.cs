@@ -205,9 +205,8 @@ namespace App
                             if (_canAdapterList.Count > 0)
                             {
                                 // CAN scanning gets only the time left after serial and Ethernet
-                                // startup; this value can be negative if the budget is already
-                                // spent.
-                                elapsedIdentificationTimeMs = timeoutMs - (int)_stopwatch.ElapsedMilliseconds;
+                                // startup; 0 if the budget is already spent.
+                                elapsedIdentificationTimeMs = Math.Max(0, timeoutMs - (int)_stopwatch.ElapsedMilliseconds);
 
                                 // Only the first CAN adapter is scanned.
                                 IList<int> activeCanIds = _canDeviceProvider.GetActiveDevices(_canAdapterList[0], elapsedIdentificationTimeMs, _logger);
@@ -360,15 +359,13 @@ namespace App
                 {
                     // The shared stopwatch and timeout are volatile or per-call state of
                     // FindDevices, so the budget left here is whatever remains of the overall
-                    // scan, which may already be negative.
-                    int remainingIdentificationTimeMs = _identificationTimeout - (int)_stopwatch.ElapsedMilliseconds;
+                    // scan, 0 if it is already spent.
+                    int remainingIdentificationTimeMs = Math.Max(0, _identificationTimeout - (int)_stopwatch.ElapsedMilliseconds);
 
                     try
                     {
                         _logger.DebugWithFormat("Try connection to device IP:{0} with timeout {1}", discoveredDevice.Ip, remainingIdentificationTimeMs);
 
-                        // The remaining budget is cast to uint; a negative value wraps to a very
-                        // large timeout rather than zero.
                         ProtocolSettings _fcOverTCPProtocolSettings = new ProtocolSettings((uint)remainingIdentificationTimeMs, 4000, 200, 5, 1, 10, 512, 512, 32, 50);
                         drive = _driveProviderService.ConnectToDevice(discoveredDevice.Ip, ConnectionKind.FcOverTcp, 0, 0, 0, null, false, _fcOverTCPProtocolSettings, 0);
                     }
@@ -447,7 +444,7 @@ namespace App
                 IDrive drive = null;
                 try
                 {
-                    int remainingIdentificationTimeMs = _identificationTimeout - (int)_stopwatch.ElapsedMilliseconds;
+                    int remainingIdentificationTimeMs = Math.Max(0, _identificationTimeout - (int)_stopwatch.ElapsedMilliseconds);
 
                     try
                     {
@@ -541,7 +538,7 @@ namespace App
             {
                 try
                 {
-                    int remainingIdentificationTimeMs = _identificationTimeout - (int)_stopwatch.ElapsedMilliseconds;
+                    int remainingIdentificationTimeMs = Math.Max(0, _identificationTimeout - (int)_stopwatch.ElapsedMilliseconds);
 
                     _logger.DebugWithFormat("Serial port {0} try hmi over serial connection with timeout {1}", portName, remainingIdentificationTimeMs);
 
