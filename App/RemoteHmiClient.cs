@@ -152,9 +152,10 @@ namespace App
 			bool fSuccess = SendAndReceive(csMsg, out cmdMsgRet, waitms);
 			if (fSuccess)
 			{
-				// A successful exchange refreshes the timestamp that lets Flush skip its own
-				// request for two seconds.
+				// A successful exchange counts as a passed check (1, read as connected): it refreshes
+				// the result and the timestamp that lets Flush skip its own request for two seconds.
 				m_LastCheckTime = DateTime.Now;
+				PATCheckQuickValid = 1;
 				Packet x = cmdMsgRet.HmiMsg;
 				objReceive.Payload = x.Payload;
 				return cmdMsgRet.IntRetval;
@@ -175,6 +176,7 @@ namespace App
 			if (fSuccess)
 			{
 				m_LastCheckTime = DateTime.Now;
+				PATCheckQuickValid = 1;
 				Packet x = cmdMsgRet.HmiMsg;
 				objReceive.Payload = x.Payload;
 				return cmdMsgRet.IntRetval;
