@@ -122,5 +122,14 @@ namespace Tests
                 Assert.Contains("getParameterValue('" + id + "') == 0", rule.PlausibilityJavaScript);
             }
         }
+
+        [Fact]
+        public void Ss2IRampTimeRuleReadsTheIRampTime()
+        {
+            var ss2 = AskCatalog(new PlausibilityOptions()).Single(f => f.Id == SafetyFunctionId.Ss2.ToString());
+            var rule = ss2.PlausibilityChecks.Single(c => c.Error == PlausibilityMessageKeys.SrsSf00736);
+
+            Assert.Contains("getParameterValue('" + SafetyParameterId.Ss2IRampTime + "')*1000", rule.PlausibilityJavaScript);
+        }
     }
 }
