@@ -88,7 +88,7 @@ namespace App.Settings
                         functionDependencies.Add(new DependentParameterCondition(iTypeOperands, rampSelect, Convert.ToInt32(Ss1AndSs2RampSelectEnum.Ramp2)));
                         // Deceleration depends on the monitoring selector in all three of its
                         // modes, so one reference is shared by the three bindings.
-                        var decelerationReference = new SafetyParameterReference(ParameterKind.Ss1, ParameterId2.Ss2Deceleration);
+                        var decelerationReference = new SafetyParameterReference(ParameterKind.Ss2, ParameterId2.Ss2Deceleration);
                         functionDependencies.Add(new DependentParameterCondition(new List<IOperand>
                             {
                                 decelerationReference

@@ -131,5 +131,15 @@ namespace Tests
 
             Assert.Contains("getParameterValue('" + SafetyParameterId.Ss2IRampTime + "')*1000", rule.PlausibilityJavaScript);
         }
+
+        [Fact]
+        public void Ss2DecelerationDependenciesPointIntoSs2()
+        {
+            var ss2 = AskCatalog(new PlausibilityOptions()).Single(f => f.Id == SafetyFunctionId.Ss2.ToString());
+            var paths = ss2.Dependencies.Select(d => d.Path).Where(p => p.EndsWith("." + SafetyParameterId.Ss2Deceleration)).ToList();
+
+            Assert.Equal(3, paths.Count);
+            Assert.All(paths, p => Assert.Equal(SafetyFunctionId.Ss2 + "." + SafetyParameterId.Ss2Deceleration, p));
+        }
     }
 }
