@@ -257,8 +257,8 @@ namespace App.Settings
             var offsetRule = new ValidationRule(
                 string.Format("getParameterValue('{0}') > getParameterValue('{1}')*1000", ParameterId2.ConfigurationParameterSfSs1Td2, ParameterId2.ConfigurationParameterSfSs1T1), PlausibilityMessageKeys.SrsSf00155, offsetRuleConditions, offsetReference, latencyReference);
 
-            // The encoder selection must equal None, and this applies only when monitoring is
-            // None. The rule references both the encoder and the monitoring-state parameter.
+            // Reports an encoder selection of None; the condition disables the rule when monitoring
+            // is Time, so it applies in the two zero-speed modes, which need an encoder.
             var encoderRule = new ValidationRule(
                 string.Format("getParameterValue('{0}') == {1}", ParameterId2.ConfigurationParameterSupportedEncoder, Convert.ToInt32(Container.SupportedEncoderSelect.NoEncoder)), PlausibilityMessageKeys.SrsSf00158, new SafetyFunctionCondition(monitoringState, Convert.ToInt32(Container.MonitoringValue.Time)), new SafetyParameterReference(ParameterKind.General_Parameters, ParameterId2.ConfigurationParameterSupportedEncoder), monitoringStateReference);
             // The expression takes six arguments. {5} is reused in four comparisons and holds the
