@@ -109,12 +109,11 @@ namespace App
 				var data      = getData( value );
 				if ( IecTypeTable.IsSupportedType( dataType ) )
 				{
-					// This conversion sits outside the try block, so a supported type whose value
-					// is empty, null-free text or not a number throws here and aborts the whole
-					// parse.
-					var intValue = Convert.ToDouble( value, CultureInfo.InvariantCulture );
 					try
 					{
+						// A supported type whose value is empty or not a number is logged below and
+						// keeps its raw text.
+						var intValue = Convert.ToDouble( value, CultureInfo.InvariantCulture );
 						// Data type 10 always divides by 10000 whatever the format says, e.g.
 						// 25000 becomes 2.5. Every other supported type is scaled by its format
 						// code.
