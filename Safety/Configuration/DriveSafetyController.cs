@@ -1102,11 +1102,10 @@ namespace Safety.Configuration
             return ProfiSafeFlags.UNDEFINED;
         }
         /// <summary>
-        /// Entries are mapped in list order. Dictionary.Add throws on a duplicate id, and several
-        /// device types share one id (for example SafetyVersion and SafetyBoardVersion). If two of
-        /// them are present, or ApplicationVersion is present alongside DriveAdapter2, the
-        /// exception ends the mapping before the store is updated, and readDriveInfo logs it. An
-        /// empty or null list returns false and leaves the store unchanged.
+        /// Entries are mapped in list order. Several device types share one id (for example
+        /// SafetyVersion and SafetyBoardVersion), and ApplicationVersion is also set from
+        /// DriveAdapter2; the entry mapped last keeps the id. An empty or null list returns false
+        /// and leaves the store unchanged.
         /// </summary>
         private bool mapDriveInfo(IList<GARDEZO.Device.Identification.IDeviceInfo> sourceInfo)
         {
@@ -1126,9 +1125,9 @@ namespace Safety.Configuration
                         string version, type, serial;
                         if (getAppInfoForActiveApplicationId(item.Value, sourceInfo, out version, out type, out serial))
                         {
-                            deviceInfosAsDictionary.Add(DriveInfoId.ApplicationVersion, version);
-                            deviceInfosAsDictionary.Add(DriveInfoId.ApplicationType, type);
-                            deviceInfosAsDictionary.Add(DriveInfoId.ApplicationSerial, serial);
+                            deviceInfosAsDictionary[DriveInfoId.ApplicationVersion] = version;
+                            deviceInfosAsDictionary[DriveInfoId.ApplicationType] = type;
+                            deviceInfosAsDictionary[DriveInfoId.ApplicationSerial] = serial;
                         }
                     }
                     else
@@ -1138,7 +1137,7 @@ namespace Safety.Configuration
                         {
                             switch (infoValue)
                             {
-                                default: deviceInfosAsDictionary.Add(infoValue, item.Value); break;
+                                default: deviceInfosAsDictionary[infoValue] = item.Value; break;
                             }
                         }
                     }

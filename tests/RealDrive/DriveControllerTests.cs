@@ -34,9 +34,10 @@ namespace Tests
     public class DriveControllerTests
     {
         // Stand-in for a drive: only its safety board answers, with the record it is given.
-        private class BoardOnlyDrive : IDrive, ISafetyService
+        private class BoardOnlyDrive : IDrive, ISafetyService, IDeviceInfoService
         {
             public byte[] Monitoring;
+            public IList<IDeviceInfo> Infos;
 
             public ISafetyService Safety { get { return this; } }
             public IDataModelService DataModel { get { return null; } }
@@ -52,7 +53,9 @@ namespace Tests
             IMonitoringService IDrive.Monitoring { get { return null; } }
             public IWizardService WizardService { get { return null; } }
             public IDeviceConnection Connection { get { return null; } }
-            public IDeviceInfoService DeviceInfo { get { return null; } }
+            public IDeviceInfoService DeviceInfo { get { return this; } }
+            public IList<IDeviceInfo> GetAllInfos() { return Infos; }
+            public string GetInfo(DeviceInfoType type) { throw new NotSupportedException(); }
 
             public IServiceReturn<IMonitoringData> GetRunTimeMonitoringData()
             {
@@ -64,7 +67,10 @@ namespace Tests
             public IServiceReturn<ISafetyInfo> GetSafetyInfo() { throw new NotSupportedException(); }
             public IServiceReturn<IVersionInfo> GetVersionInfo() { throw new NotSupportedException(); }
             public IServiceReturn<IConfigurationDataContainer> StartParameterization(string password, IConfigurationDataContainer container) { throw new NotSupportedException(); }
-            public IServiceReturn<IConfigurationDataContainer> RequestSealedContainer(bool forceRead) { throw new NotSupportedException(); }
+            public IServiceReturn<IConfigurationDataContainer> RequestSealedContainer(bool forceRead)
+            {
+                return new ServiceResult2<IConfigurationDataContainer> { Ok = true, Value = BoardSafetyService.NewContainer(new byte[832]) };
+            }
             public IServiceReturn RequestSealedingOfContainer() { throw new NotSupportedException(); }
             public IServiceReturn EndParameterization() { throw new NotSupportedException(); }
             public IServiceReturn TransferSealedContainer(string password, IConfigurationDataContainer container, bool clearValidationInfo) { throw new NotSupportedException(); }
@@ -95,6 +101,22 @@ namespace Tests
             Assert.Equal(ChannelState.Status_Low, data.IoParameters.Single(p => p.Port == PortKind.DIN1).Status);
             Assert.Equal(ChannelState.Status_High, data.IoParameters.Single(p => p.Port == PortKind.STOOUT).Status);
             Assert.Equal(AccessFlags.Status_NotinUse, data.GeneralFields.FieldBusStatus);
+        }
+
+        [Fact]
+        public void DriveInfoWithBothSafetyVersionKindsIsStored()
+        {
+            var drive = new BoardOnlyDrive { Infos = new List<IDeviceInfo> {
+                new DeviceInfoItem(DeviceInfoType.SafetyVersion, "1.0"),
+                new DeviceInfoItem(DeviceInfoType.SafetyBoardVersion, "1.1"),
+                new DeviceInfoItem(DeviceInfoType.DriveSerial, "4711") } };
+            var infos = new DeviceInfoSet();
+            var log = new FileLogger(Path.GetTempFileName());
+            var controller = new DriveSafetyController(drive, infos, new ContainerTrace(log), "drive", null, log);
+
+            Safe.Core.Container.Manager.ContainerError error;
+            Assert.True(controller.ReadSealedContainer(out error));
+            Assert.Equal("4711", infos.DeviceInfosAsDictionary[DriveInfoId.DriveSerial]);
         }
     }
 }
