@@ -393,7 +393,8 @@ namespace App {
                 bool dictionaryModeSeted = this.variableValueService.SetVariableValue(reference, this.dictionaryValue).Ok;
                 // The timer is armed only after a successful Enable. If the mode is never switched
                 // off, the timeout callback later writes the Reset value of 255. A Disable
-                // disposes the timer whether or not its own write succeeded.
+                // stops the timer whether or not its own write succeeded, so a later Enable can
+                // arm it again.
                 if (dictionaryModeSeted && state == DataModelService2.RestoreState.Enable) {
                     this.timer.Callback = new GARDEZO.Core.Platform.Timers.TimerCallback(this.OnDictionaryModeTimeout);
                     // The first argument is 18000 and the second is 0. Their units and meaning are
@@ -401,7 +402,7 @@ namespace App {
                     bool timerStarted = this.timer.Start(18000, 0);
                 }
                 else if (state == DataModelService2.RestoreState.Disable) {
-                    this.timer.Dispose();
+                    this.timer.Start(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);
                 }
                 return dictionaryModeSeted;
             }
@@ -413,7 +414,7 @@ namespace App {
 
         /// <summary>
         /// Runs on the timer thread. It sends the Reset state, not Disable, so it neither re-arms
-        /// nor disposes the timer.
+        /// nor stops the timer.
         /// </summary>
         private void OnDictionaryModeTimeout(object state) {
             bool reset = this.SetDictionaryMode(DataModelService2.RestoreState.Reset);
