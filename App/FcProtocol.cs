@@ -56,9 +56,12 @@ namespace App
             while (true)
             {
                 // A leading byte of 3 marks a frame that is handled as file blocks or a read
-                // parameter reply.
+                // parameter reply. Its first frame (byte 1 plus 2 bytes) is kept until it has
+                // fully arrived.
                 if (m_defaultResponseBuffer[0] == 3)
                 {
+                    if (m_defaultResponseBuffer.Count < 2 || m_defaultResponseBuffer.Count < m_defaultResponseBuffer[1] + 2)
+                        return;
                     var tlg = m_defaultResponseBuffer.ToArray();
                     m_defaultResponseBuffer.Clear();
                     var header = new TelegramFrame(tlg, 0, false);

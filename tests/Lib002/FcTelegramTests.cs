@@ -46,6 +46,41 @@ namespace Tests
             Assert.Equal(ErrorCode.WrongDataType, result.Error);
         }
 
+        [Fact]
+        public void LegacyReplySplitOverTwoChunksIsReadWhole()
+        {
+            var service = new FcParameterService(new FcProtocol(new SplittingChannel(), new NullLogger()), new Bus(), new NullLogger());
+
+            IFcReturn result = service.ReadParameterValue(new ParameterDescriptor
+            {
+                ParameterNumber = 5000, DataType = (byte)FcDataType.UInt32
+            });
+
+            Assert.True(result.Ok);
+            Assert.Equal("42", result.Value);
+        }
+
+        /// <summary>
+        /// Answers a legacy read with the request header plus one value block, sent in two chunks.
+        /// </summary>
+        private class SplittingChannel : IMessageChannel
+        {
+            public event DataReceived DataReceived;
+
+            public string Name => "split";
+
+            public string ShortName => "split";
+
+            public void Transmit(byte[] message)
+            {
+                var reply = message.Take(message.Length - 1).Concat(new byte[] { (byte)FcDataType.UInt32, 1, 0, 0, 0, 42 }).ToList();
+                reply[1] = (byte)(reply.Count - 1);
+                reply.Add(reply.Aggregate((byte)0, (a, b) => (byte)(a ^ b)));
+                DataReceived(this, reply.Take(10).ToArray());
+                DataReceived(this, reply.Skip(10).ToArray());
+            }
+        }
+
         private class Bus : IBusDeviceSelector
         {
             public int DeviceId => 1;
