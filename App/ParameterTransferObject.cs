@@ -121,9 +121,8 @@ namespace App
 
             foreach ( byte[] dataRead in list )
                 {
-                // Unlike GetParameterDefinition, this reads the first word as the index, which is
-                // the entry's own count or status word.
-                UInt16 index = EndianBitConverter.ReadUInt16 ( dataRead, 0, isLittleEndian );
+                // As in GetParameterDefinition, the second word of the reply is the index.
+                UInt16 index = EndianBitConverter.ReadUInt16 ( dataRead, 2, isLittleEndian );
                 IParameterDefinition def;
                 if ( !parametDefinitionObject.GetParameterDefinitionByIndex ( index, out def ) )
                     {

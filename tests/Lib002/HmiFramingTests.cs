@@ -1,7 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
 using App;
+using GARDEZO.Core.Common.Parameter;
+using GARDEZO.Core.Communication.Media;
 using GARDEZO.Core.Transport.HMI;
+using GARDEZO.Core.Transport.HMI.Object;
 using Xunit;
 
 namespace Tests
@@ -51,6 +54,59 @@ namespace Tests
             frame[5] ^= 0x01;
 
             Assert.False(Checksum.IsValid(frame));
+        }
+
+        [Fact]
+        public void TransferEntriesAreLookedUpByTheirIndexWord()
+        {
+            var unit = new TransferUnit();
+            var transfer = new ParameterTransferObject(unit, unit, new NullLogger());
+
+            Assert.Single(transfer.GetParameterDefinitions());
+        }
+
+        /// <summary>
+        /// Holds one transfer entry (count 1, index 7) and knows only the definition at index 7.
+        /// </summary>
+        private class TransferUnit : ISyncDeviceProtocol, IParameterDefinitionObject
+        {
+            public ProtocolState State => ProtocolState.Connected;
+
+            public void Connect()
+            {
+            }
+
+            public void SendRead(IDeviceProtocolMessage outMessage, out IDeviceProtocolMessage inMessage, int timeout = 0)
+            {
+                byte[] entry = outMessage.Data[1] == 1 ? new byte[] { 0, 1, 0, 7 } : new byte[4];
+                inMessage = new DeviceProtocolMessage(12, entry);
+            }
+
+            public void SendWriteWithResponse(IDeviceProtocolMessage outMessage, out IDeviceProtocolMessage inMessage, int timeout = 0)
+            {
+                throw new System.NotSupportedException();
+            }
+
+            public void SendWrite(IDeviceProtocolMessage outMessage)
+            {
+                throw new System.NotSupportedException();
+            }
+
+            public bool GetParameterDefinitionById(ushort id, out IParameterDefinition definition)
+            {
+                throw new System.NotSupportedException();
+            }
+
+            public bool GetParameterDefinitionByIndex(ushort index, out IParameterDefinition definition, byte slot = 0)
+            {
+                definition = null;
+                return index == 7;
+            }
+
+            public bool GetParameterDefinitionByDefinitionIndex(ushort index, out IParameterDefinition definition, byte slot = 0)
+            {
+                throw new System.NotSupportedException();
+            }
         }
     }
 }
