@@ -232,9 +232,14 @@ namespace App
             if (parameterDescription.DataType == (int)FcDataType.ByteString ||
                 parameterDescription.DataType == (int)FcDataType.Text)
             {
+                // Without raw bytes the string value is sent as its UTF-8 bytes, the encoding the
+                // reply's string is read with.
+                if (rawValue == null)
+                {
+                    rawValue = EndianBitConverter.GetBytes(value);
+                }
                 // The 8 bytes are added to the string payload, and the telegram is padded up to
-                // the 12-byte minimum used for plain values. A null rawValue throws
-                // NullReferenceException here, which is not caught.
+                // the 12-byte minimum used for plain values.
                 int rawValueLength = rawValue.Length + 8;
                 if (rawValueLength < 12)
                 {

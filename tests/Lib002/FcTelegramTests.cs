@@ -47,6 +47,20 @@ namespace Tests
         }
 
         [Fact]
+        public void TextIsWrittenFromItsString()
+        {
+            var drive = new FailingDrive();
+            var service = new FcParameterService(drive, new Bus(), new NullLogger());
+
+            service.WriteParameterValue(new ParameterDescriptor
+            {
+                ParameterNumber = 1503, DataType = (byte)FcDataType.Text
+            }, "abc");
+
+            Assert.Equal("abc", new ParameterResponseTelegram(drive.Sent).StringValue);
+        }
+
+        [Fact]
         public void LegacyReplySplitOverTwoChunksIsReadWhole()
         {
             var service = new FcParameterService(new FcProtocol(new SplittingChannel(), new NullLogger()), new Bus(), new NullLogger());
@@ -91,8 +105,11 @@ namespace Tests
         /// </summary>
         private class FailingDrive : IFcProtocol
         {
+            public byte[] Sent;
+
             public IParameterResponseBlock ExecuteParameterCommand(IParameterCommandBlock telegram, int timeoutInMs = 0)
             {
+                Sent = telegram.BinaryData;
                 var reply = new ParameterResponseTelegram(telegram.BinaryData);
                 reply.Response = ParameterResponse.Error;
                 reply.FaultReport = ErrorCode.WrongDataType;
