@@ -435,9 +435,8 @@ namespace App
         {
             if (op.Contains(" if inline rule"))
             {
-                // Only the first three characters of the marker are removed, and the string is
-                // lowercased, so the rest of the marker text stays in the operand.
-                op = op.ToLower().Remove(op.IndexOf(" if inline rule"), 3);
+                // The whole marker is removed, and the string is lowercased.
+                op = op.ToLower().Remove(op.IndexOf(" if inline rule"), " if inline rule".Length);
             }
             if (op.Contains("<="))
             {
