@@ -397,9 +397,8 @@ namespace App {
                 // arm it again.
                 if (dictionaryModeSeted && state == DataModelService2.RestoreState.Enable) {
                     this.timer.Callback = new GARDEZO.Core.Platform.Timers.TimerCallback(this.OnDictionaryModeTimeout);
-                    // The first argument is 18000 and the second is 0. Their units and meaning are
-                    // defined by ITimer.
-                    bool timerStarted = this.timer.Start(18000, 0);
+                    // One shot 18000 ms after Enable: no period, and 18000 as the due time.
+                    bool timerStarted = this.timer.Start(System.Threading.Timeout.Infinite, 18000);
                 }
                 else if (state == DataModelService2.RestoreState.Disable) {
                     this.timer.Start(System.Threading.Timeout.Infinite, System.Threading.Timeout.Infinite);

@@ -34,9 +34,8 @@ namespace App
                 {
                     timer.Dispose();
                 }
-                // Due time 0 with an infinite period fires the callback once, immediately, on each
-                // assignment; Start then reschedules it.
-                timer = new Timer(state => value(state), null, 0, Timeout.Infinite);
+                // The new timer waits for Start.
+                timer = new Timer(state => value(state), null, Timeout.Infinite, Timeout.Infinite);
             }
         }
 

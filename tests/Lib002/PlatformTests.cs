@@ -29,6 +29,21 @@ namespace Tests
         }
 
         [Fact]
+        public void TimerWaitsForStartAndFiresAOneShotOnce()
+        {
+            int ticks = 0;
+            ITimer timer = new TimerFactory().Create();
+            timer.Callback = state => Interlocked.Increment(ref ticks);
+            Thread.Sleep(200);
+            Assert.Equal(0, Volatile.Read(ref ticks));
+            Assert.True(timer.Start(Timeout.Infinite, 50));
+            SpinWait.SpinUntil(() => Volatile.Read(ref ticks) >= 1, 5000);
+            Thread.Sleep(300);
+            Assert.Equal(1, Volatile.Read(ref ticks));
+            timer.Dispose();
+        }
+
+        [Fact]
         public void TaskRunsUntilAbortedAndRunsOnlyOnce()
         {
             int rounds = 0;
