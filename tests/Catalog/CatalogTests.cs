@@ -124,20 +124,14 @@ namespace Tests
         }
 
         [Fact]
-        public void Ss2IRampTimeRuleReadsTheIRampTime()
+        public void Ss2IRampRuleAndDecelerationDependenciesReadSs2Parameters()
         {
             var ss2 = AskCatalog(new PlausibilityOptions()).Single(f => f.Id == SafetyFunctionId.Ss2.ToString());
+
             var rule = ss2.PlausibilityChecks.Single(c => c.Error == PlausibilityMessageKeys.SrsSf00736);
-
             Assert.Contains("getParameterValue('" + SafetyParameterId.Ss2IRampTime + "')*1000", rule.PlausibilityJavaScript);
-        }
 
-        [Fact]
-        public void Ss2DecelerationDependenciesPointIntoSs2()
-        {
-            var ss2 = AskCatalog(new PlausibilityOptions()).Single(f => f.Id == SafetyFunctionId.Ss2.ToString());
             var paths = ss2.Dependencies.Select(d => d.Path).Where(p => p.EndsWith("." + SafetyParameterId.Ss2Deceleration)).ToList();
-
             Assert.Equal(3, paths.Count);
             Assert.All(paths, p => Assert.Equal(SafetyFunctionId.Ss2 + "." + SafetyParameterId.Ss2Deceleration, p));
         }
